@@ -1,0 +1,12 @@
+/*
+ * Names the screen edge, top or bottom, that a banner is pinned to.
+ */
+using UnityEngine;
+
+namespace Assets.Plugins.RentaBex.CrossPromo.Code.UI
+{
+    public enum BannerPosition
+    {
+        Top, Bottom
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Deflate strategies: store, fast and slow.
+ */
+namespace BestHTTP.Decompression.Zlib
+{
+    internal enum DeflateFlavor
+    {
+        Store,
+        Fast,
+        Slow
+    }
+}

@@ -1,0 +1,7 @@
+/*
+ * Callback that takes only the event source.
+ */
+namespace BestHTTP.ServerSentEvents
+{
+    public delegate void OnGeneralEventDelegate(EventSource eventSource);
+}

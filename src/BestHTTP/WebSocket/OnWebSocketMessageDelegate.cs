@@ -1,0 +1,7 @@
+/*
+ * Receives the socket and a received text message.
+ */
+namespace BestHTTP.WebSocket
+{
+    public delegate void OnWebSocketMessageDelegate(WebSocket webSocket, string message);
+}

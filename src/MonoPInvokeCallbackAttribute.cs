@@ -1,0 +1,6 @@
+using System;
+
+public class MonoPInvokeCallbackAttribute : System.Attribute {
+    public MonoPInvokeCallbackAttribute(Type t) {
+    }
+}
