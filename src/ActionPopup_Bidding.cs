@@ -226,8 +226,8 @@ public class ActionPopup_Bidding : Popup_Base
         }
         else if (gamePlayerInfo.displayName == player2Name)
         {
-            if (player2Bid > player1Bid)          isLocalPlayerUSSR = player1BidSide == 1;
-            else                                  isLocalPlayerUSSR = player1BidSide == 2;
+            if (player2Bid > player1Bid)          isLocalPlayerUSSR = player2BidSide == 1;
+            else                                  isLocalPlayerUSSR = player2BidSide == 2;
         }
         else
         {

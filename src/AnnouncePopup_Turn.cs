@@ -152,7 +152,7 @@ public class AnnouncePopup_Turn : Popup_Base
             m_CardsAddedBase.SetActive(true);
             m_CardsAddedText.text = "LATE WAR Cards added";
         }
-        else if(turnNumber == 8)
+        else if(turnNumber == 10)
         {
             m_CardsAddedBase.SetActive(true);
             m_CardsAddedText.text = "Final Scoring at End of Turn!";

@@ -59,7 +59,7 @@ public class Country_SuperpowerHighlight : MonoBehaviour {
     void HandleEnter() {
         if(m_adjacentCountries != null) {
             foreach(var c in m_adjacentCountries) { 
-                c.m_adjacentGlow.SetActive(false);
+                c.m_adjacentGlow.SetActive(true);
             }
         }
     }

@@ -475,7 +475,7 @@ public class GameWorld
       TwilightCardInPlay reuse = null;
       foreach(var card in toBeRemoved)
       {
-        if(card.GetInstanceID() == data.cardinplay_instance_id)
+        if(card.GetCardInPlayInstanceID() == data.cardinplay_instance_id)
         {
           toBeRemoved.Remove(card);
           var sourceCard = card.GetSourceCard();
@@ -496,7 +496,7 @@ public class GameWorld
       }
       else
       {
-        PutCardInPlay(data.cardinplay_instance_id, data.sourcecard_instance_id, data.owner_index, data.inplay);
+        PutCardInPlay(data.cardinplay_instance_id, data.sourcecard_instance_id, data.owner_index, data.duration_type);
       }
       dataPtr = new IntPtr(dataPtr.ToInt64() + stride);
     }

@@ -236,6 +236,8 @@ public class TwilightStruggle : MonoBehaviour {
         saveStruct.saveFileVersionNumber = 1;
         saveStruct.player1Name = short_save_struct.player1Name;
         saveStruct.player2Name = short_save_struct.player2Name;
+        saveStruct.player1ID = short_save_struct.player1ID;
+        saveStruct.player2ID = short_save_struct.player2ID;
         saveStruct.player1Side = short_save_struct.player1Side;
         saveStruct.player2Side = short_save_struct.player2Side;
         saveStruct.player1State = short_save_struct.player1State;
@@ -2126,7 +2128,7 @@ public class TwilightStruggle : MonoBehaviour {
                     m_scoringPanels[i].UpdateBarsNormal(final_score_state.region[i]);
                 }
                 m_lastScoreStateUSA[i] = final_score_state.region[i].player_score_state_usa;
-                m_lastScoreStateUSSR[i] = final_score_state.region[i].player_score_state_usa;
+                m_lastScoreStateUSSR[i] = final_score_state.region[i].player_score_state_ussr;
             }
             if (m_scoringPanels[6] != null)
             {
@@ -2180,7 +2182,7 @@ public class TwilightStruggle : MonoBehaviour {
     public int HandleEvent(IntPtr eventBuffer)
     {
         IntPtr runningBufferCrawler = eventBuffer;
-        int eventType = Marshal.ReadIntPtr(runningBufferCrawler).ToInt32();
+        int eventType = Marshal.ReadInt32(runningBufferCrawler);
         runningBufferCrawler = new IntPtr(runningBufferCrawler.ToInt64() + Marshal.SizeOf(typeof(int)));
 
         int eventSize = Marshal.SizeOf(typeof(int));
@@ -4566,18 +4568,16 @@ public class TwilightStruggle : MonoBehaviour {
         TwilightCard b_card = b.GetComponent<TwilightCard>();
         if (b_card == null)
         {
-            AnimatePlaceholder a_placeholder = a.GetComponent<AnimatePlaceholder>();
-            if (a_placeholder == null)
+            AnimatePlaceholder b_placeholder = b.GetComponent<AnimatePlaceholder>();
+            if (b_placeholder == null)
             {
                 return 1;
             }
-            b_card = a_placeholder.GetOwner().GetComponent<TwilightCard>();
+            b_card = b_placeholder.GetOwner().GetComponent<TwilightCard>();
             if (b_card == null)
             {
                 return 1;
             }
-
-            return -1;
         }
 
         // sort the cards by type, then faction, then operations points, then name

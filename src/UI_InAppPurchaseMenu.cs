@@ -296,7 +296,7 @@ public class UI_InAppPurchaseMenu : MonoBehaviour
                     m_InfoPanelBottomOwnedText.text = "Owned";
                 }
             }
-            else if (!bOneItemUnlocked)
+            else if (bOneItemUnlocked)
             {
                 if (m_InfoPanelBottomSteam != null)
                 {
