@@ -289,9 +289,9 @@ public class ActionPopup_SpaceRace : Popup_Base
 			m_animateCard = null;
 		}
 		
-		if (GameOptions.IsSelectableHint((ulong)eHintID.Select_Action_SpaceRaceCancel))
+		if (GameOptions.IsSelectableHint((ushort)eHintID.Select_Action_SpaceRaceCancel))
 		{
-			GameOptions.SelectOptionByHint((ulong)eHintID.Select_Action_SpaceRaceCancel);
+			GameOptions.SelectOptionByHint((ushort)eHintID.Select_Action_SpaceRaceCancel);
 		}			
 
 		m_PopupManager.SetPopup(EPopups.NONE);
@@ -349,9 +349,9 @@ public class ActionPopup_SpaceRace : Popup_Base
 			m_animateCard = null;
 		}
 		
-		if (GameOptions.IsSelectableHint((ulong)eHintID.Select_Action_SpaceRace))
+		if (GameOptions.IsSelectableHint((ushort)eHintID.Select_Action_SpaceRace))
 		{
-			GameOptions.SelectOptionByHint((ulong)eHintID.Select_Action_SpaceRace);
+			GameOptions.SelectOptionByHint((ushort)eHintID.Select_Action_SpaceRace);
 		}	
 
 		m_PopupManager.SetPopup(EPopups.NONE);

@@ -205,9 +205,9 @@ public class ActionPopup_War : Popup_Base {
 	public override void OnActionButtonRoll()
 	{	
 		// Select the option that will spawn a random option
-		if (m_SelectedWarCountry != 0 && GameOptions.IsSelectableInstanceID((int)m_SelectedWarCountry))
+		if (m_SelectedWarCountry != 0 && GameOptions.IsSelectableInstanceID(m_SelectedWarCountry))
 		{
-			GameOptions.SelectOptionByInstanceID((int)m_SelectedWarCountry);
+			GameOptions.SelectOptionByInstanceID(m_SelectedWarCountry);
 		}
 		
 		m_PopupManager.SetPopup(EPopups.NONE);

@@ -10,6 +10,33 @@ public class GameWorld
 {
   public const int k_maxDataSize = 256;
 
+  // Game-over reason (GameEvent.GameOver.win_type); GameOverType names the same values
+  public enum EWinReason
+  {
+    WIN_BY_VP_LIMIT = 1,
+    WIN_BY_EUROPE_DOMINANCE = 2,
+    WIN_BY_FINAL_SCORING = 3,
+    WIN_BY_DEFCON_ONE = 4,
+    WIN_BY_HELD_CARD = 5,
+    WIN_BY_CMC = 6,
+    WIN_BY_WARGAMES = 7,
+    WIN_BY_FORFEIT = 8,
+
+    VictoryPoints = WIN_BY_VP_LIMIT,
+    EuropeControl = WIN_BY_EUROPE_DOMINANCE,
+    FinalScoring = WIN_BY_FINAL_SCORING,
+    DEFCON = WIN_BY_DEFCON_ONE,
+    HeldCards = WIN_BY_HELD_CARD,
+    CubanMissileCrisis = WIN_BY_CMC,
+    Wargames = WIN_BY_WARGAMES,
+    Forfeit = WIN_BY_FORFEIT,
+  }
+
+  public enum EDefconLevel
+  {
+    EXCHANGE_WAR = 1,
+  }
+
   public int m_Turn;
   public int m_ActionRound;
   public int m_PhasingPlayer;

@@ -86,9 +86,9 @@ public class HUD_SpaceRaceTrack : MonoBehaviour
 			SetSpaceRaceUS(game_world.m_PlayerID[1]);
 
 			// Local Player
-			if (GameWorld.m_LocalPlayerSuperpower >= 0 && GameWorld.m_LocalPlayerSuperpower < game_world.m_SpaceRaceTrack.Length)
+			if (GameWorld.m_LocalPlayerSuperpower >= 0 && (int)GameWorld.m_LocalPlayerSuperpower < game_world.m_SpaceRaceTrack.Length)
 			{
-				int local_space_race = game_world.m_SpaceRaceTrack[GameWorld.m_LocalPlayerSuperpower];
+				int local_space_race = game_world.m_SpaceRaceTrack[(int)GameWorld.m_LocalPlayerSuperpower];
 				SetLocalPlayerSpaceRace(local_space_race, ts);
 			}
 

@@ -8,6 +8,8 @@ public class InAppPurchaseWrapper : MonoBehaviour
     [SerializeField] private InAppPurchase_Steam m_Steam;
     private InAppPurchaseInterface m_ActiveManager;
 
+    public const EUnlockedContent CONTENT_LOCKED = EUnlockedContent.NOT_AVAILABLE;
+
     private static InAppPurchaseItem[] m_InAppPurchaseItems = new InAppPurchaseItem[] {
         new InAppPurchaseItem("Turn Zero Scenario", "twilight.turnzero", 1, EUnlockFlagType.SCENARIO, 0x8u),
         new InAppPurchaseItem("Promo Pack One (4 Cards)", "twilight.promopack1", 2, EUnlockFlagType.ADDITIONAL_CARDS, 0x2u),

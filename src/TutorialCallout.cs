@@ -6,6 +6,10 @@ using UnityEngine;
 
 public class TutorialCallout
 {
+    public const int CALLOUT_TARGET_USSR = 1;  // 1..8: country callouts (index = country), one arrow each
+    public const int CALLOUT_TARGET_US = 8;
+    public const int CALLOUT_INTERFACE = 10;   // 10..: interface callout (type - CALLOUT_INTERFACE)
+
     public int m_CalloutType = -1; //originator of the callout, cardalert, deckpile, eventbox, etc.
     public int m_CalloutIndex = -1; //used if the type is a list
 

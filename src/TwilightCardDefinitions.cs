@@ -196,4 +196,6 @@ public class TwilightCardDefinitions : MonoBehaviour
 	}
 
 	private static TwilightCardDefinition[] m_Definitions;
+
+	public const int DOCUMENT_CARD_ID_RANGE = 100;	// card instance id = DOCUMENT_CARD_ID_RANGE + definition index
 }

@@ -5,6 +5,37 @@ public class TwilightLib
 {
     private const string DLL_NAME = "TwilightLib";
 
+    // Bits of GameEvent.OutputEventAnimationCard.animation_event_hint; bits 8-15 hold the card state
+    public static class EAnimationDestinationHint
+    {
+        public const int ANIMATION_DELAY_BEFORE_CARD_BACK = 0x1;
+        public const int ANIMATION_ANIMATE_CARD_BACK = 0x2;
+        public const int ANIMATION_ANIMATE_OPPONENT_CARD = 0x4;
+        public const int ANIMATE_CARD_ANNOUNCE_PLAY = 0x8;
+        public const int ANIMATE_CARD_EVENT_MASK = 0xFF00;
+    }
+
+    public enum EChoosePlayerSideMethod
+    {
+        RANDOM = EChooseSidesMethod.RANDOM,
+    }
+
+    public enum EDataStates
+    {
+        MAX_HANDSIZE = 32,
+    }
+
+    // GameEvent.LoadProgress.progress reaches TOTAL_CHECKS when the game is loaded
+    public enum EInitLoadSteps
+    {
+        TOTAL_CHECKS = 10,
+    }
+
+    public enum ELoadProgressStages
+    {
+        INITIAL_LOAD = 0,
+    }
+
     public delegate void GameOptionsListenerDelegate(int playerID, System.IntPtr pOptionPrompt,
                                                      int numOptions, System.IntPtr pOptions);
     [DllImport(DLL_NAME)]

@@ -2519,8 +2519,8 @@ public class TwilightStruggle : MonoBehaviour {
 
                     if (crisisCard != null)
                     {
-                        turnZeroPopup.DisplayModifierUSSR(false);
-                        turnZeroPopup.DisplayModifierUS(false);
+                        turnZeroPopup.DisplayModifierUSSR(false, 0);
+                        turnZeroPopup.DisplayModifierUS(false, 0);
                         turnZeroPopup.SetResolveCrisisCard(crisisCard.GetComponent<TwilightCard>());
                     }
                 }
@@ -2905,7 +2905,7 @@ public class TwilightStruggle : MonoBehaviour {
         {
             eventSize += Marshal.SizeOf(typeof(GameEvent.ChinaCard));
             GameEvent.ChinaCard chinaCardEvent = (GameEvent.ChinaCard)Marshal.PtrToStructure(runningBufferCrawler, typeof(GameEvent.ChinaCard));
-            m_GameWorld.SetChinaCard(chinaCardEvent.instanceID, (EPlayer)chinaCardEvent.player, chinaCardEvent.faceup > 0);
+            m_GameWorld.SetChinaCard(chinaCardEvent.instanceID, (EPlayer)chinaCardEvent.player, chinaCardEvent.faceup > 0, false);
         }
         break;
 
@@ -3503,11 +3503,11 @@ public class TwilightStruggle : MonoBehaviour {
         {
             if (bUSSR)
             {
-                genericInfluence.SetInfluenceUSSR(animation_event.influence_count);
+                genericInfluence.SetInfluenceUSSR(animation_event.influence_count, false);
             }
             else
             {
-                genericInfluence.SetInfluenceUSA(animation_event.influence_count);
+                genericInfluence.SetInfluenceUSA(animation_event.influence_count, false);
             }
         }
         AnimateObject animateObject = animationObject.GetComponent<AnimateObject>();
@@ -3634,11 +3634,11 @@ public class TwilightStruggle : MonoBehaviour {
         {
             if (bUSSR)
             {
-                genericInfluence.SetInfluenceUSSR(animation_event.influence_count);
+                genericInfluence.SetInfluenceUSSR(animation_event.influence_count, false);
             }
             else
             {
-                genericInfluence.SetInfluenceUSA(animation_event.influence_count);
+                genericInfluence.SetInfluenceUSA(animation_event.influence_count, false);
             }
         }
         AnimateObject animateObject = animationObject.GetComponent<AnimateObject>();

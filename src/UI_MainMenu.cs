@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using RentaBex.CrossPromo.Plugin.Manager;
 
 public class UI_MainMenu : MonoBehaviour
 {

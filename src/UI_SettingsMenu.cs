@@ -210,7 +210,7 @@ public class UI_SettingsMenu : MonoBehaviour, INotifyParentMenu
 
         int optionCardTypes = PlayerPrefs.GetInt("Option_CardType", 0); // default standard (0)
 
-        if(iap.IsUnlockedContent("twilight.collectorcardart") == false)
+        if(iap.IsUnlockedContent("twilight.collectorcardart") == InAppPurchaseWrapper.CONTENT_LOCKED)
         {
             // collector's
             optionCardTypes = 0;
@@ -247,7 +247,7 @@ public class UI_SettingsMenu : MonoBehaviour, INotifyParentMenu
 
         int optionMapTypes = PlayerPrefs.GetInt("Option_MapType", 0); // default standard (0)
 
-        if (iap.IsUnlockedContent("twilight.map_kickstarter") == false)
+        if (iap.IsUnlockedContent("twilight.map_kickstarter") == InAppPurchaseWrapper.CONTENT_LOCKED)
         {
             optionMapTypes = 0;
             m_mapTypeCollectors.interactable = false;

@@ -1,0 +1,22 @@
+/*
+ * Keeps the music and sound effect volumes chosen on the settings and pause screens (PlayerPrefs
+ * "MusicVolume", read by MusicHandler_Twilight, and "EffectsVolume"), and puts them on the sliders.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+public class AudioSettingsHandler : MonoBehaviour
+{
+	public void RetrieveAudioSliderSettings(Slider musicSlider, Slider effectsSlider)
+	{
+		musicSlider.value = PlayerPrefs.GetFloat("MusicVolume", 0.5f);
+		effectsSlider.value = PlayerPrefs.GetFloat("EffectsVolume", 1.0f);
+	}
+
+	public void StoreAudioSliderSettings(Slider musicSlider, Slider effectsSlider)
+	{
+		PlayerPrefs.SetFloat("MusicVolume", musicSlider.value);
+		PlayerPrefs.SetFloat("EffectsVolume", effectsSlider.value);
+		PlayerPrefs.Save();
+	}
+}

@@ -1,0 +1,7 @@
+public static class CountryDef
+{
+    public enum eID
+    {
+        CHINA = ECountry.CHINESECIVILWAR,
+    }
+}

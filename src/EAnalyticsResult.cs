@@ -1,0 +1,5 @@
+public enum EAnalyticsResult
+{
+    DEFEAT,
+    FAIL,
+}

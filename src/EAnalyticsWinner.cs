@@ -1,0 +1,6 @@
+public enum EAnalyticsWinner
+{
+    VICTORY,
+    DRAW,
+    GAME_OVER,
+}

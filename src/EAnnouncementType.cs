@@ -1,0 +1,5 @@
+public enum EAnnouncementType
+{
+    OFF,
+    AUTOMATIC,
+}

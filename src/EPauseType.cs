@@ -1,0 +1,4 @@
+public enum EPauseType
+{
+    WAIT_FOR_DESTINATION = 1,
+}

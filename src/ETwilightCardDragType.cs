@@ -1,0 +1,6 @@
+public enum ETwilightCardDragType
+{
+    Never,
+    Always,
+    Selectable,
+}

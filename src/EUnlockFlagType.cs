@@ -1,0 +1,7 @@
+public enum EUnlockFlagType
+{
+    SCENARIO,
+    ADDITIONAL_CARDS,
+    CONTENT,
+    AVATAR,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public struct MapAnimation
+{
+    public AnimateObject animate_object;
+    public Transform destination_transform;
+}

@@ -1,0 +1,7 @@
+public enum PlayerOnlineStatus
+{
+    STATUS_UNKNOWN,
+    STATUS_OFFLINE,
+    STATUS_AWAY,
+    STATUS_ONLINE,
+}

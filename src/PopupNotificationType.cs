@@ -1,0 +1,7 @@
+public enum PopupNotificationType
+{
+    PopupOpened,
+    PopupClosedConfirm,
+    PopupClosedCancel,
+    PopupData,
+}

@@ -1,0 +1,10 @@
+public enum TutorialStepType
+{
+    TextPopup,
+    Wait,
+    SetupAction,
+    UserAction,
+    OpponentAction,
+    DrawCardFromDeck,
+    DieRollResult,
+}

@@ -1,0 +1,1 @@
+global using eHintID = GameOptions.OptionHint;
