@@ -1,8 +1,8 @@
 // GameParameters.chooseSidesMethod
 public enum EChooseSidesMethod
 {
-    CREATORUS = 0,
-    CREATORUSSR = 1,
+    CREATORUSSR = 0,
+    CREATORUS = 1,
     RANDOM = 2,
     BID = 3,
     UsaVsUssr = CREATORUS,

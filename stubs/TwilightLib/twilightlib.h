@@ -56,7 +56,7 @@ enum { WIN_UNKNOWN = 0, WIN_VP, WIN_EUROPE, WIN_FINAL_SCORING, WIN_DEFCON, WIN_H
 /* GameParameters.scenario */
 enum { SCEN_STANDARD = 0, SCEN_CCW = 1, SCEN_LATE_WAR = 2, SCEN_TURN_ZERO = 3 };
 /* GameParameters.chooseSidesMethod (offline: 1 = slot 0 USSR) */
-enum { SIDES_CREATORUS = 0, SIDES_CREATORUSSR = 1, SIDES_RANDOM = 2, SIDES_BID = 3 };
+enum { SIDES_CREATORUSSR = 0, SIDES_CREATORUS = 1, SIDES_RANDOM = 2, SIDES_BID = 3 };
 /* AppPlayerData.playerType */
 enum { PT_HUMAN = 0, PT_HOTSEAT = 1, PT_AI = 2 };
 

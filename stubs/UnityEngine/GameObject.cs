@@ -39,10 +39,6 @@ namespace UnityEngine
             }
         }
 
-        internal GameObject(bool forClone)
-        {
-        }
-
         internal override string GetName()
         {
             return m_GoName;
