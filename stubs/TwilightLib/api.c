@@ -715,7 +715,7 @@ void SaveAfterCommit(void)
 {
     static char blob[sizeof(Game) + 16];
     ShortSaveStruct ss;
-    if (!g_SaveFn || g.online || g.tutorial || getenv("TWILIGHT_STANDIN_NOSAVE"))
+    if (!g_SaveFn || g.online || g.tutorial)
         return;
     int size = Engine_SaveBlob(blob, sizeof(blob));
     Engine_ShortSave(&ss);

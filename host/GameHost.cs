@@ -1,0 +1,256 @@
+// The host's start and its typed commands (one a line): click PATH, type PATH TEXT, drag PATH PATH,
+// key NAME, frames N, dump [PATH], quit.
+using System;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public class GameHost
+    {
+        public const float k_frameStep = 1.0f / 30.0f;
+
+        private TextWriter m_out;
+
+        public GameHost(TextWriter output)
+        {
+            m_out = output;
+        }
+
+        // Data folder, scenes and resources, then the boot scene (its objects wake at once)
+        public void Start(string dataFolder)
+        {
+            EngineHost.Log = m_out;
+            EngineHost.SetDataFolder(Path.GetFullPath(dataFolder));
+            Scenes.Register();
+            EngineHost.LoadScene(Scenes.k_boot);
+        }
+
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count && !EngineHost.QuitRequested; ++i)
+            {
+                EngineHost.Frame(k_frameStep);
+            }
+        }
+
+        // False once the program has ended (quit command, or the game quit)
+        public bool Execute(string line)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#"))
+            {
+                return !EngineHost.QuitRequested;
+            }
+            string[] parts = line.Split(new char[] { ' ' }, 2);
+            string arg = (parts.Length > 1) ? parts[1].Trim() : string.Empty;
+            switch (parts[0])
+            {
+                case "click":
+                    Click(arg);
+                    break;
+                case "type":
+                    {
+                        int split = arg.IndexOf(' ');
+                        Type(split < 0 ? arg : arg.Substring(0, split), split < 0 ? string.Empty : arg.Substring(split + 1));
+                    }
+                    break;
+                case "drag":
+                    {
+                        string[] paths = arg.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        if (paths.Length == 2)
+                        {
+                            Drag(paths[0], paths[1]);
+                        }
+                        else
+                        {
+                            m_out.WriteLine("drag needs two paths");
+                        }
+                    }
+                    break;
+                case "key":
+                    {
+                        KeyCode key;
+                        if (Enum.TryParse(arg, true, out key))
+                        {
+                            EngineHost.PressKey(key);
+                            Frames(1);
+                        }
+                        else
+                        {
+                            m_out.WriteLine("unknown key " + arg);
+                        }
+                    }
+                    break;
+                case "frames":
+                    {
+                        int n;
+                        Frames(int.TryParse(arg, out n) ? n : 1);
+                    }
+                    break;
+                case "dump":
+                    m_out.Write(Dump(arg));
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    m_out.WriteLine("unknown command: " + parts[0]);
+                    break;
+            }
+            if (EngineHost.QuitRequested)
+            {
+                m_out.WriteLine("Application quit");
+                return false;
+            }
+            return true;
+        }
+
+        public GameObject Find(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            if (go == null)
+            {
+                m_out.WriteLine("no active object " + path);
+            }
+            return go;
+        }
+
+        public void Click(string path)
+        {
+            GameObject go = Find(path);
+            if (go == null)
+            {
+                return;
+            }
+            PointerEventData data = Pointer(go);
+            foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>())
+            {
+                h.OnPointerDown(data);
+            }
+            foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>())
+            {
+                h.OnPointerUp(data);
+            }
+            foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>())
+            {
+                h.OnPointerClick(data);
+            }
+        }
+
+        public void Type(string path, string text)
+        {
+            GameObject go = Find(path);
+            InputField field = (go != null) ? go.GetComponent<InputField>() : null;
+            if (field == null)
+            {
+                m_out.WriteLine("no input field at " + path);
+                return;
+            }
+            field.text = text;
+            field.onEndEdit.Invoke(text);
+        }
+
+        public void Drag(string fromPath, string toPath)
+        {
+            GameObject from = Find(fromPath);
+            GameObject to = Find(toPath);
+            if (from == null || to == null)
+            {
+                return;
+            }
+            PointerEventData data = Pointer(from);
+            data.pointerDrag = from;
+            foreach (IBeginDragHandler h in from.GetComponents<IBeginDragHandler>())
+            {
+                h.OnBeginDrag(data);
+            }
+            foreach (IDragHandler h in from.GetComponents<IDragHandler>())
+            {
+                h.OnDrag(data);
+            }
+            data.pointerEnter = to;
+            foreach (IDropHandler h in to.GetComponents<IDropHandler>())
+            {
+                h.OnDrop(data);
+            }
+            foreach (IEndDragHandler h in from.GetComponents<IEndDragHandler>())
+            {
+                h.OnEndDrag(data);
+            }
+        }
+
+        private static PointerEventData Pointer(GameObject go)
+        {
+            PointerEventData data = new PointerEventData(EventSystem.current);
+            data.pointerPress = go;
+            data.pointerEnter = go;
+            data.clickCount = 1;
+            return data;
+        }
+
+        // Active objects (under PATH) with their texts, toggles and values, indented
+        public string Dump(string path)
+        {
+            StringBuilder sb = new StringBuilder();
+            if (string.IsNullOrEmpty(path))
+            {
+                foreach (GameObject root in EngineHost.Roots())
+                {
+                    DumpObject(root, "/", 0, sb);
+                }
+            }
+            else
+            {
+                GameObject go = Find(path);
+                if (go != null)
+                {
+                    int cut = path.TrimEnd('/').LastIndexOf('/');
+                    DumpObject(go, path.Substring(0, cut + 1), 0, sb);
+                }
+            }
+            return sb.ToString();
+        }
+
+        private static void DumpObject(GameObject go, string parentPath, int depth, StringBuilder sb)
+        {
+            if (!go.activeSelf)
+            {
+                return;
+            }
+            sb.Append(' ', depth * 2).Append(depth == 0 ? parentPath + go.name : go.name);
+            Text text = go.GetComponent<Text>();
+            if (text != null && text.enabled)
+            {
+                sb.Append(" \"").Append(text.text).Append('"');
+            }
+            Toggle toggle = go.GetComponent<Toggle>();
+            if (toggle != null)
+            {
+                sb.Append(toggle.isOn ? " [x]" : " [ ]");
+            }
+            Slider slider = go.GetComponent<Slider>();
+            if (slider != null)
+            {
+                sb.Append(" =").Append(slider.value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            }
+            InputField input = go.GetComponent<InputField>();
+            if (input != null)
+            {
+                sb.Append(" <").Append(input.text).Append('>');
+            }
+            Selectable selectable = go.GetComponent<Selectable>();
+            if (selectable != null && !selectable.interactable)
+            {
+                sb.Append(" (disabled)");
+            }
+            sb.Append('\n');
+            foreach (Transform child in go.transform)
+            {
+                DumpObject(child.gameObject, null, depth + 1, sb);
+            }
+        }
+    }
+}

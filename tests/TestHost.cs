@@ -1,0 +1,27 @@
+// Starts the program through the host's own start, in a fresh data folder, with the engine reset.
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public static class TestHost
+    {
+        // Boot, logo and front end: about a second and a half of frames
+        public const int k_startFrames = 60;
+
+        public static GameHost Start(StringWriter log)
+        {
+            EngineHost.Reset();
+            string data = Path.Combine(Path.GetTempPath(), "h6-tests-" + Guid.NewGuid().ToString("N"));
+            GameHost host = new GameHost(log);
+            host.Start(data);
+            host.Frames(k_startFrames);
+            return host;
+        }
+    }
+}
