@@ -112,6 +112,7 @@ namespace Host
             Scenes.Child(lower, "LogTray", typeof(GameLog));
             Scenes.Child(hud, "ToolTip_Text", typeof(Tooltip_Object));
 
+            BoardParts.Build(ts);
             Scenes.Finish();
         }
     }

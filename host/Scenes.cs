@@ -204,6 +204,7 @@ namespace Host
                 mainMenu.m_versionText = Child(panel, "Version", typeof(Text), typeof(AutoType)).GetComponent<Text>();
                 mainMenu.m_QuitGameButton = Button(panel, "QuitButton", "QUIT", mainMenu.OnExitButtonPress);
             }
+            Panels.Wire(panel, scene);
             if (!bNavigation)
             {
                 return panel;
