@@ -1,6 +1,7 @@
-// The host's start and its typed commands (one a line): click PATH, type PATH TEXT, drag PATH PATH,
-// key NAME, frames N, dump [PATH], quit.
+// The host's start and its typed commands (one a line): click PATH, type PATH TEXT (or a slider's
+// number), drag PATH PATH, key NAME, frames N, dump [PATH], quit. A PATH name may end with [n].
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -108,14 +109,50 @@ namespace Host
             return true;
         }
 
+        // PATH as GameObject.Find takes it; a name may end with [n]: the n-th (from 0) active object of
+        // that name under its parent, for lists of objects of one name (instances of a prefab)
         public GameObject Find(string path)
         {
-            GameObject go = GameObject.Find(path);
+            GameObject go = path.Contains("[") ? FindIndexed(path) : GameObject.Find(path);
             if (go == null)
             {
                 m_out.WriteLine("no active object " + path);
             }
             return go;
+        }
+
+        private static GameObject FindIndexed(string path)
+        {
+            string[] parts = path.TrimStart('/').Split('/');
+            List<GameObject> level = EngineHost.Roots();
+            for (int i = 0; i < parts.Length; ++i)
+            {
+                string name = parts[i];
+                int index = -1;
+                int open = name.LastIndexOf('[');
+                if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out index))
+                {
+                    name = name.Substring(0, open);
+                }
+                List<GameObject> found = level.FindAll(go => go.activeSelf && go.name == name);
+                if (index >= 0)
+                {
+                    found = (index < found.Count) ? found.GetRange(index, 1) : new List<GameObject>();
+                }
+                if (found.Count == 0 || i == parts.Length - 1)
+                {
+                    return (found.Count > 0) ? found[0] : null;
+                }
+                level = new List<GameObject>();
+                foreach (GameObject go in found)
+                {
+                    foreach (Transform child in go.transform)
+                    {
+                        level.Add(child.gameObject);
+                    }
+                }
+            }
+            return null;
         }
 
         public void Click(string path)
@@ -144,6 +181,14 @@ namespace Host
         {
             GameObject go = Find(path);
             InputField field = (go != null) ? go.GetComponent<InputField>() : null;
+            Slider slider = (go != null) ? go.GetComponent<Slider>() : null;
+            float value;
+            if (field == null && slider != null && float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
+            {
+                // A slider takes the typed number
+                slider.value = value;
+                return;
+            }
             if (field == null)
             {
                 m_out.WriteLine("no input field at " + path);
@@ -225,6 +270,11 @@ namespace Host
             if (text != null && text.enabled)
             {
                 sb.Append(" \"").Append(text.text).Append('"');
+            }
+            TMPro.TMP_Text tmpText = go.GetComponent<TMPro.TMP_Text>();
+            if (tmpText != null && tmpText.enabled)
+            {
+                sb.Append(" \"").Append(tmpText.text).Append('"');
             }
             Toggle toggle = go.GetComponent<Toggle>();
             if (toggle != null)

@@ -236,8 +236,9 @@ public class UI_CardGallery : MonoBehaviour
         if (m_ToggleUSA.isOn)
             factionFlags |= (int)CardGalleryFaction.USA;
 
-        // Check to see if toggles are setup correctly correctly.
-        if (warFlags != (int)CardGalleryWarPeriod.EarlyWar &&
+        // Check to see if toggles are setup correctly correctly (Turn Zero mode checks its own below).
+        bool bTurnZeroMode = m_ToggleTurnZeroDisplay.isOn && !m_TogglePromoCardDisplay.isOn;
+        if (!bTurnZeroMode && warFlags != (int)CardGalleryWarPeriod.EarlyWar &&
             warFlags != (int)CardGalleryWarPeriod.MidWar &&
             warFlags != (int)CardGalleryWarPeriod.LateWar)
         {
@@ -247,7 +248,7 @@ public class UI_CardGallery : MonoBehaviour
             yield break;
         }
 
-        if (factionFlags != (int)CardGalleryFaction.Neutral &&
+        if (!bTurnZeroMode && factionFlags != (int)CardGalleryFaction.Neutral &&
             factionFlags != (int)CardGalleryFaction.USSR &&
             factionFlags != (int)CardGalleryFaction.USA)
         {

@@ -662,8 +662,8 @@ public class UI_SettingsMenu : MonoBehaviour, INotifyParentMenu
     public void HandleWindowModeChange()
     {
         m_analyticsManager.SettingChangeEvent("windowed_mode",
-            m_windowedScreenToggle.isOn.ToString(),
-            (!m_windowedScreenToggle.isOn).ToString());
+            (!m_windowedScreenToggle.isOn).ToString(),
+            m_windowedScreenToggle.isOn.ToString());
 
         Screen.SetResolution(Screen.width, Screen.height, !m_windowedScreenToggle.isOn);
     }
