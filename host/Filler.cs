@@ -99,8 +99,8 @@ namespace Host
             }
             if (typeof(UnityEngine.Object).IsAssignableFrom(type))
             {
-                // Set by code at run time: the scene leaves it empty
-                if (f.IsDefined(typeof(HideInInspector), false))
+                // Set by code at run time: the scene leaves it empty; so is a link to another object of the owner's own kind (an override)
+                if (f.IsDefined(typeof(HideInInspector), false) || type.IsAssignableFrom(f.DeclaringType))
                 {
                     return null;
                 }

@@ -12,10 +12,12 @@ namespace Host
             WireOffline(panel, scene);
             WireMenus(panel, scene);
             WireOnline(panel, scene);
+            WireTutorial(panel, scene);
         }
 
         static partial void WireOffline(GameObject panel, ScreenManager.SceneNameRefs scene);
         static partial void WireMenus(GameObject panel, ScreenManager.SceneNameRefs scene);
         static partial void WireOnline(GameObject panel, ScreenManager.SceneNameRefs scene);
+        static partial void WireTutorial(GameObject panel, ScreenManager.SceneNameRefs scene);
     }
 }

@@ -172,6 +172,7 @@ namespace Host
                 BuildPanel(frontEnd, panel.Key, panel.Value, true);
             }
             GameObject profilePopup = Child(frontEnd, "ProfilePopup", typeof(UIP_ProfilePopup));
+            Panels.WireProfilePopup(profilePopup);
             profilePopup.SetActive(false);
 
             // The animated menus: Closed <-> Open on the "IsOpen" parameter
@@ -218,7 +219,8 @@ namespace Host
                     Button(panel, target + "Button", target.ToString(), () => ScreenManager.instance.PushScene(target, scene + "_" + target));
                 }
             }
-            if (scene != ScreenManager.SceneNameRefs.MainMenu)
+            // A panel whose wiring has its own back button (more calls before leaving) keeps it
+            if (scene != ScreenManager.SceneNameRefs.MainMenu && panel.transform.Find("BackButton") == null)
             {
                 Button(panel, "BackButton", "BACK", () => ScreenManager.instance.PopScene(scene + "_Back"));
             }

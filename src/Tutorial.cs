@@ -1,5 +1,11 @@
 // Walks the player through TutorialSteps1. Steps that only script the engine (deck order, setup,
 // dice, AI moves that are not waited for) are passed over; the others are shown one at a time.
+// StartTutorialGame gives the engine those scripted steps and loads the game.
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using UnityEngine;
+
 public class Tutorial
 {
     // hover targets of the country callout prefab, one per callout type CALLOUT_TARGET_USSR..CALLOUT_TARGET_US
@@ -28,6 +34,71 @@ public class Tutorial
 
     private TutorialStep[] m_Steps;
     private int m_CurrentStep;
+
+    // The player is the USA, against the AI as the USSR. The engine takes the set-up and opponent
+    // choices, draws the cards and rolls the dice in the order the steps give.
+    public static void StartTutorialGame()
+    {
+        List<TutorialAIStep> setupSteps = new List<TutorialAIStep>();
+        List<TutorialAIStep> aiSteps = new List<TutorialAIStep>();
+        List<ushort> drawDeckOrder = new List<ushort>();
+        List<byte> dieResults = new List<byte>();
+        foreach (TutorialStep step in TutorialSteps1.m_TutorialSteps)
+        {
+            switch (step.m_StepType)
+            {
+                case TutorialStepType.SetupAction:
+                    setupSteps.Add(step.GetAIStep());
+                    break;
+                case TutorialStepType.OpponentAction:
+                    aiSteps.Add(step.GetAIStep());
+                    break;
+                case TutorialStepType.DrawCardFromDeck:
+                    drawDeckOrder.Add((ushort)step.m_SelectionID);
+                    break;
+                case TutorialStepType.DieRollResult:
+                    // the roller's die; a realignment gives the USSR's die then the USA's
+                    dieResults.Add((byte)step.m_SelectionHint);
+                    if (step.m_SelectionID != 0)
+                    {
+                        dieResults.Add((byte)step.m_SelectionID);
+                    }
+                    break;
+            }
+        }
+
+        GameParameters game = new GameParameters();
+        game.additionalCardFlags = 0;
+        game.scenario = (int)EGameParameterScenario.STANDARD;
+        game.chooseSidesMethod = (int)EChooseSidesMethod.CREATORUSSR;
+        game.additionalInfluence = 0;
+
+        ProfileManager.OfflineProfileEntry profile = GameObject.Find("/ScreenManager").GetComponent<ProfileManager>().GetCurrentProfile();
+
+        AppPlayerData[] appPlayerDataArray = new AppPlayerData[2];
+        appPlayerDataArray[0].name = "AI Player";
+        appPlayerDataArray[0].id = 123;
+        appPlayerDataArray[0].playerType = 2;
+        appPlayerDataArray[0].userAvatars = new ushort[] { 1, 2 };
+        appPlayerDataArray[0].userRatings = new ushort[2];
+        appPlayerDataArray[1].name = profile.name;
+        appPlayerDataArray[1].id = 456;
+        appPlayerDataArray[1].playerType = 0;
+        appPlayerDataArray[1].userAvatars = new ushort[] { (ushort)profile.avatarIndex_USSR, (ushort)profile.avatarIndex_USA };
+        appPlayerDataArray[1].userRatings = new ushort[2];
+
+        // the tutorial is not saved
+        ScreenTransitions.s_shortFilename = String.Empty;
+        ScreenTransitions.s_fullFilename = String.Empty;
+
+        GCHandle gameHandle = GCHandle.Alloc(game, GCHandleType.Pinned);
+        TwilightLib.StartTutorial(gameHandle.AddrOfPinnedObject(), 2, appPlayerDataArray, (uint)new System.Random().Next(),
+                                  setupSteps.Count, setupSteps.ToArray(), aiSteps.Count, aiSteps.ToArray(),
+                                  drawDeckOrder.Count, drawDeckOrder.ToArray(), dieResults.Count, dieResults.ToArray());
+        gameHandle.Free();
+
+        ScreenManager.instance.LoadIntoGameScreen();
+    }
 
     public Tutorial()
     {

@@ -45,4 +45,14 @@ public class TutorialStep
     {
         return (m_StepFlags & WAIT_FOR_AI_ACTION) != 0;
     }
+
+    // the choice the engine makes for a SetupAction or OpponentAction step
+    public TutorialAIStep GetAIStep()
+    {
+        TutorialAIStep aiStep = new TutorialAIStep();
+        aiStep.selectionHint = m_SelectionHint;
+        aiStep.selectionID = (ushort)m_SelectionID;
+        aiStep.data = (uint)m_SelectionData;
+        return aiStep;
+    }
 }

@@ -378,11 +378,13 @@ public class UI_OnlineJoinViewGame : UI_NetworkBase, INotifyParentMenu
         }
         else if (m_gameData.player2ID <= 0)
         {
-            // Player is attempting to join an open game
+            // Player is attempting to join an open game; the reply returns to the lobby or shows the error
+            m_messagePopupTitle.text = "Please Wait";
+            m_messagePopupText.text = "Joining game...";
+            m_messagePopup.SetActive(true);
+            m_messagePopupCancelButton.SetActive(false);
+            m_delayCoroutine = StartCoroutine(ProcessDelayTime(m_minDialogDisplayTime));
             TwilightLib.NetworkJoinGame(m_gameData.gameID);
-
-            // Return to the lobby!
-            ScreenManager.instance.GoToScene(ScreenManager.SceneNameRefs.OnlineLobby, "GameDetails_JoinGame");
         }
         else
         {
@@ -498,6 +500,40 @@ public class UI_OnlineJoinViewGame : UI_NetworkBase, INotifyParentMenu
 
     private void ProcessJoinGameReply(int eventData)
     {
+        m_bProcessCreateGameReply = false;
+        switch ((EJoinGameError)eventData)
+        {
+            case EJoinGameError.NETMSG_JOIN_GAME_PENDING:
+                m_bProcessCreateGameReply = true;
+                m_messagePopupCancelButton.SetActive(true);
+                break;
+
+            case EJoinGameError.NETMSG_JOIN_GAME_SUCCESS:
+                m_messagePopup.SetActive(false);
+                // Return to the lobby!
+                ScreenManager.instance.GoToScene(ScreenManager.SceneNameRefs.OnlineLobby, "GameDetails_JoinGame");
+                break;
+
+            case EJoinGameError.NETMSG_JOIN_GAME_MISSING:
+                ShowJoinError("Joining this game failed.\nThe game no longer exists.");
+                break;
+
+            case EJoinGameError.NETMSG_JOIN_GAME_FULL:
+                ShowJoinError("Joining this game failed.\nThe game is full.");
+                break;
+
+            case EJoinGameError.NETMSG_JOIN_GAME_DISCONNECTED:
+                ShowJoinError("Joining this game failed.\nNetwork connection was lost.");
+                break;
+        }
+    }
+
+    private void ShowJoinError(string text)
+    {
+        m_messagePopupTitle.text = "ERROR";
+        m_messagePopupText.text = text;
+        m_messagePopupCancelButton.SetActive(true);
+        m_messagePopup.SetActive(true);
     }
 
     private IEnumerator ProcessDelayTime(float totalDelayTime)

@@ -531,16 +531,26 @@ static void BotPlay(void)
     }
 }
 
-/* The bot joins the local user's open games, accepts invitations and takes quick-match requests. */
+/* The bot joins the local user's open games, accepts invitations and takes quick-match requests;
+   it keeps one open game of its own for others to join, and launches it once someone has joined. */
 static void BotAnswer(void)
 {
     User* bot = UserByID(BOT_ID);
+    int hosting = 0;
     for (int i = 0; i < MAX_GAMES; i++)
     {
         Game* g = &m_games[i];
         if (g->id == 0)
             continue;
         g->age++;
+        if (g->state == GS_STAGING && g->player[0] == BOT_ID)
+        {
+            if (g->player[1] != 0 && g->pstate[1] == US_READY)
+                Launch(g);
+            else
+                hosting = 1;
+            continue;
+        }
         if (g->matchmaking)
         {
             if (time(NULL) > g->expires)
@@ -571,6 +581,16 @@ static void BotAnswer(void)
                 Push(EVT_UPDATED_GAME_LIST, (int)g->id);
             }
         }
+    }
+    Game* open = hosting ? NULL : NewGame();
+    if (open != NULL)
+    {
+        open->state = GS_STAGING;
+        open->params.scenario = SCEN_STANDARD;
+        open->params.chooseSidesMethod = NET_RANDOM;
+        open->startTimer = 3 * 24 * 60 * 60;
+        open->player[0] = BOT_ID;
+        open->pstate[0] = US_READY;
     }
 }
 

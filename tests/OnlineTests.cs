@@ -1,0 +1,361 @@
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    // Online play on the server stand-in (seed account demo@example.com / demo, bot user "Bot").
+    // The stand-in's store lives as long as the process, so each test finds its own games by id.
+    public class OnlineTests
+    {
+        private const string k_lobbyGames = "/FrontEnd/OnlineLobby/GameList/Games/Content";
+        // Frames the bot waits before it joins an open game or takes a quick-match request
+        private const int k_botFrames = 130;
+
+        private static GameHost LogIn(string dataFolder = null)
+        {
+            GameHost host = (dataFolder == null) ? TestHost.Start(new StringWriter()) : Start(dataFolder);
+            host.Execute("click /FrontEnd/MainMenu/LoginButton");
+            host.Execute("type /FrontEnd/Login/Email demo@example.com");
+            host.Execute("type /FrontEnd/Login/Password demo");
+            host.Execute("click /FrontEnd/Login/LoginButton");
+            host.Execute("frames 3");
+            return host;
+        }
+
+        private static GameHost Start(string dataFolder)
+        {
+            EngineHost.Reset();
+            GameHost host = new GameHost(new StringWriter());
+            host.Start(dataFolder);
+            host.Frames(TestHost.k_startFrames);
+            return host;
+        }
+
+        // The lobby slot whose id text contains text, as a path for the host's commands
+        private static string Slot(string listPath, string text)
+        {
+            GameObject list = GameObject.Find(listPath);
+            for (int i = 0; list != null && i < list.transform.childCount; ++i)
+            {
+                Transform slot = list.transform.GetChild(i);
+                if (slot.Find("gameIDText").GetComponent<Text>().text.Contains(text))
+                {
+                    // Give the slot a unique name so the path finds this one
+                    slot.name = "Slot" + i;
+                    return listPath + "/" + slot.name;
+                }
+            }
+            return null;
+        }
+
+        private static int NewestGameID()
+        {
+            int id = 0;
+            foreach (ShortSaveStruct s in Network.GetActiveGameList())
+            {
+                id = Math.Max(id, s.gameID);
+            }
+            return id;
+        }
+
+        private static string Text(string path)
+        {
+            return GameObject.Find(path).GetComponent<Text>().text;
+        }
+
+        // F5: empty fields refused with their message, help and e-mail popups, connecting screen -> lobby,
+        // credentials remembered for the next start
+        [Fact]
+        public void LogInWithRememberedCredentials()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "h6-tests-" + Guid.NewGuid().ToString("N"));
+            GameHost host = Start(data);
+            host.Execute("click /FrontEnd/MainMenu/LoginButton");
+            host.Execute("click /FrontEnd/Login/LoginButton");
+            Assert.Equal("Please enter a valid e-mail address.", Text("/FrontEnd/Login/ConnectionPopup/Message"));
+            host.Execute("click /FrontEnd/Login/ConnectionPopup/BackButton");
+            host.Execute("type /FrontEnd/Login/Email demo@example.com");
+            host.Execute("click /FrontEnd/Login/LoginButton");
+            Assert.Equal("Please enter a password.", Text("/FrontEnd/Login/ConnectionPopup/Message"));
+            host.Execute("click /FrontEnd/Login/ConnectionPopup/BackButton");
+
+            host.Execute("click /FrontEnd/Login/HelpButton");
+            Assert.NotNull(GameObject.Find("/FrontEnd/Login/HelpPopup"));
+            host.Execute("click /FrontEnd/Login/HelpPopup/CloseButton");
+            Assert.Null(GameObject.Find("/FrontEnd/Login/HelpPopup"));
+            host.Execute("click /FrontEnd/Login/EmailButton");
+            Assert.NotNull(GameObject.Find("/FrontEnd/Login/EmailPopup"));
+
+            host.Execute("type /FrontEnd/Login/Password demo");
+            host.Execute("click /FrontEnd/Login/RememberPassword");
+            host.Execute("click /FrontEnd/Login/LoginButton");
+            Assert.NotNull(GameObject.Find("/FrontEnd/ConnectingScreen"));
+            host.Execute("frames 3");
+            Assert.Equal("Demo", Text("/FrontEnd/OnlineLobby/userNameLabel"));
+            Assert.Equal("1500", Text("/FrontEnd/OnlineLobby/userRatingLabel"));
+            // The program is closed and started again
+            Application.Quit();
+
+            host = Start(data);
+            host.Execute("click /FrontEnd/MainMenu/LoginButton");
+            Assert.Contains("Email <demo@example.com>", host.Dump("/FrontEnd/Login"));
+            Assert.Contains("Password <demo>", host.Dump("/FrontEnd/Login"));
+            Assert.Contains("RememberPassword [x]", host.Dump("/FrontEnd/Login"));
+        }
+
+        // F5: a wrong password is refused: back on the login screen, not connected
+        [Fact]
+        public void WrongPasswordIsRefused()
+        {
+            GameHost host = TestHost.Start(new StringWriter());
+            host.Execute("click /FrontEnd/MainMenu/LoginButton");
+            host.Execute("type /FrontEnd/Login/Email demo@example.com");
+            host.Execute("type /FrontEnd/Login/Password wrong");
+            host.Execute("click /FrontEnd/Login/LoginButton");
+            host.Execute("frames 3");
+
+            Assert.NotNull(GameObject.Find("/FrontEnd/Login"));
+            Assert.Null(GameObject.Find("/FrontEnd/OnlineLobby"));
+            Assert.False(Network.m_Network.m_bConnectedToServer);
+            Assert.Equal(0u, Network.NetworkGetLocalID());
+        }
+
+        // O7 + O1 + O2: create a game (locked content shown locked), the lobby lists it with its count,
+        // the bot joins, the host launches it
+        [Fact]
+        public void CreateGameBotJoinsAndLaunch()
+        {
+            GameHost host = LogIn();
+            host.Execute("click /FrontEnd/OnlineLobby/OnlineCreateGameButton");
+            string create = host.Dump("/FrontEnd/OnlineCreateGame");
+            Assert.Contains("TurnZero [ ] (disabled)", create);
+            Assert.Contains("promoPackOne [ ] (disabled)", create);
+            host.Execute("click /FrontEnd/OnlineCreateGame/RandomSides");
+            host.Execute("click /FrontEnd/OnlineCreateGame/CreateGameButton");
+            host.Execute("frames 3");
+
+            int id = NewestGameID();
+            string slot = Slot(k_lobbyGames, "#" + id + ")");
+            Assert.Equal("(#" + id + ") - WAITING FOR PLAYER", Text(slot + "/gameIDText"));
+            Assert.Equal(Network.GetActiveGameList().Count.ToString(), Text("/FrontEnd/OnlineLobby/Tabs/ActiveGamesTab/Count/Text"));
+
+            host.Execute("frames " + k_botFrames);
+            slot = Slot(k_lobbyGames, "#" + id + ")");
+            Assert.Equal("(#" + id + ") - LAUNCH GAME!", Text(slot + "/gameIDText"));
+            host.Execute("click " + slot);
+            host.Execute("frames 2");
+            slot = Slot(k_lobbyGames, "#" + id + ")");
+            Assert.Equal("(#" + id + ")", Text(slot + "/gameIDText"));
+            Assert.Equal((int)UIP_GameSlot.ENetworkGameState.E_GAMESTATE_PLAYING, Network.GetActiveGameList().Find(s => s.gameID == id).gameState);
+        }
+
+        // O3: deleting your own open game asks first, then removes it
+        [Fact]
+        public void DeleteOwnGameAfterConfirmation()
+        {
+            GameHost host = LogIn();
+            host.Execute("click /FrontEnd/OnlineLobby/OnlineCreateGameButton");
+            host.Execute("click /FrontEnd/OnlineCreateGame/CreateGameButton");
+            host.Execute("frames 3");
+            int id = NewestGameID();
+
+            host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")") + "/DeleteButton");
+            Assert.Equal("Do you want to delete this game?", Text("/FrontEnd/OnlineLobby/ConfirmPopup/Text"));
+            Assert.NotNull(GameObject.Find(Slot(k_lobbyGames, "#" + id + ")") + "/deleteOverlay"));
+            host.Execute("click /FrontEnd/OnlineLobby/ConfirmPopup/ConfirmButton");
+            host.Execute("frames 2");
+
+            Assert.Null(Slot(k_lobbyGames, "#" + id + ")"));
+            Assert.DoesNotContain(Network.GetActiveGameList(), s => s.gameID == id);
+        }
+
+        // O4 + O5: the bot's open game is listed, its details opened and joined; the bot launches it
+        [Fact]
+        public void FindGameAndJoinIt()
+        {
+            GameHost host = LogIn();
+            host.Execute("click /FrontEnd/OnlineLobby/OnlineFindGameButton");
+            host.Execute("frames 2");
+            string slot = Slot("/FrontEnd/OnlineFindGame/contentContainer", "JOIN GAME");
+            Assert.Equal("Bot", Text(slot + "/USA/playerText"));
+            string id = Text(slot + "/gameIDText").Split(')')[0].Substring(2);
+
+            host.Execute("click " + slot);
+            Assert.Equal("Random Sides", Text("/FrontEnd/ViewAndJoinGame/SidesLabel"));
+            Assert.Equal("Bot", Text("/FrontEnd/ViewAndJoinGame/Player1/Text"));
+            host.Execute("click /FrontEnd/ViewAndJoinGame/RightButton");
+            host.Execute("frames 3");
+
+            Assert.NotNull(GameObject.Find("/FrontEnd/OnlineLobby"));
+            Assert.Equal("(#" + id + ")", Text(Slot(k_lobbyGames, "#" + id + ")") + "/gameIDText"));
+        }
+
+        // O4: a join the server refuses shows its error (the seat was taken meanwhile) and stays on the details
+        [Fact]
+        public void JoinErrorIsShown()
+        {
+            GameHost host = LogIn();
+            host.Execute("click /FrontEnd/OnlineLobby/OnlineFindGameButton");
+            host.Execute("frames 2");
+            string slot = Slot("/FrontEnd/OnlineFindGame/contentContainer", "JOIN GAME");
+            int id = int.Parse(Text(slot + "/gameIDText").Split(')')[0].Substring(2));
+            // The game is taken and started while the list is on screen
+            TwilightLib.NetworkJoinGame(id);
+            host.Execute("frames 1");
+            host.Execute("click " + slot);
+
+            host.Execute("click /FrontEnd/ViewAndJoinGame/RightButton");
+            host.Execute("frames 2");
+            Assert.Equal("ERROR", Text("/FrontEnd/ViewAndJoinGame/MessagePopup/Title"));
+            Assert.Equal("Joining this game failed.\nThe game no longer exists.", Text("/FrontEnd/ViewAndJoinGame/MessagePopup/Text"));
+            Assert.NotNull(GameObject.Find("/FrontEnd/ViewAndJoinGame"));
+        }
+
+        // O6: a quick-match request is listed, then matched with the bot; its options are kept
+        [Fact]
+        public void QuickMatchIsMatchedWithBot()
+        {
+            GameHost host = LogIn();
+            host.Execute("click /FrontEnd/OnlineLobby/QuickMatchButton");
+            host.Execute("click /FrontEnd/QuickMatch/Sides/USSR");
+            host.Execute("click /FrontEnd/QuickMatch/RankingButton");
+            Assert.Equal("+/- 100", Text("/FrontEnd/QuickMatch/RankingValue"));
+            Assert.Contains("TurnZero [ ] (disabled)", host.Dump("/FrontEnd/QuickMatch"));
+            host.Execute("click /FrontEnd/QuickMatch/QuickMatchButton");
+            host.Execute("frames 3");
+
+            Assert.NotNull(Slot(k_lobbyGames, "QUICK MATCH REQUEST"));
+            Assert.Equal(100, PlayerPrefs.GetInt("matchmaking_RatingSpread"));
+            int id = Network.GetMatchmakingGameList()[0].gameID;
+            host.Execute("frames " + k_botFrames);
+            Assert.Null(Slot(k_lobbyGames, "QUICK MATCH REQUEST"));
+            ShortSaveStruct game = Network.GetActiveGameList().Find(s => s.gameID == id);
+            Assert.Equal("Bot", game.player2Name);
+            Assert.Equal(ShortSaveStruct.PLAYER_SIDE_USSR, game.player1Side);
+            Assert.Equal("(#" + id + ")", Text(Slot(k_lobbyGames, "#" + id + ")") + "/gameIDText"));
+        }
+
+        // O8: an unknown user name is refused; a friend is added, viewed in the profile popup and removed
+        [Fact]
+        public void FriendsAddViewAndRemove()
+        {
+            GameHost host = LogIn();
+            host.Execute("click /FrontEnd/OnlineLobby/FriendsListButton");
+            host.Execute("click /FrontEnd/FriendsList/AddFriendButton");
+            host.Execute("type /FrontEnd/FriendsList/AddFriendPopup/UserName Nobody");
+            host.Execute("click /FrontEnd/FriendsList/AddFriendPopup/OkButton");
+            host.Execute("frames 2");
+            Assert.Equal("User \"Nobody\" not found.", Text("/FrontEnd/FriendsList/MessagePopup/Text"));
+            host.Execute("click /FrontEnd/FriendsList/MessagePopup/OkButton");
+
+            host.Execute("click /FrontEnd/FriendsList/AddFriendButton");
+            host.Execute("type /FrontEnd/FriendsList/AddFriendPopup/UserName Bot");
+            host.Execute("click /FrontEnd/FriendsList/AddFriendPopup/OkButton");
+            host.Execute("frames 2");
+            Assert.Equal("Successfully added \"Bot\" as a friend.", Text("/FrontEnd/FriendsList/MessagePopup/Text"));
+            host.Execute("click /FrontEnd/FriendsList/MessagePopup/OkButton");
+            Assert.Equal("Bot", Text("/FrontEnd/FriendsList/Friends/Content/FriendSlot(Clone)/displayNameText"));
+
+            host.Execute("click /FrontEnd/FriendsList/Friends/Content/FriendSlot(Clone)");
+            host.Execute("frames 2");
+            Assert.Equal("Bot", Text("/FrontEnd/ProfilePopup/displayNameLabel"));
+            Assert.Equal("1500", Text("/FrontEnd/ProfilePopup/stdRatingNumLabel"));
+            host.Execute("click /FrontEnd/ProfilePopup/CloseButton");
+
+            host.Execute("click /FrontEnd/FriendsList/RemoveFriendButton");
+            host.Execute("click /FrontEnd/FriendsList/ConfirmPopup/ConfirmButton");
+            host.Execute("frames 2");
+            Assert.Equal("Successfully removed friend.", Text("/FrontEnd/FriendsList/MessagePopup/Text"));
+            Assert.Empty(Network.GetFriendsList());
+        }
+
+        // O7: a friend dragged onto the open seat is invited; seats swap; the bot accepts the invitation
+        [Fact]
+        public void InviteFriendByDragAndSwapSeats()
+        {
+            GameHost host = LogIn();
+            if (Network.GetFriendsList().Count == 0)
+            {
+                TwilightLib.NetworkAddFriendFromUsername("Bot");
+                host.Execute("frames 1");
+            }
+            host.Execute("click /FrontEnd/OnlineLobby/OnlineCreateGameButton");
+            host.Execute("drag /FrontEnd/OnlineCreateGame/Friends/Content/FriendSlot(Clone) /FrontEnd/OnlineCreateGame/Player2");
+            Assert.Equal("Bot", Text("/FrontEnd/OnlineCreateGame/Player2"));
+            Assert.NotNull(GameObject.Find("/FrontEnd/OnlineCreateGame/ClearInviteButton"));
+            host.Execute("click /FrontEnd/OnlineCreateGame/SwapSeats");
+            Assert.Equal("Bot", Text("/FrontEnd/OnlineCreateGame/Player1"));
+            Assert.Equal("Demo", Text("/FrontEnd/OnlineCreateGame/Player2"));
+            host.Execute("click /FrontEnd/OnlineCreateGame/CreateGameButton");
+            host.Execute("frames 3");
+
+            int id = NewestGameID();
+            ShortSaveStruct game = Network.GetActiveGameList().Find(s => s.gameID == id);
+            Assert.Equal(1, game.player2ID);
+            // Standard sides with the seats swapped: the host plays the USSR
+            Assert.Equal(ShortSaveStruct.PLAYER_SIDE_USSR, game.player1Side);
+            Assert.Equal("(#" + id + ") - LAUNCH GAME!", Text(Slot(k_lobbyGames, "#" + id + ")") + "/gameIDText"));
+        }
+
+        // O9: avatars chosen while online go to the server
+        [Fact]
+        public void AvatarChoiceSentOnline()
+        {
+            GameHost host = LogIn();
+            host.Execute("click /FrontEnd/OnlineLobby/AvatarSelectButton");
+            host.Execute("frames 2");
+            GameObject.Find("/FrontEnd/AvatarSelect/ScrollView/Content").transform.GetChild(4).GetComponent<Toggle>().isOn = true;
+            host.Execute("click /FrontEnd/AvatarSelect/BackButton");
+            host.Execute("frames 2");
+
+            NetworkPlayerProfileInfo profile;
+            Network.GetLocalPlayerProfileInfo(out profile);
+            Assert.Equal(5, (int)profile.userAvatar0);
+            Assert.NotNull(GameObject.Find("/FrontEnd/OnlineLobby"));
+        }
+
+        // O1: the lobby's chat tab shows the chat and posts a typed message
+        [Fact]
+        public void LobbyChat()
+        {
+            GameHost host = LogIn();
+            host.Execute("click /FrontEnd/OnlineLobby/Tabs/ChatTab");
+            Assert.Null(GameObject.Find("/FrontEnd/OnlineLobby/GameList"));
+            host.Execute("type /FrontEnd/OnlineLobby/Chat/Input Hello from the test");
+            host.Execute("click /FrontEnd/OnlineLobby/Chat/SendButton");
+            host.Execute("frames 1");
+            Assert.Contains("Demo:</color> Hello from the test", Text("/FrontEnd/OnlineLobby/Chat/Text"));
+        }
+
+        // O2 + O10: a launched game is resumed from the lobby onto the board; chat is posted in the game
+        // and the opponent's profile opens from the avatar
+        [Fact]
+        public void ResumeGameChatAndOpponentProfile()
+        {
+            GameHost host = LogIn();
+            host.Execute("click /FrontEnd/OnlineLobby/OnlineCreateGameButton");
+            host.Execute("click /FrontEnd/OnlineCreateGame/CreateGameButton");
+            host.Execute("frames " + (k_botFrames + 3));
+            int id = NewestGameID();
+            host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")"));
+            host.Execute("frames 2");
+            host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")"));
+            host.Execute("frames 60");
+            Assert.Equal((uint)id, TwilightLib.GetCurrentGameID());
+
+            host.Execute("type /TwilightStruggle/Popup_Chat/Input Good luck");
+            host.Execute("click /TwilightStruggle/Popup_Chat/SendButton");
+            Assert.Contains("Demo:</color> Good luck", Text("/TwilightStruggle/Popup_Chat/Text"));
+            Assert.Equal((uint)1, TwilightLib.NetworkGetLastChatMessageIndex((uint)id));
+
+            string opponent = (Text("/uGui_HUD/HUD_Upper/Player_L/PlayerNameText") == "Bot") ? "Player_L" : "Player_R";
+            host.Execute("click /uGui_HUD/HUD_Upper/" + opponent + "/Avatar");
+            host.Execute("frames 2");
+            Assert.Equal("Bot", Text("/uGui_HUD/ProfilePopup/displayNameLabel"));
+        }
+    }
+}
