@@ -34,8 +34,8 @@ public class AvatarButton : Avatar_UI
         {
             if (!m_manager.IsAvatarAvailable((uint)GetIndex(), bIsFactionUSA))
             {
-                m_lockImageUSSR.SetActive(bIsFactionUSA);
-                m_lockImageUSA.SetActive(!bIsFactionUSA);
+                m_lockImageUSSR.SetActive(!bIsFactionUSA);
+                m_lockImageUSA.SetActive(bIsFactionUSA);
                 m_avatarButton.interactable = false;
             }
             else

@@ -523,7 +523,7 @@ public class UI_OfflineCreateGame : MonoBehaviour
         }
         else if (m_ChooseSidesMethod == 0)
         {
-            playerSide = (m_PlayerLType == 0) ? "USSR" : "USA";
+            playerSide = (m_PlayerLType == 0) ? "USA" : "USSR";
         }
         else if (m_ChooseSidesMethod == 1)
         {
