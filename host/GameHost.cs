@@ -61,10 +61,15 @@ namespace Host
                     break;
                 case "drag":
                     {
-                        string[] paths = arg.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                        if (paths.Length == 2)
+                        // The first path is the longest start of the line that names an active object (names may hold spaces)
+                        int split = arg.LastIndexOf(" /");
+                        while (split > 0 && GameObject.Find(arg.Substring(0, split)) == null)
                         {
-                            Drag(paths[0], paths[1]);
+                            split = arg.LastIndexOf(" /", split - 1);
+                        }
+                        if (split > 0)
+                        {
+                            Drag(arg.Substring(0, split), arg.Substring(split + 1).Trim());
                         }
                         else
                         {
@@ -198,11 +203,11 @@ namespace Host
             field.onEndEdit.Invoke(text);
         }
 
+        // The target may show only once the drag has begun (an action banner): frames run until it is active
         public void Drag(string fromPath, string toPath)
         {
             GameObject from = Find(fromPath);
-            GameObject to = Find(toPath);
-            if (from == null || to == null)
+            if (from == null)
             {
                 return;
             }
@@ -212,14 +217,27 @@ namespace Host
             {
                 h.OnBeginDrag(data);
             }
+            GameObject to = GameObject.Find(toPath);
+            for (int i = 0; i < 30 && to == null; ++i)
+            {
+                Frames(1);
+                to = GameObject.Find(toPath);
+            }
+            if (to == null)
+            {
+                m_out.WriteLine("no active object " + toPath);
+            }
+            data.pointerEnter = to;
             foreach (IDragHandler h in from.GetComponents<IDragHandler>())
             {
                 h.OnDrag(data);
             }
-            data.pointerEnter = to;
-            foreach (IDropHandler h in to.GetComponents<IDropHandler>())
+            if (to != null)
             {
-                h.OnDrop(data);
+                foreach (IDropHandler h in to.GetComponents<IDropHandler>())
+                {
+                    h.OnDrop(data);
+                }
             }
             foreach (IEndDragHandler h in from.GetComponents<IEndDragHandler>())
             {

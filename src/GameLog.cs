@@ -643,6 +643,7 @@ public class GameLog : MonoBehaviour
         }
 
         if (modified == true) {
+            Directory.CreateDirectory(baseFolder);
             File.Create (fileName).Close();
 
             int num_entries = m_logItemList.Count;

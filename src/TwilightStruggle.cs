@@ -2057,7 +2057,7 @@ public class TwilightStruggle : MonoBehaviour {
                 }
 
                 // Send up new game user flags if defined
-                if (m_EventsRemainingToProcess == 0 && !m_PopupManager.BlockGameUpdate())
+                if (m_EventsRemainingToProcess == 0 && !m_PopupManager.BlockGameUpdate() && m_hGameEvents.IsAllocated)
                 {
                     m_hGameEvents.Free();
                     m_EventBuffer = IntPtr.Zero;

@@ -139,6 +139,32 @@ int OnMap(int c)
 
 static int InRegion(int c, int mask) { return (mask >> g_Countries[c].region) & 1; }
 
+#define WEST_MASK ((1 << REG_WESTERN_EUROPE) | (1 << REG_EUROPE))
+#define EAST_MASK ((1 << REG_EASTERN_EUROPE) | (1 << REG_EUROPE))
+
+/* a country an event's placement may still go to */
+static int CanEventPlace(int k, int side)
+{
+    return OnMap(k) && InRegion(k, g.placeMask) && (!g.placeMax || g.placed[k] < g.placeMax) && !(g.placeNoOpp && Controls(k, 1 - side));
+}
+
+/* an event places count Influence in the region mask, at most most per country (0: any); 0 when there is no room */
+static int StartEventPlace(int side, int c, int count, int mask, int most, int noOpp)
+{
+    int room = 0;
+    g.placeSide = side; g.placeMask = mask; g.placeCard = c; g.placeMax = most; g.placeNoOpp = noOpp;
+    memset(g.placed, 0, sizeof(g.placed));
+    for (int k = 3; k < NUMCOUNTRIES; k++)
+        if (CanEventPlace(k, side))
+            room += most ? most : count;
+    g.placeLeft = count < room ? count : room;
+    if (g.placeLeft <= 0)
+        return 0;
+    g.ctx = CTX_PLACE;
+    g.decider = side;
+    return 1;
+}
+
 static int AdjacentTo(int c, int other)
 {
     for (int i = 0; i < 7; i++)
@@ -664,6 +690,7 @@ void ContinueFlow(void)
         }
         g.setupStep++;
         g.placeCard = 0;
+        g.placeMax = g.placeNoOpp = 0;
         g.ctx = CTX_PLACE;
         g.decider = g.placeSide;
         return;
@@ -719,6 +746,20 @@ void ContinueFlow(void)
 void CardDone(void)
 {
     int c = g.card;
+    if (c && g.oppEvent == 2)
+    {
+        /* the opponent's event was played first: the card goes back to be played for its ops */
+        g.oppEvent = 3;
+        g.cardAsEvent = 0;
+        Evi(EV_PopResolveCard, 1, CARD_ID_BASE + c);
+        MoveCard(c, HandLoc(g.cardSide), 1, 0);
+        g.ctx = CTX_CARD;
+        g.decider = g.cardSide;
+        return;
+    }
+    if (g.oppEvent == 3)
+        g.cardAsEvent = 1;
+    g.oppEvent = 0;
     if (c)
     {
         Evi(EV_PopResolveCard, 1, CARD_ID_BASE + c);
@@ -955,6 +996,30 @@ void PlayEvent(int side, int c)
         g.ctx = CTX_DEFCON;
         g.decider = side;
         return;
+    case 23: case 14:                                   /* Marshall Plan / COMECON: 1 Influence each where the opponent has no control */
+        if (StartEventPlace(g_Cards[c].faction - 1, c, c == 23 ? 7 : 4, c == 23 ? WEST_MASK : EAST_MASK, 1, 1))
+            return;
+        break;
+    case 8: case 12:                                    /* Fidel / Romanian Abdication: the US is removed, the USSR takes control */
+    {
+        int k = c == 8 ? CTRY_CUBA : CTRY_ROMANIA;
+        AddInf(k, 1, -g.inf[k][1], CARD_ID_BASE + c);
+        if (g.inf[k][0] < g_Countries[k].stability)
+            AddInf(k, 0, g_Countries[k].stability - g.inf[k][0], CARD_ID_BASE + c);
+        break;
+    }
+    case 25:                                            /* Containment: US cards get 1 more Ops for the turn */
+        PutInPlay(c, 1, 2, 0);
+        break;
+    case 22:                                            /* Independent Reds: the US matches the USSR in one country */
+        for (int k = CTRY_CZECHOSLOVAKIA; k <= CTRY_BULGARIA; k++)
+            if (g.inf[k][0] > g.inf[k][1])
+            {
+                g.ctx = CTX_MATCH;
+                g.decider = 1;
+                return;
+            }
+        break;
     case 16:                                            /* Warsaw Pact: choose an effect */
         g.ctx = CTX_EFFECT;
         g.decider = side;
@@ -1102,29 +1167,33 @@ int BuildOptions(GameOption* o, char* prompt, int promptSize)
     case CTX_PLACE:
         snprintf(prompt, promptSize, "Place %d Influence", g.placeLeft);
         for (int k = 3; k < NUMCOUNTRIES; k++)
-            if (OnMap(k) && (g.placeMask ? InRegion(k, g.placeMask) : g.inf[k][side] > 0))
+            if (OnMap(k) && (g.placeMask ? InRegion(k, g.placeMask) : g.inf[k][side] > 0) && (!g.placeCard || CanEventPlace(k, side)))
                 n = Opt(o, n, H_PLACE_INFLUENCE_COUNTRY, k, 0, "Place Influence in %s", g_Countries[k].name);
         break;
+    case CTX_MATCH:
+        snprintf(prompt, promptSize, "%s: match the USSR Influence", g_Cards[c].name);
+        for (int k = CTRY_CZECHOSLOVAKIA; k <= CTRY_BULGARIA; k++)
+            if (g.inf[k][0] > g.inf[k][1])
+                n = Opt(o, n, H_MATCH_INFLUENCE_COUNTRY, k, 0, "Match Influence in %s", g_Countries[k].name);
+        break;
     case CTX_HEADLINE:
-        if (!c)
-        {
-            snprintf(prompt, promptSize, "Select a Headline card");
-            for (int k = 1; k < NUMCARDS; k++)
-                if (g.loc[k] == HandLoc(side) && k != CARD_CHINA)
-                    n = Opt(o, n, H_PLAY_EVENT_CARD, CARD_ID_BASE + k, 0, "Headline %s", g_Cards[k].name);
-        }
-        else
-        {
-            snprintf(prompt, promptSize, "Headline %s", g_Cards[c].name);
-            n = Opt(o, n, H_SELECT_HEADLINE_EVENT, CARD_ID_BASE + c, 0, "Headline");
-            n = Opt(o, n, H_CANCEL, 0, 0, "Cancel");
-        }
+        /* one step: the card dropped on the headline banner */
+        snprintf(prompt, promptSize, "Select a Headline card");
+        for (int k = 1; k < NUMCARDS; k++)
+            if (g.loc[k] == HandLoc(side) && k != CARD_CHINA)
+                n = Opt(o, n, H_SELECT_HEADLINE_EVENT, CARD_ID_BASE + k, 0, "Headline %s", g_Cards[k].name);
         break;
     case CTX_CARD:
+        if (g.oppEvent == 3)
+        {
+            snprintf(prompt, promptSize, "Play %s for its Operations", g_Cards[c].name);
+            n = Opt(o, n, H_PLAY_EVENT_CARD_REVEALED, CARD_ID_BASE + c, 0, "Play %s", g_Cards[c].name);
+            break;
+        }
         snprintf(prompt, promptSize, "Select a card to play");
         for (int k = 1; k < NUMCARDS; k++)
             if (g.loc[k] == HandLoc(side) && (k != CARD_CHINA || g.chinaFaceUp))
-                n = Opt(o, n, H_PLAY_EVENT_CARD, CARD_ID_BASE + k, 0, "Play %s", g_Cards[k].name);
+                n = Opt(o, n, IsScoring(k) ? H_PLAY_SCORING_CARD : H_PLAY_EVENT_CARD, CARD_ID_BASE + k, 0, "Play %s", g_Cards[k].name);
         for (int i = 0; i < g.inPlayCount; i++)
             if (g.inPlay[i].ability && g.inPlay[i].owner == side && !g.noradUsed)
                 n = Opt(o, n, H_USE_ABILITY, g.inPlay[i].ability, 0, "%s: add 1 Influence", g_Cards[g.inPlay[i].card].name);
@@ -1144,6 +1213,8 @@ int BuildOptions(GameOption* o, char* prompt, int promptSize)
                 n = Opt(o, n, H_SELECT_SPACE_RACE, CARD_ID_BASE + c, 0, "Space Race");
             if (CanEvent(side, c))
                 n = Opt(o, n, H_SELECT_PLAY_EVENT, CARD_ID_BASE + c, 0, "Play Event");
+            else if (g_Cards[c].faction == 2 - side && g.oppEvent != 3)
+                n = Opt(o, n, H_SELECT_RESOLVE_OPPONENT_EVENT, CARD_ID_BASE + c, 0, "Opponent's Event first");
         }
         n = Opt(o, n, H_CANCEL, 0, 0, "Cancel");
         break;
@@ -1190,7 +1261,7 @@ int BuildOptions(GameOption* o, char* prompt, int promptSize)
         snprintf(prompt, promptSize, "Choose Effect");
         n = Opt(o, n, H_SPECIAL_CARD_INTERFACE, CARD_ID_BASE + c, 0, "%s", g_Cards[c].name);
         n = Opt(o, n, H_CHOOSE_EFFECT, 0, 0, "Remove all US Influence from 4 countries");
-        n = Opt(o, n, H_CHOOSE_EFFECT, 1, 0, "Add 5 USSR Influence in Eastern Europe");
+        n = Opt(o, n, H_CHOOSE_EFFECT, 0, 1, "Add 5 USSR Influence in Eastern Europe");
         break;
     case CTX_REGION:
         snprintf(prompt, promptSize, "Select a Region");
@@ -1237,6 +1308,18 @@ int BuildOptions(GameOption* o, char* prompt, int promptSize)
     return n;
 }
 
+/* the card's ops are used: the opponent's event follows when it is due */
+static void OpsDone(void)
+{
+    if (g.oppEvent == 1)
+    {
+        g.oppEvent = 0;
+        PlayEvent(1 - g.cardSide, g.card);
+        return;
+    }
+    CardDone();
+}
+
 /* apply option o (chosen by the deciding side) */
 static void Apply(const GameOption* o, uint32_t data)
 {
@@ -1276,7 +1359,13 @@ static void Apply(const GameOption* o, uint32_t data)
     }
     case CTX_PLACE:
         AddInf(id, side, 1, g.placeCard ? CARD_ID_BASE + g.placeCard : 0);
-        if (--g.placeLeft <= 0)
+        g.placed[id]++;
+        if (--g.placeLeft <= 0 && g.placeCard)
+        {
+            g.placeCard = 0;
+            break;      /* the event is finished */
+        }
+        if (g.placeLeft <= 0)
         {
             g.ctx = CTX_NONE;
             g.decider = -1;
@@ -1284,20 +1373,13 @@ static void Apply(const GameOption* o, uint32_t data)
         }
         return;
     case CTX_HEADLINE:
-        if (!g.card)
-            g.card = c;
-        else if (h == H_CANCEL)
-            g.card = 0;
-        else
-        {
-            g.headline[side] = g.card;
-            MoveCard(g.card, side == 0 ? LOC_USSRHEADLINE : LOC_USAHEADLINE, 0, side == 0 ? 0 : 0);
-            Evi(EV_SetHeadlineCardRevealed, 2, SideID(side), 0);
-            g.card = 0;
-            g.ctx = CTX_NONE;
-            g.decider = -1;
-            g.pendingContinue = 1;
-        }
+        g.headline[side] = c;
+        MoveCard(c, side == 0 ? LOC_USSRHEADLINE : LOC_USAHEADLINE, 0, side == 0 ? 0 : 0);
+        Evi(EV_SetHeadlineCardRevealed, 2, SideID(side), 0);
+        g.card = 0;
+        g.ctx = CTX_NONE;
+        g.decider = -1;
+        g.pendingContinue = 1;
         return;
     case CTX_CARD:
         if (h == H_NONE)
@@ -1316,24 +1398,36 @@ static void Apply(const GameOption* o, uint32_t data)
         g.card = c;
         g.cardSide = side;
         g.ctx = CTX_CARDACTION;
-        return;
+        if (h != H_PLAY_SCORING_CARD)
+            return;
+        /* a scoring card is played at once */
+        /* fall through */
     case CTX_CARDACTION:
         if (h == H_CANCEL)
         {
-            g.card = 0;
+            if (g.oppEvent != 3)
+                g.card = 0;
             g.ctx = CTX_CARD;
             return;
         }
         g.cardFrom = g.loc[g.card];
         MoveCard(g.card, LOC_NONE, 0, (side != SeatSide(g.localSeat) ? ANIM_OPPONENT_CARD : 0) | ANIM_ANNOUNCE_PLAY);
         Evi(EV_PushResolveCard, 1, CARD_ID_BASE + g.card);
-        g.ops = CardOps(g.card);
+        g.ops = CardOps(g.card) + (side == 1 && InPlayCard(25) && CardOps(g.card) < 4 ? 1 : 0);   /* Containment */
         g.opsUsed = 0;
         if (h == H_PLAY_SCORING_CARD || h == H_SELECT_PLAY_EVENT)
         {
             PlayEvent(side, g.card);
             return;
         }
+        if (h == H_SELECT_RESOLVE_OPPONENT_EVENT)
+        {
+            g.oppEvent = 2;
+            PlayEvent(1 - side, g.card);
+            return;
+        }
+        if (g.oppEvent == 0 && h != H_SELECT_SPACE_RACE && g_Cards[g.card].faction == 2 - side)
+            g.oppEvent = 1;
         Log(LOG_BeginOps, SideID(side), g.ops, h == H_SELECT_OPERATIONS_INFLUENCE ? 0 : h == H_SELECT_OPERATIONS_COUP ? 1 :
             h == H_SELECT_OPERATIONS_REALIGNMENT ? 2 : 3);
         if (h == H_SELECT_SPACE_RACE)
@@ -1356,7 +1450,7 @@ static void Apply(const GameOption* o, uint32_t data)
         if (h == H_NONE)
         {
             Log(LOG_EndOps, SideID(side), 0, 0);
-            CardDone();
+            OpsDone();
             return;
         }
         if (g.ctx == CTX_INFLUENCE)
@@ -1381,7 +1475,7 @@ static void Apply(const GameOption* o, uint32_t data)
         {
             Log(LOG_EndOps, SideID(side), 0, 0);
             if (!g.over)
-                CardDone();
+                OpsDone();
         }
         return;
     case CTX_WAR:
@@ -1418,13 +1512,17 @@ static void Apply(const GameOption* o, uint32_t data)
     case CTX_EFFECT:
         if (h != H_CHOOSE_EFFECT)
             return;
-        for (int k = 3, n = id == 0 ? 4 : 5; k < NUMCOUNTRIES && n > 0; k++)
+        if (o->selectionData == 1 && StartEventPlace(side, g.card, 5, EAST_MASK, 2, 0))
+            return;
+        for (int k = 3, n = 4; k < NUMCOUNTRIES && n > 0 && o->selectionData == 0; k++)
         {
             if (!OnMap(k) || g_Countries[k].region != REG_EASTERN_EUROPE)
                 continue;
-            if (id == 0 && g.inf[k][1] > 0) { AddInf(k, 1, -g.inf[k][1], CARD_ID_BASE + g.card); n--; }
-            if (id == 1) { AddInf(k, 0, 1, CARD_ID_BASE + g.card); n--; }
+            if (g.inf[k][1] > 0) { AddInf(k, 1, -g.inf[k][1], CARD_ID_BASE + g.card); n--; }
         }
+        break;
+    case CTX_MATCH:
+        AddInf(id, 1, g.inf[id][0] - g.inf[id][1], CARD_ID_BASE + g.card);
         break;
     case CTX_REGION:
         if (h == H_SPECIAL_CARD_INTERFACE)
@@ -1510,7 +1608,7 @@ static int AIPick(GameOption* o, int n, uint32_t* data)
     {
         TutorialAIStep* st = &g.tutAI[g.tutAIPos];
         for (int i = 0; i < n; i++)
-            if (o[i].selectionHint == st->selectionHint && o[i].selectionID == st->selectionID)
+            if (o[i].selectionHint == st->selectionHint && o[i].selectionID == st->selectionID && o[i].selectionData == st->data)
             {
                 g.tutAIPos++;
                 *data = st->data;
@@ -1732,7 +1830,8 @@ void NewGame(const GameParameters* params, const AppPlayerData* players, uint32_
     g.gameID = gameID;
     if (params)
         g.params = *params;
-    g.rng = seed ? seed : 12345u;
+    /* TWILIGHTLIB_SEED (test runs) replaces the seed the caller drew, so a run can pick its deal */
+    g.rng = getenv("TWILIGHTLIB_SEED") ? (uint32_t)strtoul(getenv("TWILIGHTLIB_SEED"), NULL, 10) : (seed ? seed : 12345u);
     for (int i = 0; i < 2; i++)
     {
         Seat* s = &g.seat[i];

@@ -18,11 +18,12 @@
 enum { CTRY_CANADA = 3, CTRY_UK = 4, CTRY_FINLAND = 7, CTRY_WESTGERMANY = 15, CTRY_EASTGERMANY = 16, CTRY_ISRAEL = 26,
        CTRY_SYRIA = 28, CTRY_IRAQ = 29, CTRY_IRAN = 30, CTRY_PAKISTAN = 35, CTRY_INDIA = 36, CTRY_THAILAND = 39,
        CTRY_AUSTRALIA = 42, CTRY_PHILIPPINES = 44, CTRY_JAPAN = 45, CTRY_SOUTHKOREA = 47, CTRY_NORTHKOREA = 48,
-       CTRY_SOUTHAFRICA = 59, CTRY_PANAMA = 72 };
+       CTRY_SOUTHAFRICA = 59, CTRY_PANAMA = 72, CTRY_CZECHOSLOVAKIA = 18, CTRY_ROMANIA = 21, CTRY_BULGARIA = 22,
+       CTRY_CUBA = 74 };
 
 enum { PH_NONE = 0, PH_BID, PH_SETUP, PH_HEADLINE, PH_TURN };
 enum { CTX_NONE = 0, CTX_BID, CTX_PLACE, CTX_HEADLINE, CTX_CARD, CTX_CARDACTION, CTX_INFLUENCE, CTX_COUP, CTX_REALIGN,
-       CTX_WAR, CTX_YESNO, CTX_EFFECT, CTX_REGION, CTX_DEFCON, CTX_TRAP, CTX_DISCARD, CTX_ABILITY };
+       CTX_WAR, CTX_YESNO, CTX_EFFECT, CTX_REGION, CTX_DEFCON, CTX_TRAP, CTX_DISCARD, CTX_ABILITY, CTX_MATCH };
 
 typedef struct { int id, inst, type, side, forfeit; char name[32]; uint16_t av[2], rating[2]; } Seat;
 typedef struct { int id, card, owner, duration, ability; } InPlay;
@@ -40,9 +41,12 @@ typedef struct
     int deck[NUMCARDS], deckCount;
     int phase, ctx, decider, pendingContinue, waitCommit;
     int setupStep, placeSide, placeLeft, placeMask, placeCard;
+    int placeMax, placeNoOpp;           /* event placement: most per country (0 any), not where the opponent controls */
+    uint8_t placed[NUMCOUNTRIES];
     int headline[2], headlineRevealed, headlineOrder, headlineDone;
     int arCount[2];
     int card, cardSide, cardFrom, cardAsEvent, ops, opsUsed;
+    int oppEvent;                       /* opponent's event of the card played for ops: 1 after the ops, 2 played first, 3 ops after it */
     int bid[2], bidSide[2], bidDone[2];
     int over, overSent, winner, winType;
     int trap[2], trapRoll, trapDiscard;
