@@ -41,6 +41,9 @@ namespace Host
             }
 
             ts.m_TutorialCalloutCountryPrefab = EngineHost.BuildAsset(CountryCalloutPrefab);
+
+            // this group's other board part: music and ambience
+            BuildAudio(twilightStruggle);
         }
 
         private static GameObject TutorialPanel(GameObject parent, string name, TwilightStruggle ts, out GameObject buttonConfirm)

@@ -17,6 +17,8 @@ namespace Tests
         public static GameHost Start(StringWriter log)
         {
             EngineHost.Reset();
+            // the front end a fresh program opens (a test that left a game set another)
+            ScreenManager.s_onStartScreen = ScreenManager.SceneNameRefs.MainMenu;
             string data = Path.Combine(Path.GetTempPath(), "h6-tests-" + Guid.NewGuid().ToString("N"));
             GameHost host = new GameHost(log);
             host.Start(data);

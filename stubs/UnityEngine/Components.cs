@@ -30,6 +30,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         private bool m_IsPlaying;
+        private float m_EndTime;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
@@ -37,19 +38,27 @@ namespace UnityEngine
         public bool ignoreListenerVolume { get; set; }
         public bool playOnAwake { get; set; } = true;
 
-        // No sound is made; a clip "plays" until Stop (a looping or a one-shot clip alike).
+        // No sound is made; a clip plays for its length on the unscaled clock (a looping one until Stop),
+        // and so does a one-shot clip.
         public bool isPlaying
         {
-            get { return m_IsPlaying && isActiveAndEnabled; }
+            get { return m_IsPlaying && isActiveAndEnabled && (loop || Time.s_UnscaledTime < m_EndTime); }
         }
 
         public void Play()
         {
             m_IsPlaying = clip != null;
+            m_EndTime = Time.s_UnscaledTime + (clip != null ? clip.length : 0f);
         }
 
         public void PlayOneShot(AudioClip clip)
         {
+            if (clip != null)
+            {
+                float end = isPlaying ? m_EndTime : 0f;
+                m_IsPlaying = true;
+                m_EndTime = Math.Max(end, Time.s_UnscaledTime + clip.length);
+            }
         }
 
         public void Stop()
