@@ -553,6 +553,14 @@ int RegionScoringCard(int region)
     return region >= 1 && region <= 7 ? cards[region] : 0;
 }
 
+/* an achievement of the local human player that only the engine sees (EAchievements numbers; the game's
+   code counts the end-of-game ones itself) */
+static void Achievement(int side, int id)
+{
+    if (g.seat[g.localSeat].type != PT_AI && SeatSide(g.localSeat) == side)
+        Evi(EV_Achievement, 2, id, 1);
+}
+
 static void ScoreRegion(int region, int sourceCard)
 {
     GameRegionScoreState s;
@@ -565,6 +573,8 @@ static void ScoreRegion(int region, int sourceCard)
     }
     if (net)
         GainVP(net > 0 ? 1 : 0, abs(net), sourceCard);
+    if (region == 7 && abs(net) >= 8)
+        Achievement(net > 0 ? 1 : 0, 20);
 }
 
 /* ---------------------------------------------------------------- flow */
@@ -923,6 +933,8 @@ void DoSpace(int side)
     {
         g.space[side]++;
         Evi(EV_SpaceRaceTrack, 2, g.space[0], g.space[1]);
+        if (g.space[side] > g.space[1 - side])
+            Achievement(side, 21);
         Log(LOG_SpaceRaceAdvance, SideID(side), 0, g.space[side]);
         if (g.space[side] == 1 || g.space[side] == 8)
             GainVP(side, g.space[side] == 8 ? 2 : 2 - (g.space[1 - side] >= g.space[side]), CARD_ID_BASE + g.card);
@@ -1046,6 +1058,7 @@ void PlayEvent(int side, int c)
             if (g.loc[k] == LOC_USHAND && k != CARD_CHINA)
             {
                 Evi(EV_PushRevealCard, 1, CARD_ID_BASE + k);
+                Evi(EV_OutputEventAnimationCard, 6, CARD_ID_BASE + k, LOCATOR_HAND, LocatorInst(LOC_USHAND), LOCATOR_REVEALED_CARD, 0, 0);
                 g.revealed[n++] = k;
             }
         g.revealedCount = n;
@@ -1087,6 +1100,8 @@ void FinishReveal(void)
     for (int i = 0; i < g.revealedCount; i++)
     {
         Evi(EV_PopRevealCard, 1, CARD_ID_BASE + g.revealed[i]);
+        Evi(EV_OutputEventAnimationCard, 6, CARD_ID_BASE + g.revealed[i], LOCATOR_REVEALED_CARD, 0, Locator(g.loc[g.revealed[i]]),
+            LocatorInst(g.loc[g.revealed[i]]), 0);
         if (!best || CardOps(g.revealed[i]) > CardOps(best))
             best = g.revealed[i];
     }
@@ -1660,26 +1675,6 @@ static int TutorialSetupPick(GameOption* o, int n)
     return -1;
 }
 
-/* achievements for the local human player of a game against the AI or online (EAchievements numbers) */
-static void Achievements(void)
-{
-    Seat* me = &g.seat[g.localSeat];
-    Seat* opp = &g.seat[1 - g.localSeat];
-    static const int byType[9] = { -1, 18, 16, 17, 15, -1, 14, 19, -1 };
-    if (g.hotseat || g.tutorial || me->type == PT_AI || !g.winner)
-        return;
-    if (g.winner != me->id)
-    {
-        if (opp->type == PT_AI)
-            Evi(EV_Achievement, 2, g.winType == WIN_FINAL_SCORING ? 6 : 5, 1);
-        return;
-    }
-    Evi(EV_Achievement, 2, opp->type == PT_AI ? 4 : 1, 1);
-    Evi(EV_Achievement, 2, me->side == 1 ? 7 : 8, 1);
-    if (g.winType >= 0 && g.winType < 9 && byType[g.winType] >= 0)
-        Evi(EV_Achievement, 2, byType[g.winType], 1);
-}
-
 void Advance(void)
 {
     GameOption o[MAX_OPTIONS];
@@ -1692,7 +1687,6 @@ void Advance(void)
             {
                 g.overSent = 1;
                 Evi(EV_GameOver, 2, g.winner, g.winType);
-                Achievements();
                 if (s_CommitHook && g.online)
                     s_CommitHook();
             }

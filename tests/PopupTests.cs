@@ -1,0 +1,495 @@
+// G7-G22: the in-game choice and result popups, reached from the user's own play through the host.
+// The deal is picked with TWILIGHTLIB_SEED (set through libc, where the stand-in's getenv reads it).
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class PopupTests
+    {
+        [DllImport("libc", EntryPoint = "setenv")]
+        private static extern int SetEnv(string name, string value, int overwrite);
+
+        [DllImport("libc", EntryPoint = "unsetenv")]
+        private static extern int UnsetEnv(string name);
+
+        private const string k_popups = "/TwilightStruggle/Popups/";
+        private const int k_uk = 4;
+        private const int k_eastGermany = 16;
+        private const string k_syria = "/MapCanvas/Map/GameMap/CountryWidgets/MiddleEast/Syria";
+
+        // Main menu -> offline create (a scenario, if given) -> CREATE, on the deal of seed
+        private static Host.GameHost StartGame(StringWriter log, uint seed, string scenario)
+        {
+            SetEnv("TWILIGHTLIB_SEED", seed.ToString(), 1);
+            Host.GameHost host = TestHost.Start(log);
+            host.Execute("click /FrontEnd/MainMenu/OfflineCreateGameButton");
+            host.Execute("frames 2");
+            if (scenario != null)
+            {
+                host.Execute("click /FrontEnd/OfflineCreateGame/GameTypeButton");
+                host.Execute("click /FrontEnd/OfflineCreateGame/GameTypePopup/" + scenario);
+            }
+            host.Execute("click /FrontEnd/OfflineCreateGame/CreateButton");
+            host.Execute("frames 60");
+            UnsetEnv("TWILIGHTLIB_SEED");
+            return host;
+        }
+
+        private static string PathOf(GameObject go)
+        {
+            string path = "/" + go.name;
+            for (Transform t = go.transform.parent; t != null; t = t.parent)
+            {
+                path = "/" + t.name + path;
+            }
+            return path;
+        }
+
+        // The user (USA) places the 7 setup Influence in the United Kingdom and commits
+        private static void PlaceSetupAndCommit(Host.GameHost host)
+        {
+            PlaceSetupAndCommit(host, k_uk, 7);
+        }
+
+        private static void PlaceSetupAndCommit(Host.GameHost host, int country, int count)
+        {
+            for (int i = 0; i < count; ++i)
+            {
+                host.Execute("click " + Country.GetPathName(country, false));
+                host.Execute("frames 3");
+            }
+            host.Execute("frames 5");
+            TwilightStruggle ts = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
+            host.Execute("click " + PathOf(ts.m_ActionConfirmButton_Commit));
+            host.Execute("frames 30");
+        }
+
+        private const string k_hand = "/uGui_HUD/HUD_Lower/handDisplayRootNode/LocalPlayerHandTray/Card: ";
+        private const string k_banners = "/TwilightStruggle/ActionBanners/";
+
+        // The user drags a card of the hand onto a banner and commits what follows
+        private static void PlayCard(Host.GameHost host, string card, string banner)
+        {
+            host.Drag(k_hand + card, k_banners + banner);
+            host.Execute("frames 10");
+        }
+
+        private static void Commit(Host.GameHost host)
+        {
+            TwilightStruggle ts = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
+            host.Execute("click " + PathOf(ts.m_ActionConfirmButton_Commit));
+            host.Execute("frames 60");
+        }
+
+        // Seed 4760: the user (USA) holds Mideast Scoring, Socialist Governments, COMECON, Europe Scoring, NATO,
+        // Blockade, Asia Scoring, US/Japan; the AI (USSR) headlines its lowest card, Olympic Games
+        private const uint k_seed = 4760;
+
+        // Setup, NATO as headline; the AI's Olympic Games asks the user (G13), whose dice show (G15)
+        private static Host.GameHost ToOlympicGames(StringWriter log)
+        {
+            Host.GameHost host = StartGame(log, k_seed, null);
+            PlaceSetupAndCommit(host);
+            PlayCard(host, "NATO*", "BannerHeadlineUS");
+            Commit(host);
+            return host;
+        }
+
+        // ... on to the user's first action round (the Olympic Games entered, the AI's round played)
+        private static Host.GameHost ToFirstActionRound()
+        {
+            Host.GameHost host = ToOlympicGames(new StringWriter());
+            host.Execute("click " + k_popups + "YesNo/buttonsLarge0");
+            host.Execute("frames 30");
+            host.Execute("click " + k_popups + "Results/checkButton");
+            host.Execute("frames 10");
+            Commit(host);
+            host.Execute("frames 200");
+            return host;
+        }
+
+        // A die image shows the face sprite DieN
+        private static int Die(string path)
+        {
+            return int.Parse(GameObject.Find(path).GetComponent<Image>().sprite.name.Substring(3));
+        }
+
+        private static string Text(string path)
+        {
+            return GameObject.Find(path).GetComponent<Text>().text;
+        }
+
+        // G13, G15: the decision popup answers with the option's hint; the effect roll shows both dice with
+        // the sponsor's +2 and the winner, whose VP the commit keeps
+        [Fact]
+        public void OlympicGamesDecisionAndEffectRoll()
+        {
+            Host.GameHost host = ToOlympicGames(new StringWriter());
+            Assert.Equal("Participate in Olympic Games?", Text(k_popups + "YesNo/descText"));
+            Assert.Equal("Boycott", Text(k_popups + "YesNo/buttonsLarge1/text"));
+
+            host.Execute("click " + k_popups + "YesNo/buttonsLarge0");
+            host.Execute("frames 30");
+            int usa = Die(k_popups + "Results/blueDie");
+            int ussr = Die(k_popups + "Results/redDie");
+            Assert.Equal("+0", Text(k_popups + "Results/leftDieModifier"));
+            Assert.Equal("+2", Text(k_popups + "Results/rightDieModifier"));
+            Assert.Equal((ussr + 2).ToString(), Text(k_popups + "Results/rightDieFinal"));
+            bool ussrWins = ussr + 2 > usa;
+            Assert.Equal(ussrWins ? "USSR Gains 2 VP" : "USA Gains 2 VP", Text(k_popups + "Results/descText"));
+
+            host.Execute("click " + k_popups + "Results/checkButton");
+            host.Execute("frames 10");
+            Commit(host);
+            Assert.Equal(ussrWins ? -2 : 2, TwilightLib.GetGameCurrentScore());
+        }
+
+        // G7: a card on the coup banner, a click on Syria: the preview shows ops, target and DEFCON; the roll
+        // shows the die and its outcome (d6 + 3 Ops - 2 x stability 2)
+        [Fact]
+        public void CoupPopupPreviewAndRoll()
+        {
+            Host.GameHost host = ToFirstActionRound();
+            PlayCard(host, "COMECON*", "BannerOpsCoupUS");
+            host.Execute("click " + k_syria);
+            host.Execute("frames 5");
+            Assert.Equal("3", Text(k_popups + "Coup/leftText"));
+            Assert.Equal("4", Text(k_popups + "Coup/centerText"));
+            Assert.Equal("DEFCON Status\nwill remain at 5", Text(k_popups + "Coup/defconText"));
+
+            host.Execute("click " + k_popups + "Coup/ActionButton_Roll");
+            host.Execute("frames 30");
+            int roll = Die(k_popups + "Coup/DisplayResultDie");
+            Assert.Equal(roll + 3 - 4 > 0 ? "SUCCESS!" : "FAILURE...", Text(k_popups + "Coup/DisplayResultMessageText"));
+            host.Execute("click " + k_popups + "Coup/ActionButton_Check");
+            host.Execute("frames 5");
+            Assert.Null(GameObject.Find(k_popups + "Coup"));
+        }
+
+        // G8: a realignment in Syria: both dice and who loses what, as the stand-in rolled them
+        [Fact]
+        public void RealignmentPopupShowsBothDice()
+        {
+            Host.GameHost host = ToFirstActionRound();
+            PlayCard(host, "Socialist Governments", "BannerOpsRealignmentUS");
+            host.Execute("click " + k_syria);
+            host.Execute("frames 5");
+            Assert.NotNull(GameObject.Find(k_popups + "Realignment/ActionButton_Roll"));
+
+            host.Execute("click " + k_popups + "Realignment/ActionButton_Roll");
+            host.Execute("frames 30");
+            int usa = Die(k_popups + "Realignment/blueDie") + int.Parse(Text(k_popups + "Realignment/leftText"));
+            int ussr = Die(k_popups + "Realignment/redDie") + int.Parse(Text(k_popups + "Realignment/rightText"));
+            // the USA has no Influence in Syria to lose
+            Assert.Equal(usa > ussr ? "USSR LOSES " : "NO CHANGE", Text(k_popups + "Realignment/dieMessage").Substring(0, usa > ussr ? 11 : 9));
+            Assert.NotNull(GameObject.Find(k_popups + "Realignment/ActionButton_Check"));
+        }
+
+        // G10: the space race banner opens the attempt; the roll shows the die against the needed 1-3
+        [Fact]
+        public void SpaceRacePopupRoll()
+        {
+            Host.GameHost host = ToFirstActionRound();
+            PlayCard(host, "Socialist Governments", "BannerSpaceRaceUS");
+            Assert.NotNull(GameObject.Find(k_popups + "SpaceRace/ActionButton_Cancel"));
+
+            host.Execute("click " + k_popups + "SpaceRace/ActionButton_Roll");
+            host.Execute("frames 30");
+            int roll = Die(k_popups + "SpaceRace/Results_DieRoll_DieDisplay");
+            Assert.Equal(roll <= 3 ? "SUCCESS!" : "FAILURE...", Text(k_popups + "SpaceRace/Results_DieRoll_MessageText"));
+            host.Execute("click " + k_popups + "SpaceRace/ActionButton_Check");
+            host.Execute("frames 5");
+            Assert.Null(GameObject.Find(k_popups + "SpaceRace"));
+        }
+
+        // G11: a scoring card on the scoring banner shows the region's score; Score commits it
+        [Fact]
+        public void ScoringCardPopupScoresRegion()
+        {
+            Host.GameHost host = ToFirstActionRound();
+            int score = TwilightLib.GetGameCurrentScore();
+            PlayCard(host, "Mideast Scoring", "BannerScoringCardUS");
+            Assert.Equal("MIDEAST SCORING", Text(k_popups + "Scoring/leftText"));
+            Assert.Equal("PRESENCE", Text(k_popups + "Scoring/USA_RegionText"));
+            Assert.Equal("3", Text(k_popups + "Scoring/USA_FinalText"));
+            Assert.Equal("3", Text(k_popups + "Scoring/USSR_FinalText"));
+
+            host.Execute("click " + k_popups + "Scoring/ActionButton_Commit");
+            host.Execute("frames 30");
+            Assert.Null(GameObject.Find(k_popups + "Scoring"));
+            Assert.NotNull(GameObject.Find("/TwilightStruggle/DiscardedCardsLocator/Card: Mideast Scoring"));
+            Assert.Equal(score, TwilightLib.GetGameCurrentScore());
+        }
+
+        // G19: Blockade played for its Op: its event makes the user discard a 3-Ops card
+        [Fact]
+        public void BlockadeAsksForDiscard()
+        {
+            Host.GameHost host = ToFirstActionRound();
+            PlayCard(host, "Blockade*", "BannerOpsInfluenceUS");
+            host.Execute("click " + Country.GetPathName(k_uk, false));
+            host.Execute("frames 20");
+            Assert.Equal("Blockade*: discard a card with 3 or more Ops", GameObject.Find("/uGui_HUD/Controls/OptionPromptBar").GetComponent<Text>().text);
+            Assert.NotNull(GameObject.Find("/uGui_HUD/HUD_Lower/discardDisplayRootNode"));
+
+            host.Execute("click /uGui_HUD/HUD_Lower/HandButton");
+            PlayCard(host, "COMECON*", "BannerDiscardUS");
+            Assert.NotNull(GameObject.Find("/TwilightStruggle/DiscardedCardsLocator/Card: COMECON*"));
+        }
+
+        // G9: Indo-Pakistani War as the user's headline: the user picks India, the war popup shows the roll
+        // target and modifier, the roll its die and outcome (die + modifier >= 4)
+        [Fact]
+        public void WarPopupPreviewAndRoll()
+        {
+            Host.GameHost host = StartGame(new StringWriter(), 3, null);
+            PlaceSetupAndCommit(host);
+            PlayCard(host, "Indo-Pakistani War", "BannerHeadlineUS");
+            Commit(host);
+            host.Execute("click /MapCanvas/Map/GameMap/CountryWidgets/Asia/India");
+            host.Execute("frames 5");
+            Assert.Equal("4", Text(k_popups + "War/rollTargetText"));
+            int modifier = int.Parse(Text(k_popups + "War/modifierText"));
+
+            host.Execute("click " + k_popups + "War/ActionButton_Roll");
+            host.Execute("frames 30");
+            int roll = Die(k_popups + "War/dieDisplayNeutral");
+            Assert.Equal(roll + modifier >= 4 ? "SUCCESS!" : "FAILURE...", Text(k_popups + "War/dieDisplayMessageText"));
+            host.Execute("click " + k_popups + "War/ActionButton_Check");
+            host.Execute("frames 5");
+            Commit(host);
+            Assert.Equal(roll + modifier >= 4 ? 2 : 0, TwilightLib.GetGameCurrentScore());
+        }
+
+        // Late War, seed 254: the user (USA) holds How I Learned To Stop Worrying and Quagmire
+        private static Host.GameHost StartLateWar()
+        {
+            Host.GameHost host = StartGame(new StringWriter(), 254, "LateWar");
+            PlaceSetupAndCommit(host);
+            return host;
+        }
+
+        // G12: How I Learned as headline: the DEFCON popup offers the levels; the chosen one is set
+        [Fact]
+        public void DefconChoicePopupSetsLevel()
+        {
+            Host.GameHost host = StartLateWar();
+            PlayCard(host, "How I Learned To Stop Worrying*", "BannerHeadlineUS");
+            Commit(host);
+            Assert.NotNull(GameObject.Find(k_popups + "Defcon"));
+
+            host.Execute("click " + k_popups + "Defcon/defconButtons2");
+            host.Execute("click " + k_popups + "Defcon/ActionButton_Check");
+            host.Execute("frames 10");
+            Commit(host);
+            Assert.Equal(3, GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>().m_GameWorld.m_DefconLevel);
+        }
+
+        // G16: Quagmire played for its Ops traps the user; next round the trap popup asks for a discard and
+        // shows the escape roll (1-4 escapes)
+        [Fact]
+        public void TrapPopupEscapeRoll()
+        {
+            Host.GameHost host = StartLateWar();
+            PlayCard(host, "How I Learned To Stop Worrying*", "BannerHeadlineUS");
+            Commit(host);
+            host.Execute("click " + k_popups + "Defcon/defconButtons4");
+            host.Execute("click " + k_popups + "Defcon/ActionButton_Check");
+            host.Execute("frames 10");
+            Commit(host);
+            host.Execute("frames 200");
+            PlayCard(host, "Quagmire*", "BannerOpsInfluenceUS");
+            for (int i = 0; i < 3; ++i)
+            {
+                host.Execute("click " + Country.GetPathName(k_uk, false));
+                host.Execute("frames 5");
+            }
+            Commit(host);
+            host.Execute("frames 300");
+            Assert.Equal("Q U A G M I R E ", Text(k_popups + "Trap/titleText"));
+
+            host.Drag(k_hand + "Shuttle Diplomacy", k_popups + "Trap/TrapTarget");
+            host.Execute("frames 30");
+            int roll = Die(k_popups + "Trap/centerDie");
+            Assert.Equal(roll <= 4 ? "SUCCESS!" : "FAILURE...", Text(k_popups + "Trap/dieMessage"));
+            Assert.NotNull(GameObject.Find("/TwilightStruggle/DiscardedCardsLocator/Card: Shuttle Diplomacy"));
+            host.Execute("click " + k_popups + "Trap/ActionButton_Check");
+            host.Execute("frames 10");
+            Assert.Null(GameObject.Find(k_popups + "Trap/ActionButton_Check"));
+        }
+
+        // G22: choosing DEFCON 1 ends the game; the commit bar shows the opponent's victory before the commit
+        [Fact]
+        public void CommitWarnsOfVictoryAtDefconOne()
+        {
+            Host.GameHost host = StartLateWar();
+            PlayCard(host, "How I Learned To Stop Worrying*", "BannerHeadlineUS");
+            Commit(host);
+            host.Execute("click " + k_popups + "Defcon/defconButtons0");
+            host.Execute("click " + k_popups + "Defcon/ActionButton_Check");
+            host.Execute("frames 10");
+
+            TwilightStruggle ts = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
+            Assert.True(ts.m_ActionConfirmButton_Commit.activeInHierarchy);
+            Assert.True(ts.m_ActionConfirmButton_VictoryUSSR.activeSelf);
+            Assert.False(ts.m_ActionConfirmButton_VictoryUSA.activeSelf);
+            Assert.Equal("Commit Your Decision", GameObject.Find("/uGui_HUD/Controls/OptionPromptBar").GetComponent<Text>().text);
+        }
+
+        // G20: the user plays the USSR (the left player made the AI); Aldrich Ames as headline reveals the US hand,
+        // and the game waits for the user's Continue before the best card is discarded
+        [Fact]
+        public void RevealedCardsWaitForContinue()
+        {
+            SetEnv("TWILIGHTLIB_SEED", "2", 1);
+            Host.GameHost host = TestHost.Start(new StringWriter());
+            host.Execute("click /FrontEnd/MainMenu/OfflineCreateGameButton");
+            host.Execute("frames 2");
+            host.Execute("click /FrontEnd/OfflineCreateGame/Player1/TypeButton");
+            host.Execute("click /FrontEnd/OfflineCreateGame/GameTypeButton");
+            host.Execute("click /FrontEnd/OfflineCreateGame/GameTypePopup/LateWar");
+            host.Execute("click /FrontEnd/OfflineCreateGame/CreateButton");
+            host.Execute("frames 60");
+            UnsetEnv("TWILIGHTLIB_SEED");
+            PlaceSetupAndCommit(host, k_eastGermany, 6);
+            PlayCard(host, "Aldrich Ames Remix*", "BannerHeadlineUSSR");
+            Commit(host);
+
+            TwilightStruggle ts = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
+            Assert.True(ts.m_ActionConfirmButton_Continue.activeInHierarchy);
+            Assert.Equal("Confirm Revealed Cards", GameObject.Find("/uGui_HUD/Controls/OptionPromptBar").GetComponent<Text>().text);
+            Transform revealed = GameObject.Find("/TwilightStruggle/RevealedCardsTray").transform;
+            Assert.True(revealed.childCount > 0);
+            int discarded = GameObject.Find("/TwilightStruggle/DiscardedCardsLocator").transform.childCount;
+
+            host.Execute("click " + PathOf(ts.m_ActionConfirmButton_Continue));
+            host.Execute("frames 60");
+            Assert.False(ts.m_ActionConfirmButton_Continue.activeInHierarchy);
+            Assert.Equal(0, revealed.childCount);
+            Assert.True(GameObject.Find("/TwilightStruggle/DiscardedCardsLocator").transform.childCount > discarded);
+        }
+
+        // G17: an online game created with "bid for sides" (the offline screen has no bid method); once the bot
+        // has joined and the game is launched and entered, the bid popup takes the user's bid of 3 for the USA;
+        // the bot bids 0 for the USA, so the result gives the user the USA and the bot the 3 Influence
+        [Fact]
+        public void BidForSidesPopupAndResult()
+        {
+            Host.GameHost host = TestHost.Start(new StringWriter());
+            host.Execute("click /FrontEnd/MainMenu/LoginButton");
+            host.Execute("type /FrontEnd/Login/Email demo@example.com");
+            host.Execute("type /FrontEnd/Login/Password demo");
+            host.Execute("click /FrontEnd/Login/LoginButton");
+            host.Execute("frames 3");
+            host.Execute("click /FrontEnd/OnlineLobby/OnlineCreateGameButton");
+            host.Execute("click /FrontEnd/OnlineCreateGame/Sides/BidSides");
+            host.Execute("click /FrontEnd/OnlineCreateGame/CreateGameButton");
+            host.Execute("frames 150");
+            // launch, then enter the newest game
+            for (int i = 0; i < 2; ++i)
+            {
+                GameObject list = GameObject.Find("/FrontEnd/OnlineLobby/GameList/Games/Content");
+                list.transform.GetChild(list.transform.childCount - 1).name = "Newest";
+                host.Execute("click /FrontEnd/OnlineLobby/GameList/Games/Content/Newest");
+                host.Execute("frames 3");
+            }
+            host.Execute("frames 300");
+            Assert.Equal("0", Text(k_popups + "Bidding/Action/Number"));
+
+            for (int i = 0; i < 3; ++i)
+            {
+                host.Execute("click " + k_popups + "Bidding/Action/Up");
+            }
+            host.Execute("click " + k_popups + "Bidding/Action/BidForUSA");
+            Assert.Equal("3", Text(k_popups + "Bidding/Action/Number"));
+            host.Execute("click " + k_popups + "Bidding/ActionButton_Check");
+            host.Execute("frames 60");
+
+            Assert.Equal("3", Text(k_popups + "Bidding/Results/player1Bid"));
+            Assert.Equal("0", Text(k_popups + "Bidding/Results/player2Bid"));
+            Assert.Equal("USA", GameObject.Find(k_popups + "Bidding/Results/player1SideImage").GetComponent<Image>().sprite.name);
+            Assert.Equal(Text(k_popups + "Bidding/Results/player1Name"), Text(k_popups + "Bidding/Results/winnerName"));
+            Assert.Equal("USA", Text(k_popups + "Bidding/Results/localPlayerSideText"));
+            Assert.Equal("3", Text(k_popups + "Bidding/Results/loserInfluence"));
+            host.Execute("click " + k_popups + "Bidding/ActionButton_Check");
+            Assert.Null(GameObject.Find(k_popups + "Bidding"));
+
+            // the game is forfeited, so that no game of this process waits for the user any more
+            int id = (int)TwilightLib.GetCurrentGameID();
+            host.Execute("click /uGui_HUD/Controls/PauseButton");
+            host.Execute("click /uGui_HUD/Controls/PauseScreen/ForfeitButton");
+            host.Execute("click /uGui_HUD/Controls/PauseScreen/ForfeitConfirm/YesButton");
+            host.Execute("frames 5");
+            Assert.DoesNotContain(Network.GetActiveGameList(), g => g.gameID == id && g.gameState == (int)UIP_GameSlot.ENetworkGameState.E_GAMESTATE_PLAYING);
+        }
+
+        // G11: a map score panel opens the region's scoring, with the VP the stand-in computes for the board
+        [Fact]
+        public void MapScorePanelShowsRegionScoring()
+        {
+            Host.GameHost host = StartGame(new StringWriter(), k_seed, null);
+            PlaceSetupAndCommit(host);
+
+            host.Execute("click /MapCanvas/Map/GameMap/RegionScoring/Scoring_Europe");
+            host.Execute("frames 2");
+
+            byte[] data = new byte[512];
+            GCHandle pin = GCHandle.Alloc(data, GCHandleType.Pinned);
+            TwilightLib.GetGameRegionScoreState(1, 0, pin.AddrOfPinnedObject(), data.Length);
+            GameData.GameRegionScoreState state = Marshal.PtrToStructure<GameData.GameRegionScoreState>(pin.AddrOfPinnedObject());
+            pin.Free();
+            Assert.NotNull(GameObject.Find(k_popups + "Scoring"));
+            Assert.Equal(state.region_victory_points_usa.ToString(), Text(k_popups + "Scoring/USA_FinalText"));
+            Assert.Equal(state.region_victory_points_ussr.ToString(), Text(k_popups + "Scoring/USSR_FinalText"));
+            Assert.True(state.control_nonbattleground_count_usa > 0);
+
+            host.Execute("click " + k_popups + "Scoring/ActionButton_Check");
+            host.Execute("frames 2");
+            Assert.Null(GameObject.Find(k_popups + "Scoring"));
+        }
+
+        // G18: not owned, the Turn Zero toggle stays locked and the game made is the standard one, without crises
+        [Fact]
+        public void TurnZeroStaysLockedUnlessOwned()
+        {
+            Host.GameHost host = StartGame(new StringWriter(), k_seed, "TurnZero");
+            Assert.Equal(0, Marshal.PtrToStructure<GameParameters>(TwilightLib.GetGameParameters()).scenario);
+            PlaceSetupAndCommit(host);
+            Assert.Null(GameObject.Find(k_popups + "TurnZero"));
+        }
+
+        // G18: the Turn Zero scenario (owned here) resolves its crises after the setup, each roll in the crisis
+        // popup until the user checks it; the stand-in's rule: 4-6 the USA wins (2), else the USSR (1)
+        [Fact]
+        public void TurnZeroCrisisPopupShowsEachRoll()
+        {
+            Steamworks.SteamApps.s_OwnsAllDlc = true;
+            try
+            {
+                Host.GameHost host = StartGame(new StringWriter(), k_seed, "TurnZero");
+                PlaceSetupAndCommit(host);
+
+                for (int crisis = 0; crisis < 6; ++crisis)
+                {
+                    int roll = Die(k_popups + "TurnZero/ResultDisplay/ResultDie");
+                    Assert.Equal(roll >= 4 ? "2" : "1", Text(k_popups + "TurnZero/ResultDisplay/ResultValue"));
+                    Assert.Equal("0", Text(k_popups + "TurnZero/ModifierDisplayUSSR/ModifierTextUSSR"));
+                    // the Check button shows with the result (slip 6 mended) and lets the next crisis come
+                    Assert.NotNull(GameObject.Find(k_popups + "TurnZero/ActionButton_Check"));
+                    host.Execute("click " + k_popups + "TurnZero/ActionButton_Check");
+                    host.Execute("frames 15");
+                }
+                Assert.Null(GameObject.Find(k_popups + "TurnZero"));
+            }
+            finally
+            {
+                Steamworks.SteamApps.s_OwnsAllDlc = false;
+            }
+        }
+    }
+}
