@@ -107,6 +107,8 @@ namespace Host
             Scenes.Button(confirm, "ConfirmButton", "YES", lobby.OnConfirmButtonPressed);
             Scenes.Button(confirm, "CancelButton", "NO", lobby.OnCancelButtonPressed);
             confirm.SetActive(false);
+            // The lobby is the first screen of the online stack (every way in goes to it): back leaves to the main menu
+            Scenes.Button(panel, "BackButton", "BACK", () => ScreenManager.instance.GoToScene(ScreenManager.SceneNameRefs.MainMenu, "OnlineLobby_Back"));
         }
 
         private static Toggle Tab(ToggleGroup group, string name, UI_OnlineLobby lobby, bool bOn)
@@ -213,8 +215,11 @@ namespace Host
             {
                 AddFriendPopup(panel, friends);
             }
-            Scenes.Button(panel, "LocalPlayerButton", "MY PROFILE", friends.HandleClickOnLocalPlayer);
-            Scenes.Button(panel, "RemoveFriendButton", "REMOVE FRIEND", friends.AskToRemoveFriend);
+            friends.m_OnlineOnlyObjects = new GameObject[]
+            {
+                Scenes.Button(panel, "LocalPlayerButton", "MY PROFILE", friends.HandleClickOnLocalPlayer),
+                Scenes.Button(panel, "RemoveFriendButton", "REMOVE FRIEND", friends.AskToRemoveFriend),
+            };
             if (friends.m_confirmPopup == null)
             {
                 GameObject confirm = Scenes.Child(panel, "ConfirmPopup");

@@ -15,15 +15,36 @@ namespace Tests
         // Frames the bot waits before it joins an open game or takes a quick-match request
         private const int k_botFrames = 130;
 
+        public OnlineTests()
+        {
+            // A game an earlier test left open in the native engine (the tests run many programs in one process)
+            TwilightLib.ExitCurrentGame();
+        }
+
         private static GameHost LogIn(string dataFolder = null)
         {
             GameHost host = (dataFolder == null) ? TestHost.Start(new StringWriter()) : Start(dataFolder);
+            LogInAs(host, "demo@example.com", "demo");
+            return host;
+        }
+
+        // From the main menu
+        private static void LogInAs(GameHost host, string email, string password)
+        {
             host.Execute("click /FrontEnd/MainMenu/LoginButton");
-            host.Execute("type /FrontEnd/Login/Email demo@example.com");
-            host.Execute("type /FrontEnd/Login/Password demo");
+            host.Execute("type /FrontEnd/Login/Email " + email);
+            host.Execute("type /FrontEnd/Login/Password " + password);
             host.Execute("click /FrontEnd/Login/LoginButton");
             host.Execute("frames 3");
-            return host;
+        }
+
+        // Creates a game with the create screen's saved options; its id
+        private static int CreateGame(GameHost host)
+        {
+            host.Execute("click /FrontEnd/OnlineLobby/OnlineCreateGameButton");
+            host.Execute("click /FrontEnd/OnlineCreateGame/CreateGameButton");
+            host.Execute("frames 3");
+            return NewestGameID();
         }
 
         private static GameHost Start(string dataFolder)
@@ -62,6 +83,12 @@ namespace Tests
             return id;
         }
 
+        // The path of an object the board builds, for the host's commands
+        private static string PathOf(Transform t)
+        {
+            return (t.parent == null) ? "/" + t.name : PathOf(t.parent) + "/" + t.name;
+        }
+
         private static string Text(string path)
         {
             return GameObject.Find(path).GetComponent<Text>().text;
@@ -96,7 +123,8 @@ namespace Tests
             Assert.NotNull(GameObject.Find("/FrontEnd/ConnectingScreen"));
             host.Execute("frames 3");
             Assert.Equal("Demo", Text("/FrontEnd/OnlineLobby/userNameLabel"));
-            Assert.Equal("1500", Text("/FrontEnd/OnlineLobby/userRatingLabel"));
+            // The rating the server holds (other tests of the process play rated games)
+            Assert.Equal(UI_NetworkBase.m_localPlayerProfile.userGameTypeStats_std.userRating.ToString(), Text("/FrontEnd/OnlineLobby/userRatingLabel"));
             // The program is closed and started again
             Application.Quit();
 
@@ -263,7 +291,9 @@ namespace Tests
             host.Execute("click /FrontEnd/FriendsList/Friends/Content/FriendSlot(Clone)");
             host.Execute("frames 2");
             Assert.Equal("Bot", Text("/FrontEnd/ProfilePopup/displayNameLabel"));
-            Assert.Equal("1500", Text("/FrontEnd/ProfilePopup/stdRatingNumLabel"));
+            NetworkPlayerProfileInfo bot;
+            Network.GetRemotePlayerProfileInfo(1, out bot);
+            Assert.Equal(bot.userGameTypeStats_std.userRating.ToString(), Text("/FrontEnd/ProfilePopup/stdRatingNumLabel"));
             host.Execute("click /FrontEnd/ProfilePopup/CloseButton");
 
             host.Execute("click /FrontEnd/FriendsList/RemoveFriendButton");
@@ -352,10 +382,176 @@ namespace Tests
             Assert.Contains("Demo:</color> Good luck", Text("/TwilightStruggle/Popup_Chat/Text"));
             Assert.Equal((uint)1, TwilightLib.NetworkGetLastChatMessageIndex((uint)id));
 
-            string opponent = (Text("/uGui_HUD/HUD_Upper/Player_L/PlayerNameText") == "Bot") ? "Player_L" : "Player_R";
+            string opponent = (Text("/uGui_HUD/HUD_Upper/Player_L/PlayerName_L") == "Bot") ? "Player_L" : "Player_R";
             host.Execute("click /uGui_HUD/HUD_Upper/" + opponent + "/Avatar");
             host.Execute("frames 2");
             Assert.Equal("Bot", Text("/uGui_HUD/ProfilePopup/displayNameLabel"));
+        }
+
+        // O3: a quick-match request is deleted; a game in play is forfeited from the lobby and moves to the
+        // completed list with the ratings settled
+        [Fact]
+        public void DeleteQuickMatchRequestAndForfeitGame()
+        {
+            GameHost host = LogIn();
+            host.Execute("click /FrontEnd/OnlineLobby/QuickMatchButton");
+            host.Execute("click /FrontEnd/QuickMatch/QuickMatchButton");
+            host.Execute("frames 3");
+            host.Execute("click " + Slot(k_lobbyGames, "QUICK MATCH REQUEST") + "/DeleteButton");
+            Assert.Equal("Are you sure you want to delete this Quick Match request?", Text("/FrontEnd/OnlineLobby/ConfirmPopup/Text"));
+            host.Execute("click /FrontEnd/OnlineLobby/ConfirmPopup/ConfirmButton");
+            host.Execute("frames 2");
+            Assert.Null(Slot(k_lobbyGames, "QUICK MATCH REQUEST"));
+            Assert.Empty(Network.GetMatchmakingGameList());
+
+            int id = CreateGame(host);
+            host.Execute("frames " + k_botFrames);
+            host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")"));
+            host.Execute("frames 2");
+            int rating = int.Parse(Text("/FrontEnd/OnlineLobby/userRatingLabel"));
+            host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")") + "/DeleteButton");
+            Assert.Equal("Are you sure you want to forfeit this game?", Text("/FrontEnd/OnlineLobby/ConfirmPopup/Text"));
+            host.Execute("click /FrontEnd/OnlineLobby/ConfirmPopup/ConfirmButton");
+            host.Execute("frames 2");
+
+            Assert.Null(Slot(k_lobbyGames, "#" + id + ")"));
+            host.Execute("click /FrontEnd/OnlineLobby/Tabs/CompletedGamesTab");
+            string slot = Slot(k_lobbyGames, "#" + id + ")");
+            Assert.Equal("(#" + id + ") - GAME COMPLETED", Text(slot + "/gameIDText"));
+            Assert.True(int.Parse(Text(slot + "/USA/playerRating")) < rating);
+        }
+
+        // O5: another user ("Rival") invites Demo; Demo opens the invitation's details, accepts it, then
+        // leaves the game from its details again; Rival deletes it from its details
+        [Fact]
+        public void AcceptInvitationThenLeaveFromDetails()
+        {
+            GameHost host = TestHost.Start(new StringWriter());
+            LogInAs(host, "rival@example.com", "rival");
+            host.Execute("click /FrontEnd/OnlineLobby/FriendsListButton");
+            host.Execute("click /FrontEnd/FriendsList/AddFriendButton");
+            host.Execute("type /FrontEnd/FriendsList/AddFriendPopup/UserName Demo");
+            host.Execute("click /FrontEnd/FriendsList/AddFriendPopup/OkButton");
+            host.Execute("frames 2");
+            host.Execute("click /FrontEnd/FriendsList/MessagePopup/OkButton");
+            host.Execute("click /FrontEnd/FriendsList/BackButton");
+            host.Execute("click /FrontEnd/OnlineLobby/OnlineCreateGameButton");
+            host.Execute("drag /FrontEnd/OnlineCreateGame/Friends/Content/FriendSlot(Clone) /FrontEnd/OnlineCreateGame/Player2");
+            host.Execute("click /FrontEnd/OnlineCreateGame/CreateGameButton");
+            host.Execute("frames 3");
+            int id = NewestGameID();
+            host.Execute("click /FrontEnd/OnlineLobby/BackButton");
+
+            LogInAs(host, "demo@example.com", "demo");
+            string slot = Slot(k_lobbyGames, "#" + id + ")");
+            Assert.Equal("(#" + id + ") - ACCEPT INVITE", Text(slot + "/gameIDText"));
+            host.Execute("click " + slot);
+            host.Execute("frames 20");
+            Assert.Equal("ACCEPT INVITE", Text("/FrontEnd/ViewAndJoinGame/RightButton/Text"));
+            Assert.Equal("Rival", Text("/FrontEnd/ViewAndJoinGame/Player1/Text"));
+            host.Execute("click /FrontEnd/ViewAndJoinGame/RightButton");
+            host.Execute("frames 2");
+            Assert.Equal("(#" + id + ") - WAITING FOR HOST", Text(Slot(k_lobbyGames, "#" + id + ")") + "/gameIDText"));
+
+            host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")"));
+            host.Execute("frames 20");
+            Assert.Equal("LEAVE GAME", Text("/FrontEnd/ViewAndJoinGame/RightButton/Text"));
+            host.Execute("click /FrontEnd/ViewAndJoinGame/RightButton");
+            Assert.Equal("Are you sure you want\nto withdraw from\nthis game?", Text("/FrontEnd/ViewAndJoinGame/ConfirmPopup/Text"));
+            host.Execute("click /FrontEnd/ViewAndJoinGame/ConfirmPopup/ConfirmButton");
+            host.Execute("frames 2");
+            Assert.Null(Slot(k_lobbyGames, "#" + id + ")"));
+
+            // The host deletes the game from its details
+            host.Execute("click /FrontEnd/OnlineLobby/BackButton");
+            LogInAs(host, "rival@example.com", "rival");
+            host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")"));
+            host.Execute("frames 20");
+            Assert.Equal("DELETE GAME", Text("/FrontEnd/ViewAndJoinGame/RightButton/Text"));
+            host.Execute("click /FrontEnd/ViewAndJoinGame/RightButton");
+            host.Execute("click /FrontEnd/ViewAndJoinGame/ConfirmPopup/ConfirmButton");
+            host.Execute("frames 2");
+            Assert.Null(Slot(k_lobbyGames, "#" + id + ")"));
+        }
+
+        // O11: in one game, the next game waiting for the local user is opened from the board; when the
+        // connection is lost, the game is left for the lobby, which logs in again
+        [Fact]
+        public void NextWaitingGameAndLostConnection()
+        {
+            GameHost host = LogIn();
+            int first = CreateGame(host);
+            int second = CreateGame(host);
+            host.Execute("frames " + k_botFrames);
+            host.Execute("click " + Slot(k_lobbyGames, "#" + first + ")"));
+            host.Execute("frames 2");
+            host.Execute("click " + Slot(k_lobbyGames, "#" + second + ")"));
+            // The server sets both games up; the bot's setup goes first, then both wait for Demo
+            host.Execute("frames 10");
+            host.Execute("click " + Slot(k_lobbyGames, "#" + first + ")"));
+            host.Execute("frames 60");
+            Assert.Equal((uint)first, TwilightLib.GetCurrentGameID());
+
+            // The next game is one waiting for Demo (the second one, or an older one of the same process)
+            host.Execute("click /InGameNetworkListener/Base/NextGameButton");
+            host.Execute("frames 60");
+            int next = (int)TwilightLib.GetCurrentGameID();
+            Assert.NotEqual(first, next);
+            ShortSaveStruct game = Network.GetActiveGameList().Find(s => s.gameID == next);
+            int seat = (game.player1ID == (int)Network.NetworkGetLocalID()) ? 0 : 1;
+            Assert.NotEqual(0, (int)game.decisionPlayerFlags & (1 << seat));
+
+            // The connection drops
+            Network.Disconnect();
+            host.Execute("frames 1");
+            Assert.Equal("Network Connection Lost.", Text("/InGameNetworkListener/Base/NetworkMessagePopup/Text"));
+            host.Execute("click /InGameNetworkListener/Base/NetworkMessagePopup/OkButton");
+            host.Execute("frames 30");
+            Assert.Null(GameObject.Find("/TwilightStruggle"));
+            Assert.True(Network.m_Network.m_bConnectedToServer);
+            Assert.Equal("(#" + next + ")", Text(Slot(k_lobbyGames, "#" + next + ")") + "/gameIDText"));
+        }
+
+        // O12: a forfeited game, opened from the completed list, ends with the result and both ratings;
+        // a rematch creates a new game against the same opponent
+        [Fact]
+        public void GameOverRatingAndRematch()
+        {
+            GameHost host = LogIn();
+            int id = CreateGame(host);
+            host.Execute("frames " + k_botFrames);
+            host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")"));
+            host.Execute("frames 2");
+            host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")"));
+            host.Execute("frames 60");
+            host.Execute("click /uGui_HUD/Controls/PauseButton");
+            host.Execute("click /uGui_HUD/Controls/PauseScreen/ForfeitButton");
+            host.Execute("click /uGui_HUD/Controls/PauseScreen/ForfeitConfirm/YesButton");
+            host.Execute("frames 30");
+
+            host.Execute("click /FrontEnd/OnlineLobby/Tabs/CompletedGamesTab");
+            host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")"));
+            host.Execute("frames 60");
+            PopupManager popups = GameObject.Find("/TwilightStruggle").GetComponent<PopupManager>();
+            DetailsPopup_GameOver gameOver = (DetailsPopup_GameOver)popups.GetPopup(EPopups.DETAILS_GAME_OVER);
+            Assert.Equal(EPopups.DETAILS_GAME_OVER, popups.GetActivePopup());
+            Assert.Equal("Bot", gameOver.m_NameWinner.text);
+            Assert.Equal("You have Forfeited the Game!", gameOver.m_WinConditionText.text);
+            host.Execute("click " + PathOf(gameOver.m_checkButton.transform));
+            host.Execute("frames 2");
+            Assert.Equal(EPopups.DETAILS_REMATCH, popups.GetActivePopup());
+            string rating = PathOf(popups.GetPopup(EPopups.DETAILS_REMATCH).transform) + "/";
+            string local = (Text(rating + "PlayerNameUS") == "Demo") ? "US" : "USSR";
+            int before = int.Parse(Text(rating + "PreviousRating" + local));
+            Assert.Equal(before - int.Parse(Text(rating + "RatingChange" + local)), int.Parse(Text(rating + "NewRating" + local)));
+            Assert.NotNull(GameObject.Find(rating + "RatingArrowDown" + local));
+
+            host.Execute("click " + rating + "RematchButton");
+            host.Execute("frames 30");
+            int rematch = NewestGameID();
+            Assert.True(rematch > id);
+            ShortSaveStruct game = Network.GetActiveGameList().Find(s => s.gameID == rematch);
+            Assert.Equal("Bot", game.player2Name);
         }
     }
 }

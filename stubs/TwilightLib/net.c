@@ -2,8 +2,9 @@
    Accounts, games, friends, profiles, chat and a bot user are kept in memory in this process;
    nothing leaves the process and no address is contacted. Answers reach the C# as records
    { int32 type; int32 data } through NetworkUpdate. The bot plays its seat with the engine's AI.
-   Seed data of the stand-in: the account demo@example.com / password "demo" (user "Demo") and the
-   bot user "Bot" (id 1), who cannot log in. */
+   Seed data of the stand-in: the accounts demo@example.com / password "demo" (user "Demo") and
+   rival@example.com / password "rival" (user "Rival", a second person to invite and be invited by),
+   and the bot user "Bot" (id 1), who cannot log in. */
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -154,6 +155,9 @@ static void Seed(void)
     User* demo = AddUser("demo@example.com", "demo", "Demo");
     demo->avatar[0] = 1;
     demo->avatar[1] = 2;
+    User* rival = AddUser("rival@example.com", "rival", "Rival");
+    rival->avatar[0] = 5;
+    rival->avatar[1] = 6;
 }
 
 static User* UserByID(uint32_t id)
@@ -713,17 +717,22 @@ EXPORT int32_t NetworkUpdate(void* pNetworkEvents, int32_t maxEvents)
     return n;
 }
 
+/* The session ends: what was still queued is dropped and the client hears the connection as lost. */
 EXPORT void NetworkDisconnect(void)
 {
+    int wasConnected = m_local != NULL;
     m_local = NULL;
     m_connectPending = 0;
     m_refreshPending = 0;
     m_eventCount = 0;
+    if (wasConnected)
+        Push(EVT_CONNECTION_LOST, 0);
 }
 
 EXPORT void NetworkDestroy(void)
 {
     NetworkDisconnect();
+    m_eventCount = 0;
 }
 
 EXPORT BOOL NetworkIsConnectedToServer(void)
@@ -1077,6 +1086,14 @@ EXPORT BOOL NetworkForfeitGame(uint32_t gameID, BOOL bLastPlayer)
     {
         Engine_Forfeit((int)m_local->id);
         Store(g);
+    }
+    else if (!Engine_HasGame())
+    {
+        /* forfeited from the lobby: the game's own state ends too, so it opens as over */
+        Load(g);
+        Engine_Forfeit((int)m_local->id);
+        Store(g);
+        Engine_Exit();
     }
     Finish(g, 1 - seat, seat);
     return 1;
