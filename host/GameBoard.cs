@@ -24,7 +24,7 @@ namespace Host
                 string number = definition.PrefabNumber;
                 foreach (string set in new string[] { "Standard", "Deluxe" })
                 {
-                    EngineHost.RegisterResource("Cards/" + set + "/_" + number, () => EngineHost.BuildAsset(() => CardPrefab("_" + number)));
+                    EngineHost.RegisterResource("Cards/" + set + "/_" + number, () => EngineHost.BuildAsset(() => Scenes.Child(CardPrefab("_" + number), "Art_" + set, typeof(Image)).transform.parent.gameObject));
                 }
             }
         }
@@ -243,7 +243,317 @@ namespace Host
             hotseat.m_HotseatBase.SetActive(false);
 
             BoardParts.Build(ts);
+            WireHUD(twilightStruggle, upper, left, right, vpFrame);
+            BuildAnnouncements(ts, popupManager);
+            BuildDetails(ts, popupManager);
+            BuildMagnify(twilightStruggle, hud);
+            BuildHelp(twilightStruggle, help, popupManager, controls);
+            BuildMapControls(mapCanvas, hud);
+            WireHotseat(hotseat);
             Scenes.Finish();
+        }
+
+        // The HUD's tracks: the texts and markers the trackers write, the names the headline announcement reads
+        private static void WireHUD(TwilightStruggle ts, GameObject upper, GameObject left, GameObject right, GameObject vpFrame)
+        {
+            left.GetComponent<HUD_PlayerDisplay>().m_PlayerNameText = left.transform.Find("PlayerName_L").GetComponent<Text>();
+            right.GetComponent<HUD_PlayerDisplay>().m_PlayerNameText = right.transform.Find("PlayerName_R").GetComponent<Text>();
+
+            HUD_VictoryPointTrack vp = vpFrame.GetComponent<HUD_VictoryPointTrack>();
+            GameObject vpColor = vpFrame.transform.Find("VP_Color").gameObject;
+            vpColor.AddComponent<Image>();
+            vp.m_VPColorTint = vpColor;
+            vp.m_VPCounterText = vpColor.transform.Find("VP_Counter").gameObject;
+            vp.m_VPCounterText.AddComponent<Text>();
+            vp.m_VPLeaderText = Scenes.Child(vpFrame, "VP_Leader", typeof(Text));
+            HUD_TurnTrack turn = vpFrame.GetComponent<HUD_TurnTrack>();
+            turn.m_TurnTrackText = Scenes.Child(vpFrame, "TurnText", typeof(Text));
+            turn.m_ActionRoundText = Scenes.Child(vpFrame, "ActionRoundText", typeof(Text));
+
+            HUD_DefconTrack defcon = upper.transform.Find("DEFCON_MilOps").GetComponent<HUD_DefconTrack>();
+            defcon.m_DefconLevel = Markers(defcon.gameObject, "DEFCON", 1, 5);
+            defcon.m_MilOpsGridUSSR = Markers(defcon.gameObject, "MilOpsUSSR", 1, 5, typeof(Image));
+            defcon.m_MilOpsGridUS = Markers(defcon.gameObject, "MilOpsUS", 1, 5, typeof(Image));
+
+            HUD_SpaceRaceTrack space = upper.transform.Find("SpaceRace").GetComponent<HUD_SpaceRaceTrack>();
+            space.m_SpaceRaceGridUSSR = Markers(space.gameObject, "SpaceUSSR", 1, 8, typeof(Image));
+            space.m_SpaceRaceGridUS = Markers(space.gameObject, "SpaceUS", 1, 8, typeof(Image));
+            space.m_NextSpaceRaceText = Scenes.Child(space.gameObject, "NextSpaceRace", typeof(Text));
+        }
+
+        // Markers named name + number, from first to last, inactive until a tracker shows them
+        private static GameObject[] Markers(GameObject parent, string name, int first, int last, params Type[] components)
+        {
+            GameObject[] markers = new GameObject[last - first + 1];
+            for (int i = 0; i < markers.Length; ++i)
+            {
+                markers[i] = Scenes.Child(parent, name + (first + i), components);
+                markers[i].SetActive(components.Length > 0);
+            }
+            return markers;
+        }
+
+        private static GameObject PopupLayer(GameObject ts)
+        {
+            Transform layer = ts.transform.Find("Popups");
+            return (layer != null) ? layer.gameObject : Scenes.Child(ts, "Popups");
+        }
+
+        private static T Popup<T>(PopupManager manager, GameObject ts, EPopups index, string name) where T : Popup_Base
+        {
+            GameObject go = Scenes.Child(PopupLayer(ts), name);
+            go.SetActive(false);
+            T popup = go.AddComponent<T>();
+            manager.m_Popups[(int)index] = popup;
+            return popup;
+        }
+
+        private static GameObject PopupButton(Component popup, string name, string label, UnityEngine.Events.UnityAction onClick)
+        {
+            GameObject button = Scenes.Button(popup.gameObject, name, label, onClick);
+            button.SetActive(false);
+            return button;
+        }
+
+        // The announcements: a base, a Continue button for the manual mode, and the controller asset's states:
+        // FadeIn plays the intro (its exit starts the automatic timer), FadeOut or Exit the outro (its entry ends it)
+        private static T Announce<T>(PopupManager manager, GameObject ts, EPopups index, string name) where T : Popup_Base
+        {
+            T popup = Popup<T>(manager, ts, index, name);
+            GameObject go = popup.gameObject;
+            Set(popup, "m_announceBase", Scenes.Child(go, "AnnounceBase"));
+            GameObject button = PopupButton(popup, "ContinueButton", "Continue", popup.OnActionButtonGeneric);
+            Set(popup, "m_animatorButton", button);
+            Set(popup, "m_animatorButtonText", button.transform.Find("Text").GetComponent<Text>());
+            Set(popup, "m_PauseTime", 1.0f);
+            Animator animator = go.AddComponent<Animator>();
+            animator.AddState("Idle", 0.0f, null);
+            animator.AddState("Intro", 0.25f, "Shown");
+            animator.AddState("Shown", 0.0f, null);
+            animator.AddState("Outro", 0.25f, null);
+            animator.AddTransition("Idle", "FadeIn", true, "Intro");
+            animator.AddTransition("Shown", "FadeOut", true, "Outro");
+            animator.AddTransition("Intro", "Exit", true, "Outro");
+            animator.AddTransition("Shown", "Exit", true, "Outro");
+            animator.AddStateBehaviour("Intro", ScriptableObject.CreateInstance<UISM_AnnounceIntro>());
+            animator.AddStateBehaviour("Outro", ScriptableObject.CreateInstance<UISM_AnnounceOutro>());
+            Set(popup, "m_animator", animator);
+            return popup;
+        }
+
+        private static Sprite[] Sprites(string name, int count)
+        {
+            Sprite[] sprites = new Sprite[count];
+            for (int i = 0; i < count; ++i)
+            {
+                sprites[i] = new Sprite { name = name + (i + 1) };
+            }
+            return sprites;
+        }
+
+        private static void BuildAnnouncements(GameObject ts, PopupManager manager)
+        {
+            AnnouncePopup_Turn turn = Announce<AnnouncePopup_Turn>(manager, ts, EPopups.ANNOUNCE_TURN, "AnnounceTurn");
+            turn.m_turnSprites = Sprites("Turn", 10);
+            turn.m_CardsAddedBase = Scenes.Child(turn.gameObject, "CardsAdded");
+            turn.m_CardsAddedText = Scenes.Child(turn.m_CardsAddedBase, "CardsAddedText", typeof(Text)).GetComponent<Text>();
+            Announce<AnnouncePopup_Round>(manager, ts, EPopups.ANNOUNCE_ROUND_USSR, "AnnounceRoundUSSR");
+            Announce<AnnouncePopup_Round>(manager, ts, EPopups.ANNOUNCE_ROUND_USA, "AnnounceRoundUSA");
+            AnnouncePopup_Defcon defcon = Announce<AnnouncePopup_Defcon>(manager, ts, EPopups.ANNOUNCE_DEFCON, "AnnounceDefcon");
+            defcon.m_defconActiveObjects = Markers(defcon.gameObject, "DEFCON", 1, 5);
+            AnnouncePopup_EndTurn endTurn = Announce<AnnouncePopup_EndTurn>(manager, ts, EPopups.ANNOUNCE_ENDTURN, "AnnounceEndTurn");
+            endTurn.m_DEFCON_Sprites = Sprites("DEFCON", 5);
+            Announce<AnnouncePopup_Headline>(manager, ts, EPopups.ANNOUNCE_HEADLINE, "AnnounceHeadline");
+            Announce<AnnouncePopup_Reshuffle>(manager, ts, EPopups.ANNOUNCE_RESHUFFLE, "AnnounceReshuffle");
+        }
+
+        // A serializable struct's GameObject parts, each a child named after its field
+        private static T Parts<T>(GameObject parent, string name, bool active) where T : struct
+        {
+            GameObject node = Scenes.Child(parent, name);
+            object entry = new T();
+            foreach (System.Reflection.FieldInfo f in typeof(T).GetFields())
+            {
+                if (f.FieldType == typeof(GameObject))
+                {
+                    GameObject part = Scenes.Child(node, f.Name);
+                    part.SetActive(active);
+                    f.SetValue(entry, part);
+                }
+            }
+            return (T)entry;
+        }
+
+        private static void BuildDetails(GameObject ts, PopupManager manager)
+        {
+            TwilightStruggle twilightStruggle = ts.GetComponent<TwilightStruggle>();
+
+            DetailsPopup_Defcon defcon = Popup<DetailsPopup_Defcon>(manager, ts, EPopups.DETAILS_DEFCON, "DetailsDefcon");
+            defcon.m_milOpsSpaces = new DetailsPopup_Defcon.MilOpsSpace[6];
+            for (int i = 0; i < defcon.m_milOpsSpaces.Length; ++i)
+            {
+                defcon.m_milOpsSpaces[i] = Parts<DetailsPopup_Defcon.MilOpsSpace>(defcon.gameObject, "MilOps" + i, false);
+            }
+            defcon.m_defconTrack = new GameObject[5];
+            for (int i = 0; i < 5; ++i)
+            {
+                defcon.m_defconTrack[i] = Scenes.Child(defcon.gameObject, "DEFCON" + (5 - i));
+                defcon.m_defconTrack[i].SetActive(false);
+            }
+            Set(defcon, "m_ActionButton_Check", PopupButton(defcon, "CheckButton", "Close", defcon.OnActionButtonCheck));
+
+            DetailsPopup_SpaceRace space = Popup<DetailsPopup_SpaceRace>(manager, ts, EPopups.DETAILS_SPACE_RACE, "DetailsSpaceRace");
+            foreach (string track in new string[] { "Standard", "Alternate" })
+            {
+                GameObject node = Scenes.Child(space.gameObject, track + "Track");
+                DetailsPopup_SpaceRace.SpaceRaceSpace[] spaces = new DetailsPopup_SpaceRace.SpaceRaceSpace[9];
+                for (int i = 0; i < spaces.Length; ++i)
+                {
+                    spaces[i] = Parts<DetailsPopup_SpaceRace.SpaceRaceSpace>(node, "Space" + i, false);
+                }
+                Set(space, "m_" + track + "Track", node);
+                Set(space, track == "Standard" ? "m_spaceRaceSpaces" : "m_AlternateSpaceRaceSpaces", spaces);
+            }
+            Set(space, "m_ActionButton_Check", PopupButton(space, "CheckButton", "Close", space.OnActionButtonCheck));
+
+            DetailsPopup_TurnTrack turnTrack = Popup<DetailsPopup_TurnTrack>(manager, ts, EPopups.DETAILS_TURN_TRACK, "DetailsTurnTrack");
+            turnTrack.m_actionAlpha = 0.5f;
+            turnTrack.m_currentTurnHighlights = Markers(turnTrack.gameObject, "CurrentTurn", 1, 10);
+            turnTrack.m_selectedTurnHighlights = Markers(turnTrack.gameObject, "SelectedTurn", 1, 10);
+            foreach (string side in new string[] { "USSR", "USA" })
+            {
+                AnimationLocator[] locators = new AnimationLocator[9];
+                for (int i = 0; i < locators.Length; ++i)
+                {
+                    locators[i] = Scenes.Child(turnTrack.gameObject, "PlayedCard" + side + (i + 1), typeof(AnimationLocator)).GetComponent<AnimationLocator>();
+                }
+                turnTrack.GetType().GetField("m_cardLocatorList" + side).SetValue(turnTrack, locators);
+            }
+            for (int i = 1; i <= 10; ++i)
+            {
+                int turnNumber = i;
+                Scenes.Button(turnTrack.gameObject, "TurnButton" + i, i.ToString(), () => turnTrack.ChangeTurnDisplay(turnNumber));
+            }
+            Set(turnTrack, "m_ActionButton_Check", PopupButton(turnTrack, "CheckButton", "Close", turnTrack.OnActionButtonCheck));
+
+            DetailsPopup_FinalScoring finalScoring = Popup<DetailsPopup_FinalScoring>(manager, ts, EPopups.DETAILS_FINAL_SCORING, "DetailsFinalScoring");
+            finalScoring.m_scorePanels = new DetailsPopup_FinalScoring.FinalScorePanel[6];
+            for (int i = 0; i < 6; ++i)
+            {
+                GameObject region = Scenes.Child(finalScoring.gameObject, "Scoring_" + s_scoringRegions[i], typeof(Image), typeof(ScorePanel), typeof(Button));
+                int index = i;
+                region.GetComponent<Button>().onClick.AddListener(() => twilightStruggle.OnMapDetailsPopupFinalScoringRegionPressed(index));
+                finalScoring.m_scorePanels[i].background = region.GetComponent<Image>();
+                finalScoring.m_scorePanels[i].scorePanel = region.GetComponent<ScorePanel>();
+                finalScoring.m_scorePanels[i].regionScore = Scenes.Child(region, "RegionScore", typeof(Text)).GetComponent<Text>();
+                finalScoring.m_scorePanels[i].iconUSSR = Scenes.Child(region, "IconUSSR");
+                finalScoring.m_scorePanels[i].iconUSA = Scenes.Child(region, "IconUSA");
+            }
+            Scenes.Button(finalScoring.gameObject, "DoneButton", "Done", () => twilightStruggle.OnMapDetailsPopupFinalScoringDonePressed(0));
+
+            DetailsPopup_GameOver gameOver = Popup<DetailsPopup_GameOver>(manager, ts, EPopups.DETAILS_GAME_OVER, "DetailsGameOver");
+            Animator animator = gameOver.gameObject.AddComponent<Animator>();
+            animator.AddState("Closed", 0.25f, null);
+            animator.AddState("Open", 0.25f, null);
+            animator.AddTransition("Closed", "IsOpen", true, "Open");
+            animator.AddTransition("Open", "IsOpen", false, "Closed");
+            animator.AddTransition("Open", "InTrans", true, "Open");
+            animator.AddTransition("Closed", "InTrans", true, "Closed");
+            gameOver.m_animator = animator;
+            gameOver.m_colorizer = Scenes.Child(gameOver.gameObject, "colorizer", typeof(ColorBySuperPower)).GetComponent<ColorBySuperPower>();
+            gameOver.m_checkButton = PopupButton(gameOver, "CheckButton", "Continue", twilightStruggle.OnGameOverButtonPressed);
+            gameOver.m_showButton = PopupButton(gameOver, "ShowButton", "Show", () => gameOver.SetHideValue(false));
+            gameOver.m_buttonThemeSprites = Sprites("Theme", 2);
+        }
+
+        // The card close-up: its panel, the neighbour arrows and the action buttons (each "Button" with its
+        // "Text" and "Opp_Event" warning)
+        private static void BuildMagnify(TwilightStruggle ts, GameObject hud)
+        {
+            GameObject panel = Scenes.Child(hud, "MagnifyCardPanel");
+            panel.SetActive(false);
+            Set(ts, "m_MagnifyCardPanel", panel);
+            Set(ts, "m_MagnifiedCardButtonLeft", PopupButton(panel.transform, "LeftButton", "<", ts.OnMagnifiedCardButtonLeftPressed));
+            Set(ts, "m_MagnifiedCardButtonRight", PopupButton(panel.transform, "RightButton", ">", ts.OnMagnifiedCardButtonRightPressed));
+            GameObject actions = Scenes.Child(panel, "ActionButtonPanel");
+            actions.SetActive(false);
+            Set(ts, "m_MagnifiedCardActionButtonPanel", actions);
+            GameObject[] buttons = new GameObject[5];
+            for (int i = 0; i < buttons.Length; ++i)
+            {
+                GameObject actionButton = Scenes.Child(actions, "ActionButton" + i);
+                GameObject button = Scenes.Button(actionButton, "Button", string.Empty, () => ts.OnMagnifiedCardActionButtonPressed(actionButton));
+                Scenes.Child(button, "Opp_Event", typeof(Text)).GetComponent<Text>().text = "Opponent's Event";
+                actionButton.SetActive(false);
+                buttons[i] = actionButton;
+            }
+            Set(ts, "m_MagnifiedCardActionButtons", buttons);
+        }
+
+        // The rules help panels, one per Help_Popups.HelpPanels, and the scenario help buttons
+        private static void BuildHelp(TwilightStruggle ts, Help_Popups help, PopupManager manager, GameObject controls)
+        {
+            help.m_popupManager = manager;
+            Array kinds = Enum.GetValues(typeof(Help_Popups.HelpPanels));
+            help.m_helpPanels = new GameObject[kinds.Length - 1];
+            foreach (Help_Popups.HelpPanels kind in kinds)
+            {
+                if (kind != Help_Popups.HelpPanels.NONE)
+                {
+                    GameObject panel = Scenes.Child(help.gameObject, "Help_" + kind, typeof(Image));
+                    Scenes.Child(panel, "Title", typeof(Text)).GetComponent<Text>().text = kind.ToString();
+                    panel.SetActive(false);
+                    help.m_helpPanels[(int)kind] = panel;
+                }
+            }
+            ts.m_HelpStandard = Scenes.Button(controls, "HelpStandard", "STANDARD", help.OnStandardHelpPressed);
+            ts.m_HelpLateWar = Scenes.Button(controls, "HelpLateWar", "LATE WAR", help.OnLateWarHelpPressed);
+            ts.m_HelpCCW = Scenes.Button(controls, "HelpCCW", "CHINESE CIVIL WAR", help.OnCCWHelpPressed);
+            foreach (GameObject button in new GameObject[] { ts.m_HelpStandard, ts.m_HelpLateWar, ts.m_HelpCCW })
+            {
+                button.SetActive(false);
+            }
+        }
+
+        // The camera's zoom and the region buttons that move the map to a region (pressed again: back out)
+        private static void BuildMapControls(GameObject mapCanvas, GameObject hud)
+        {
+            Camera camera = mapCanvas.transform.Find("Camera").GetComponent<Camera>();
+            camera.orthographic = true;
+            camera.orthographicSize = 4.279998f;
+            camera.gameObject.AddComponent<PinchZoomMap>();
+
+            TransformMap map = mapCanvas.transform.Find("Map").GetComponent<TransformMap>();
+            Set(map, "m_RegionPositions", new Vector3[] { new Vector3(-300, -200, 0), new Vector3(-700, -100, 0), new Vector3(-500, 0, 0), new Vector3(-300, 200, 0), new Vector3(400, 0, 0), new Vector3(300, 300, 0) });
+            Set(map, "m_RegionScales", new float[] { 2.0f, 1.6f, 2.2f, 1.8f, 2.2f, 1.8f });
+            GameObject regions = Scenes.Child(hud, "RegionButtons", typeof(AutoAnimateRegions));
+            AutoAnimateRegions auto = regions.GetComponent<AutoAnimateRegions>();
+            auto.m_OnStates = new GameObject[6];
+            for (int i = 0; i < 6; ++i)
+            {
+                int index = i;
+                GameObject button = Scenes.Button(regions, "Region_" + s_scoringRegions[i], s_scoringRegions[i], () => auto.OnRegionButtonPresed(index));
+                auto.m_OnStates[i] = Scenes.Child(button, "On");
+                auto.m_OnStates[i].SetActive(false);
+            }
+        }
+
+        // The hand-over screen's texts live on its base, shown with it
+        private static void WireHotseat(HotseatOverlay hotseat)
+        {
+            GameObject screen = hotseat.m_HotseatBase;
+            hotseat.m_HotseatName = Scenes.Child(screen, "Name", typeof(Text)).GetComponent<Text>();
+            foreach (string side in new string[] { "USSR", "USA" })
+            {
+                GameObject phasing = Scenes.Child(screen, side + "PhasingPlayerBase");
+                phasing.SetActive(false);
+                hotseat.GetType().GetField("m_" + side + "PhasingPlayerBase").SetValue(hotseat, phasing);
+                foreach (string text in new string[] { "TurnText", "RoundText", "RoundsRemainingText", "VPLeaderText", "VPText" })
+                {
+                    hotseat.GetType().GetField("m_" + side + "_" + text).SetValue(hotseat, Scenes.Child(phasing, text, typeof(Text)).GetComponent<Text>());
+                }
+                hotseat.GetType().GetField("m_" + side + "_PhasingPlayerNode").SetValue(hotseat, Scenes.Child(phasing, "PhasingPlayer"));
+            }
         }
     }
 

@@ -1,5 +1,6 @@
+// The Option_Announcements values UI_SettingsMenu stores: 0 auto, 1 pause (shown until Continue), 2 none
 public enum EAnnouncementType
 {
-    OFF,
-    AUTOMATIC,
+    AUTOMATIC = 0,
+    OFF = 2,
 }

@@ -68,7 +68,7 @@ namespace Tests
             Assert.Contains("USInfluenceControl\n      Text \"5\"", Influence(host, "UK"));
             Assert.Equal(8, GameObject.Find(k_hand).transform.childCount);
             string hud = host.Dump("/uGui_HUD/HUD_Upper");
-            Assert.Contains("PlayerNameText \"Player\"", hud);
+            Assert.Contains("PlayerName_R \"Player\"", hud);
             Assert.Contains("HandSizeText \"8\"", hud);
             Assert.Equal("Place 7 Influence", Prompt());
         }
@@ -211,6 +211,313 @@ namespace Tests
             host.Execute("frames 60");
             Assert.Contains("USInfluenceControl\n      Text \"12\"", Influence(host, "UK"));
             Assert.Equal("Select a Headline card", Prompt());
+        }
+    
+        [System.Runtime.InteropServices.DllImport("libc", EntryPoint = "setenv")]
+        private static extern int SetEnv(string name, string value, int overwrite);
+
+        [System.Runtime.InteropServices.DllImport("libc", EntryPoint = "unsetenv")]
+        private static extern int UnsetEnv(string name);
+
+        private const string k_popups = "/TwilightStruggle/Popups/";
+        private const string k_banners = "/TwilightStruggle/ActionBanners/";
+
+        private static bool Active(string path)
+        {
+            return GameObject.Find(path) != null;
+        }
+
+        // The first card of the hand that glows (selectable) and is not a scoring card
+        private static string FirstPlayableCard()
+        {
+            foreach (Transform card in GameObject.Find(k_hand).transform)
+            {
+                if (!card.name.Contains("/") && !card.name.Contains("Scoring") && card.Find("Prefab_GlowHalf(Clone)") != null && card.Find("Prefab_GlowHalf(Clone)").gameObject.activeSelf)
+                {
+                    return k_hand + "/" + card.name;
+                }
+            }
+            return null;
+        }
+
+        private static string ActivePopup()
+        {
+            foreach (Transform popup in GameObject.Find("/TwilightStruggle/Popups").transform)
+            {
+                if (popup.gameObject.activeSelf)
+                {
+                    return popup.name;
+                }
+            }
+            return null;
+        }
+
+        // The first country that glows (a selectable target)
+        private static string FirstGlowingCountry()
+        {
+            foreach (Country country in GameObject.Find("/MapCanvas/Map/GameMap/CountryWidgets").GetComponentsInChildren<Country>())
+            {
+                if (country.m_goGlow != null && country.m_goGlow.activeSelf)
+                {
+                    string path = country.name;
+                    for (Transform t = country.transform.parent; t != null; t = t.parent)
+                    {
+                        path = t.name + "/" + path;
+                    }
+                    return "/" + path;
+                }
+            }
+            return null;
+        }
+
+        // Main menu -> Settings: announcements shown automatically (Auto) or until Continue (Pause)
+        private static void ChooseAnnouncements(Host.GameHost host, string mode)
+        {
+            host.Execute("click /FrontEnd/MainMenu/SettingsButton");
+            host.Execute("frames 2");
+            host.Execute("click /FrontEnd/Settings/AnnouncementsButton");
+            host.Execute("click /FrontEnd/Settings/AnnouncementsPopup/" + mode);
+            host.Execute("click /FrontEnd/Settings/BackButton");
+            host.Execute("frames 2");
+        }
+
+        // G36: a Late War game (turns 8-10, seed 2's deal) played through, announcements until Continue:
+        // each headline and action round the first playable card for influence, results seen and closed;
+        // turn 10 announces the final scoring, which follows the turn, then the game is over
+        [Fact]
+        public void LateWarGamePlayedToItsEnd()
+        {
+            SetEnv("TWILIGHTLIB_SEED", "2", 1);
+            Host.GameHost host = TestHost.Start(new StringWriter());
+            ChooseAnnouncements(host, "Pause");
+            host.Execute("click /FrontEnd/MainMenu/OfflineCreateGameButton");
+            host.Execute("frames 2");
+            host.Execute("click /FrontEnd/OfflineCreateGame/GameTypeButton");
+            host.Execute("click /FrontEnd/OfflineCreateGame/GameTypePopup/LateWar");
+            host.Execute("click /FrontEnd/OfflineCreateGame/CreateButton");
+            host.Execute("frames 60");
+            UnsetEnv("TWILIGHTLIB_SEED");
+
+            string lastTurnBanner = null;
+            string finalScoring = null;
+            int[] scoreStateUSSR = null;
+            int[] finalStateUSSR = new int[7];
+            for (int step = 0; step < 800 && !Active(k_popups + "DetailsGameOver"); ++step)
+            {
+                string prompt = Active(k_controls + "OptionPromptBar") ? Prompt() : string.Empty;
+                string popup = ActivePopup();
+                if (popup == "AnnounceTurn" && Active(k_popups + "AnnounceTurn/CardsAdded"))
+                {
+                    lastTurnBanner = host.Dump(k_popups + "AnnounceTurn/CardsAdded");
+                }
+                if (popup == "DetailsFinalScoring")
+                {
+                    finalScoring = host.Dump(k_popups + popup);
+                    // the region states the board keeps for the USSR (slip 1) are the USSR's
+                    TwilightStruggle ts = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
+                    scoreStateUSSR = (int[])typeof(TwilightStruggle).GetField("m_lastScoreStateUSSR", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(ts);
+                    byte[] data = new byte[1024];
+                    System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.Alloc(data, System.Runtime.InteropServices.GCHandleType.Pinned);
+                    TwilightLib.GetGameFinalScoreState(false, handle.AddrOfPinnedObject(), data.Length);
+                    GameData.GameFinalScoreState state = (GameData.GameFinalScoreState)System.Runtime.InteropServices.Marshal.PtrToStructure(handle.AddrOfPinnedObject(), typeof(GameData.GameFinalScoreState));
+                    handle.Free();
+                    for (int i = 0; i < 6; ++i)
+                    {
+                        finalStateUSSR[i] = state.region[i].player_score_state_ussr;
+                    }
+                    finalStateUSSR[6] = state.region[6].region_victory_points_ussr;
+                    host.Execute("click " + k_popups + popup + "/DoneButton");
+                }
+                else if (popup != null && Active(k_popups + popup + "/ContinueButton"))
+                {
+                    host.Execute("click " + k_popups + popup + "/ContinueButton");
+                }
+                else if (popup != null && Active(k_popups + popup + "/ActionButton_Check"))
+                {
+                    // a result of the opponent's play: seen, closed
+                    host.Execute("click " + k_popups + popup + "/ActionButton_Check");
+                }
+                else if (Active(k_controls + "ActionConfirmButton_Commit"))
+                {
+                    host.Execute("click " + k_controls + "ActionConfirmButton_Commit");
+                }
+                else if (prompt == "Select a Headline card")
+                {
+                    host.Execute("drag " + FirstPlayableCard() + " " + k_banners + "BannerHeadlineUS");
+                }
+                else if (prompt == "Select a card to play")
+                {
+                    host.Execute("drag " + FirstPlayableCard() + " " + k_banners + "BannerOpsInfluenceUS");
+                }
+                else if (popup == null && FirstGlowingCountry() != null)
+                {
+                    host.Execute("click " + FirstGlowingCountry());
+                }
+                host.Execute("frames 5");
+            }
+
+            Assert.Contains("CardsAddedText \"Final Scoring at End of Turn!\"", lastTurnBanner);
+            Assert.Contains("finalScoreUSA", finalScoring);
+            Assert.Equal(finalStateUSSR, scoreStateUSSR);
+            string gameOver = host.Dump(k_popups + "DetailsGameOver");
+            Assert.Contains("WinConditionText \"The Game was Ended by Final Scoring!\"", gameOver);
+            Assert.Contains("CheckButton", gameOver);
+
+            // Continue: back to the front end's saved games, the finished game's save deleted
+            host.Execute("click " + k_popups + "DetailsGameOver/CheckButton");
+            host.Execute("frames 60");
+            Assert.Null(GameObject.Find("/TwilightStruggle"));
+            Assert.NotNull(GameObject.Find("/FrontEnd/OfflineResume"));
+            Assert.False(File.Exists(UIC_OfflineGameList.GetShortFileName(0)));
+        }
+
+        // G24: with automatic announcements (seed 2's deal) the turn is announced after the setup and leaves by itself; the
+        // headline and each side's action round follow
+        [Fact]
+        public void AnnouncementsShowAndLeaveByThemselves()
+        {
+            SetEnv("TWILIGHTLIB_SEED", "2", 1);
+            Host.GameHost host = TestHost.Start(new StringWriter());
+            ChooseAnnouncements(host, "Auto");
+            host.Execute("click /FrontEnd/MainMenu/OfflineCreateGameButton");
+            host.Execute("frames 2");
+            host.Execute("click /FrontEnd/OfflineCreateGame/CreateButton");
+            host.Execute("frames 60");
+            UnsetEnv("TWILIGHTLIB_SEED");
+            PlaceSetup(host);
+
+            string turn = host.Dump(k_popups + "AnnounceTurn");
+            Assert.Contains("turnText \"1\"", turn);
+            Assert.Contains("WarText \"EARLY\"", turn);
+            Assert.Contains("USAActionRounds \"6 Action Rounds\"", turn);
+            Assert.DoesNotContain("ContinueButton", turn);
+            Assert.Null(GameObject.Find(k_controls + "OptionPromptBar"));
+            host.Execute("frames 60");
+            Assert.Null(GameObject.Find(k_popups + "AnnounceTurn"));
+            Assert.Equal("Select a Headline card", Prompt());
+
+            host.Execute("drag " + FirstPlayableCard() + " " + k_banners + "BannerHeadlineUS");
+            host.Execute("frames 10");
+            host.Execute("click " + k_controls + "ActionConfirmButton_Commit");
+            System.Collections.Generic.HashSet<string> seen = new System.Collections.Generic.HashSet<string>();
+            for (int i = 0; i < 200 && !(Active(k_controls + "OptionPromptBar") && Prompt() == "Select a card to play"); ++i)
+            {
+                host.Execute("frames 5");
+                string popup = ActivePopup();
+                if (popup != null && popup.StartsWith("Announce") && seen.Add(popup))
+                {
+                    Assert.Contains(popup == "AnnounceHeadline" ? "AnnounceBase" : "roundText \"1\"", host.Dump(k_popups + popup));
+                }
+                else if (popup != null && Active(k_popups + popup + "/ActionButton_Check"))
+                {
+                    host.Execute("click " + k_popups + popup + "/ActionButton_Check");
+                }
+            }
+            Assert.Contains("AnnounceHeadline", seen);
+            Assert.Contains("AnnounceRoundUSSR", seen);
+            Assert.Contains("AnnounceRoundUSA", seen);
+        }
+
+        // G25, G26: the HUD tracks show VP, turn and round, DEFCON and the next space race; the DEFCON, space
+        // race and turn track buttons open their details, which close again
+        [Fact]
+        public void HudTracksAndDetailsPopups()
+        {
+            Host.GameHost host = StartGame(new StringWriter());
+            PlaceSetup(host);
+
+            string hud = host.Dump("/uGui_HUD/HUD_Upper");
+            Assert.Contains("VP_Counter \"00\"", hud);
+            Assert.Contains("VP_Leader \"EVEN\"", hud);
+            Assert.Contains("TurnText \"TURN 1: EARLY WAR\"", hud);
+            Assert.Contains("ActionRoundText \"Headline\"", hud);
+            Assert.Contains("NextSpaceRace \"2 OPS: Roll 1-3\"", hud);
+            Assert.Contains("DEFCON5", host.Dump("/uGui_HUD/HUD_Upper/DEFCON_MilOps"));
+            Assert.Contains("PlayerName_L \"AI Player\"", hud);
+
+            host.Execute("click /uGui_HUD/HUD_Upper/DefconButton");
+            string defcon = host.Dump(k_popups + "DetailsDefcon");
+            Assert.Contains("DEFCON5", defcon);
+            Assert.DoesNotContain("DEFCON4", defcon);
+            Assert.Contains("MilOps0\n    Both", defcon);
+            host.Execute("click " + k_popups + "DetailsDefcon/CheckButton");
+            Assert.Null(GameObject.Find(k_popups + "DetailsDefcon"));
+
+            host.Execute("click /uGui_HUD/HUD_Upper/SpaceRaceButton");
+            Assert.Contains("Space0\n    Both", host.Dump(k_popups + "DetailsSpaceRace/StandardTrack"));
+            host.Execute("click /uGui_HUD/HUD_Upper/SpaceRaceButton");
+            Assert.Null(GameObject.Find(k_popups + "DetailsSpaceRace"));
+
+            host.Execute("click /uGui_HUD/HUD_Upper/TurnTrackButton");
+            string track = host.Dump(k_popups + "DetailsTurnTrack");
+            Assert.Contains("CurrentTurn1", track);
+            Assert.Contains("playerNameUSSR \"AI Player\"", track);
+            Assert.Contains("playerNameUSA \"Player\"", track);
+            Assert.Contains("viewingTurnText \"01\"", track);
+            host.Execute("click " + k_popups + "DetailsTurnTrack/TurnButton2");
+            Assert.Contains("viewingTurnText \"02\"", host.Dump(k_popups + "DetailsTurnTrack"));
+            host.Execute("click " + k_popups + "DetailsTurnTrack/CheckButton");
+            Assert.Null(GameObject.Find(k_popups + "DetailsTurnTrack"));
+        }
+
+        // G5: a click magnifies a hand card with its neighbour arrows and the actions it offers; the arrow moves
+        // to the neighbour; an action button plays the card (here: the headline)
+        [Fact]
+        public void MagnifyBrowseAndActFromCloseUp()
+        {
+            Host.GameHost host = StartGame(new StringWriter());
+            PlaceSetup(host);
+            Transform hand = GameObject.Find(k_hand).transform;
+            string first = hand.GetChild(0).name;
+            string second = hand.GetChild(1).name;
+
+            host.Execute("click " + k_hand + "/" + first);
+            host.Execute("frames 30");
+            string panel = host.Dump("/uGui_HUD/MagnifyCardPanel");
+            Assert.DoesNotContain("LeftButton", panel);
+            Assert.Contains("RightButton", panel);
+            Assert.Contains("Text \"Headline " + first.Substring("Card: ".Length).TrimEnd('*'), panel);
+
+            host.Execute("click /uGui_HUD/MagnifyCardPanel/RightButton");
+            host.Execute("frames 30");
+            panel = host.Dump("/uGui_HUD/MagnifyCardPanel");
+            Assert.Contains("LeftButton", panel);
+            Assert.Contains("Text \"Headline " + second.Substring("Card: ".Length).TrimEnd('*'), panel);
+
+            host.Execute("click /uGui_HUD/MagnifyCardPanel/ActionButtonPanel/ActionButton0/Button");
+            host.Execute("frames 30");
+            Assert.Null(GameObject.Find("/uGui_HUD/MagnifyCardPanel"));
+            Assert.Null(GameObject.Find(k_hand + "/" + second));
+            Assert.Equal("Commit Your Decision", Prompt());
+        }
+
+        // G31, G30: the help button shows the rules panel of the moment and stops the game until closed; a
+        // region button moves the map to its region and back out when pressed again
+        [Fact]
+        public void RulesHelpAndRegionZoom()
+        {
+            Host.GameHost host = StartGame(new StringWriter());
+
+            host.Execute("click " + k_controls + "HelpButton");
+            Assert.Contains("Title \"INFLUENCE\"", host.Dump("/Help"));
+            host.Execute("click " + k_europe + "UK");
+            host.Execute("frames 5");
+            Assert.Contains("Text \"5\"", Influence(host, "UK"));
+            host.Execute("click " + k_controls + "HelpButton");
+            Assert.Null(GameObject.Find("/Help/Help_INFLUENCE"));
+            host.Execute("click " + k_controls + "HelpStandard");
+            Assert.NotNull(GameObject.Find("/Help/Help_STANDARD"));
+            host.Execute("click " + k_controls + "HelpStandard");
+
+            Transform map = GameObject.Find("/MapCanvas/Map").transform;
+            host.Execute("click /uGui_HUD/RegionButtons/Region_Asia");
+            host.Execute("frames 30");
+            Assert.NotNull(GameObject.Find("/uGui_HUD/RegionButtons/Region_Asia/On"));
+            Assert.Equal(1.6f, map.localScale.x, 3);
+            host.Execute("click /uGui_HUD/RegionButtons/Region_Asia");
+            host.Execute("frames 30");
+            Assert.Null(GameObject.Find("/uGui_HUD/RegionButtons/Region_Asia/On"));
+            Assert.Equal(1.0f, map.localScale.x, 3);
         }
     }
 }

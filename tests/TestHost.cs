@@ -22,6 +22,9 @@ namespace Tests
             string data = Path.Combine(Path.GetTempPath(), "h6-tests-" + Guid.NewGuid().ToString("N"));
             GameHost host = new GameHost(log);
             host.Start(data);
+            // Announcements off (Settings: None); the announcement tests choose theirs in the settings
+            PlayerPrefs.SetInt("Option_Announcements", 2);
+            PlayerPrefs.Save();
             host.Frames(k_startFrames);
             return host;
         }
