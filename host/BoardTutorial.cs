@@ -42,6 +42,10 @@ namespace Host
 
             ts.m_TutorialCalloutCountryPrefab = EngineHost.BuildAsset(CountryCalloutPrefab);
 
+            // the markers that fly to a country (influence, coup and realignment targets); the steps wait for their arrival
+            GameBoard.Set(ts, "m_AnimateInfluenceMarkerPrefab", EngineHost.BuildAsset(() => MapMarkerPrefab("AnimateInfluenceMarker", typeof(GenericInfluence))));
+            GameBoard.Set(ts, "m_AnimateTargetCountryPrefab", EngineHost.BuildAsset(() => MapMarkerPrefab("AnimateTargetCountry", typeof(MarkerTargetCountry))));
+
             // this group's other board part: music and ambience
             BuildAudio(twilightStruggle);
         }
@@ -52,6 +56,13 @@ namespace Host
             buttonConfirm = Scenes.Button(panel, "ButtonConfirm", "OK", ts.OnActionConfirmButtonTutorialPressed);
             panel.SetActive(false);
             return panel;
+        }
+
+        private static GameObject MapMarkerPrefab(string name, System.Type script)
+        {
+            GameObject prefab = Filler.Prefab(name, script);
+            prefab.AddComponent<AnimateObject>();
+            return prefab;
         }
 
         private static GameObject CountryCalloutPrefab()

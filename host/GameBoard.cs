@@ -63,7 +63,9 @@ namespace Host
             {
                 Scenes.Child(card, part, typeof(Image));
             }
-            card.AddComponent<TwilightCard>();
+            GameObject glowIcon = Scenes.Child(card, "GlowIcon", typeof(Image));
+            glowIcon.SetActive(false);
+            Set(card.AddComponent<TwilightCard>(), "m_CardGlowIcon", glowIcon);
             return card;
         }
 
@@ -104,6 +106,15 @@ namespace Host
                     Set(locator.GetComponent<TwilightAnimationLocator>(), "m_bHidden", s_hidden.Contains(f.Name));
                 }
             }
+
+            // A card in play: its source card sits on it as an icon
+            Set(twilightStruggle.m_CardManager, "m_Prefab_CardInPlay", EngineHost.BuildAsset(() =>
+            {
+                GameObject inPlay = new GameObject("Prefab_CardInPlay", typeof(RectTransform), typeof(TwilightCardInPlay), typeof(TwilightAnimationLocator));
+                Set(inPlay.GetComponent<TwilightAnimationLocator>(), "m_CardDisplayState", ETwilightCardDisplayState.DISPLAY_ICON);
+                Set(inPlay.GetComponent<TwilightAnimationLocator>(), "m_CardDragType", ETwilightCardDragType.Never);
+                return inPlay;
+            }));
 
             // The action banners, one set per side, each a drop zone
             GameObject banners = Scenes.Child(ts, "ActionBanners");
@@ -186,7 +197,17 @@ namespace Host
             Scenes.Child(upper, "DEFCON_MilOps", typeof(HUD_DefconTrack));
             GameObject lower = Scenes.Child(hud, "HUD_Lower", typeof(HUD_Lower));
             Scenes.Child(lower, "LogTray", typeof(GameLog));
-            Scenes.Child(hud, "ToolTip_Text", typeof(Tooltip_Object));
+            Tooltip_Object tooltip = Scenes.Child(hud, "ToolTip_Text", typeof(Tooltip_Object), typeof(Text)).GetComponent<Tooltip_Object>();
+            tooltip.m_delayTimer = 0.5f;
+            tooltip.m_displayText = tooltip.GetComponent<Text>();
+            tooltip.m_displayBase = Scenes.Child(tooltip.gameObject, "Base", typeof(Image)).GetComponent<Image>();
+            tooltip.m_displayBorder = Scenes.Child(tooltip.gameObject, "Border", typeof(Image)).GetComponent<Image>();
+
+            // The rows of each side's cards in play (lasting the game, lasting the turn)
+            foreach (string row in new string[] { "CardsInPlayDisplayUSSR", "CardsInPlayTurnDisplayUSSR", "CardsInPlayDisplayUS", "CardsInPlayTurnDisplayUS" })
+            {
+                typeof(TwilightStruggle).GetField("m_" + row).SetValue(twilightStruggle, Scenes.Child(upper, row));
+            }
 
             // The action bar, pause screen and HUD buttons, wired to the game's handlers
             GameObject controls = Scenes.Child(hud, "Controls");
@@ -219,9 +240,9 @@ namespace Host
             twilightStruggle.m_PauseForfeitConfirm.SetActive(false);
             twilightStruggle.m_PauseScreen.SetActive(false);
 
-            Scenes.Button(upper, "TurnTrackButton", "TURN", twilightStruggle.OnHUDTurnTrackPressed);
-            Scenes.Button(upper, "SpaceRaceButton", "SPACE", twilightStruggle.OnHUDSpaceRacePressed);
-            Scenes.Button(upper, "DefconButton", "DEFCON", twilightStruggle.OnHUDDefconPressed);
+            Scenes.Button(upper, "TurnTrackButton", "TURN", twilightStruggle.OnHUDTurnTrackPressed).AddComponent<Tooltip_Location>().m_tooltipText = "Turn Track";
+            Scenes.Button(upper, "SpaceRaceButton", "SPACE", twilightStruggle.OnHUDSpaceRacePressed).AddComponent<Tooltip_Location>().m_tooltipText = "Space Race";
+            Scenes.Button(upper, "DefconButton", "DEFCON", twilightStruggle.OnHUDDefconPressed).AddComponent<Tooltip_Location>().m_tooltipText = "DEFCON and Military Operations";
             HUD_Lower lowerHUD = lower.GetComponent<HUD_Lower>();
             Set(twilightStruggle, "m_lowerHUD", lowerHUD);
             foreach (string tray in new string[] { "hand", "discard", "removed" })

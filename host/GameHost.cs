@@ -1,5 +1,5 @@
 // The host's start and its typed commands (one a line): click PATH, type PATH TEXT (or a slider's
-// number), drag PATH PATH, key NAME, frames N, dump [PATH], quit. A PATH name may end with [n].
+// number), drag PATH PATH, hover PATH, key NAME, frames N, dump [PATH], quit. A PATH name may end with [n].
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,6 +15,7 @@ namespace Host
         public const float k_frameStep = 1.0f / 30.0f;
 
         private TextWriter m_out;
+        private GameObject m_hover;
 
         public GameHost(TextWriter output)
         {
@@ -76,6 +77,9 @@ namespace Host
                             m_out.WriteLine("drag needs two paths");
                         }
                     }
+                    break;
+                case "hover":
+                    Hover(arg);
                     break;
                 case "key":
                     {
@@ -179,6 +183,30 @@ namespace Host
             foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>())
             {
                 h.OnPointerClick(data);
+            }
+        }
+
+        // The pointer leaves what it was over and enters PATH, as a mouse moved there
+        public void Hover(string path)
+        {
+            GameObject go = Find(path);
+            if (m_hover != null)
+            {
+                PointerEventData exit = Pointer(m_hover);
+                foreach (IPointerExitHandler h in m_hover.GetComponents<IPointerExitHandler>())
+                {
+                    h.OnPointerExit(exit);
+                }
+            }
+            m_hover = go;
+            if (go == null)
+            {
+                return;
+            }
+            PointerEventData data = Pointer(go);
+            foreach (IPointerEnterHandler h in go.GetComponents<IPointerEnterHandler>())
+            {
+                h.OnPointerEnter(data);
             }
         }
 

@@ -147,6 +147,7 @@ public class AnimateObject : MonoBehaviour
     // puts the object straight into a locator; a flight in progress ends here
     public void PlaceOnAnimationLocator(AnimationLocator locator, bool bSetPosition, bool bSetRotation, int siblingIndex)
     {
+        AnimationLocator previousLocator = m_CurrentLocator;
         if (m_AnimationManager != null)
         {
             m_AnimationManager.StopAnimation(this);
@@ -171,5 +172,7 @@ public class AnimateObject : MonoBehaviour
         }
 
         m_CurrentLocator = locator;
+        // the object takes its place as at the end of a flight there
+        OnEndAnimation(previousLocator, locator);
     }
 }

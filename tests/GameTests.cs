@@ -80,7 +80,7 @@ namespace Tests
             Host.GameHost host = StartGame(new StringWriter());
 
             host.Execute("click " + k_europe + "UK");
-            host.Execute("frames 5");
+            host.Execute("frames 15");
             Assert.Contains("Text \"6\"", Influence(host, "UK"));
             Assert.NotNull(GameObject.Find(k_controls + "ActionConfirmButton_Undo"));
 
@@ -392,7 +392,14 @@ namespace Tests
             Assert.Contains("USAActionRounds \"6 Action Rounds\"", turn);
             Assert.DoesNotContain("ContinueButton", turn);
             Assert.Null(GameObject.Find(k_controls + "OptionPromptBar"));
-            host.Execute("frames 60");
+            // the headline phase is announced after the turn
+            bool headline = false;
+            for (int i = 0; i < 12; ++i)
+            {
+                host.Execute("frames 5");
+                headline |= ActivePopup() == "AnnounceHeadline";
+            }
+            Assert.True(headline);
             Assert.Null(GameObject.Find(k_popups + "AnnounceTurn"));
             Assert.Equal("Select a Headline card", Prompt());
 
@@ -413,7 +420,6 @@ namespace Tests
                     host.Execute("click " + k_popups + popup + "/ActionButton_Check");
                 }
             }
-            Assert.Contains("AnnounceHeadline", seen);
             Assert.Contains("AnnounceRoundUSSR", seen);
             Assert.Contains("AnnounceRoundUSA", seen);
         }
@@ -518,6 +524,26 @@ namespace Tests
             host.Execute("frames 30");
             Assert.Null(GameObject.Find("/uGui_HUD/RegionButtons/Region_Asia/On"));
             Assert.Equal(1.0f, map.localScale.x, 3);
+        }
+
+        // G29: the pointer resting on a HUD button shows its tooltip after the delay; moving on to another
+        // shows that one's text instead, after its own wait
+        [Fact]
+        public void HoverShowsTooltipAfterDelay()
+        {
+            Host.GameHost host = StartGame(new StringWriter());
+            const string tooltip = "/uGui_HUD/ToolTip_Text";
+
+            host.Execute("hover /uGui_HUD/HUD_Upper/DefconButton");
+            host.Execute("frames 5");
+            Assert.DoesNotContain("\"", host.Dump(tooltip));
+            host.Execute("frames 20");
+            Assert.StartsWith(tooltip + " \"DEFCON and Military Operations\"", host.Dump(tooltip));
+
+            host.Execute("hover /uGui_HUD/HUD_Upper/SpaceRaceButton");
+            Assert.DoesNotContain("\"", host.Dump(tooltip));
+            host.Execute("frames 25");
+            Assert.StartsWith(tooltip + " \"Space Race\"", host.Dump(tooltip));
         }
     }
 }

@@ -190,6 +190,69 @@ namespace Tests
             Assert.NotNull(GameObject.Find(k_popups + "Realignment/ActionButton_Check"));
         }
 
+        // G21: after a first realignment the bar offers "End Realignments" (no action); pressing it ends the
+        // card's Operations, leaving the commit
+        [Fact]
+        public void NoActionEndsRealignments()
+        {
+            Host.GameHost host = ToFirstActionRound();
+            PlayCard(host, "Socialist Governments", "BannerOpsRealignmentUS");
+            host.Execute("click " + k_syria);
+            host.Execute("frames 5");
+            host.Execute("click " + k_popups + "Realignment/ActionButton_Roll");
+            host.Execute("frames 30");
+            host.Execute("click " + k_popups + "Realignment/ActionButton_Check");
+            host.Execute("frames 10");
+            TwilightStruggle ts = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
+            Assert.Equal("End Realignments", ts.m_ActionConfirmButton_None_Text.text);
+
+            host.Execute("click " + PathOf(ts.m_ActionConfirmButton_None));
+            host.Execute("frames 10");
+            Assert.False(ts.m_ActionConfirmButton_None.activeSelf);
+            Assert.True(ts.m_ActionConfirmButton_Commit.activeSelf);
+        }
+
+        // G14: seed 6 with the optional cards: the user (USA) holds NORAD; its headline puts it in play, and in
+        // the user's action round its glowing icon opens "Use Ability:", whose button adds the Influence
+        [Fact]
+        public void NoradAbilityFromInPlayIcon()
+        {
+            SetEnv("TWILIGHTLIB_SEED", "6", 1);
+            Host.GameHost host = TestHost.Start(new StringWriter());
+            host.Execute("click /FrontEnd/MainMenu/OfflineCreateGameButton");
+            host.Execute("frames 2");
+            host.Execute("click /FrontEnd/OfflineCreateGame/OptionalCards");
+            host.Execute("click /FrontEnd/OfflineCreateGame/CreateButton");
+            host.Execute("frames 60");
+            UnsetEnv("TWILIGHTLIB_SEED");
+            PlaceSetupAndCommit(host);
+            PlayCard(host, "NORAD*", "BannerHeadlineUS");
+            Commit(host);
+            host.Execute("frames 200");
+            // the AI's headline, Asia Scoring, is shown first
+            host.Execute("click " + k_popups + "Scoring/ActionButton_Check");
+            host.Execute("frames 150");
+            const string icon = "/uGui_HUD/HUD_Upper/CardsInPlayDisplayUS/[In Play] Card: NORAD*/Card: NORAD*";
+            Assert.NotNull(GameObject.Find(icon + "/GlowIcon"));
+
+            host.Execute("click " + icon);
+            host.Execute("frames 10");
+            Assert.Equal("NORAD*: add 1 Influence", Text(k_popups + "YesNo/buttonsLarge0/text"));
+            Assert.Null(GameObject.Find(k_popups + "YesNo/buttonsLarge1"));
+
+            string marker = Country.GetPathName(k_uk, false) + "/InfluenceMarker/USAInfluence01";
+            string before = host.Dump(marker);
+            host.Execute("click " + k_popups + "YesNo/buttonsLarge0");
+            host.Execute("frames 10");
+            Assert.Equal("Add 1 Influence", Text("/uGui_HUD/Controls/OptionPromptBar"));
+            host.Execute("click " + Country.GetPathName(k_uk, false));
+            host.Execute("frames 100");
+            Assert.Equal("Select a card to play", Text("/uGui_HUD/Controls/OptionPromptBar"));
+            Assert.Contains("Text \"13\"", host.Dump(marker));
+            Assert.DoesNotContain("Text \"13\"", before);
+            Assert.Null(GameObject.Find(icon + "/GlowIcon"));
+        }
+
         // G10: the space race banner opens the attempt; the roll shows the die against the needed 1-3
         [Fact]
         public void SpaceRacePopupRoll()

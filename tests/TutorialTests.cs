@@ -89,6 +89,128 @@ namespace Tests
             Assert.Contains("you’ll play as the United States", label.text);
         }
 
+        // The action banner each step's selection hint drops a card on
+        private static readonly System.Collections.Generic.Dictionary<int, string> s_tutorialBanners = new System.Collections.Generic.Dictionary<int, string>
+        {
+            { SelectionHint.PLAY_SCORING_CARD, "BannerScoringCardUS" },
+            { SelectionHint.SELECT_HEADLINE_EVENT, "BannerHeadlineUS" },
+            { SelectionHint.SELECT_RESOLVE_OPPONENT_EVENT, "BannerOpponentEventUS" },
+            { SelectionHint.SELECT_OPERATIONS_INFLUENCE, "BannerOpsInfluenceUS" },
+            { SelectionHint.SELECT_OPERATIONS_REALIGNMENT, "BannerOpsRealignmentUS" },
+            { SelectionHint.SELECT_OPERATIONS_COUP, "BannerOpsCoupUS" },
+            { SelectionHint.SELECT_SPACE_RACE, "BannerSpaceRaceUS" },
+        };
+
+        private static string PathOf(Transform t)
+        {
+            string path = t.name;
+            for (t = t.parent; t != null; t = t.parent)
+            {
+                path = t.name + "/" + path;
+            }
+            return "/" + path;
+        }
+
+        // What a user does for an action step: the popup's roll (2048) or commit (1024) button it shows, the card
+        // dragged to the banner of its action (a card chosen first takes the next step's action), or the country clicked
+        private static void DoTutorialAction(Host.GameHost host, TwilightStruggle ts, TutorialStep step, TutorialStep next)
+        {
+            int hint = step.m_SelectionHint;
+            if ((step.m_StepFlags & 3072u) != 0)
+            {
+                string popup = PathOf(ts.m_PopupManager.GetPopup(ts.m_PopupManager.GetActivePopup()).transform);
+                host.Execute("click " + popup + ((step.m_StepFlags & 2048u) != 0 ? "/ActionButton_Roll" : "/ActionButton_Commit"));
+            }
+            else if (hint == SelectionHint.PLAY_EVENT_CARD || hint == SelectionHint.PLAY_EVENT_CARD_REVEALED || s_tutorialBanners.ContainsKey(hint))
+            {
+                string banner = s_tutorialBanners[s_tutorialBanners.ContainsKey(hint) ? hint : next.m_SelectionHint];
+                GameObject card = ts.m_CardManager.GetCardFromInstanceID(step.m_SelectionID, false);
+                // a title with a slash (US/Japan...) cannot be named in a path
+                string name = card.name;
+                card.name = name.Replace('/', '_');
+                host.Execute("drag " + PathOf(card.transform) + " " + k_banners + banner);
+                card.name = name;
+            }
+            else
+            {
+                host.Execute("click " + Country.GetPathName(step.m_SelectionID, false));
+            }
+        }
+
+        // G32: the whole tutorial as a user plays it, to the end of its steps (the turn 2 headline): each text is
+        // confirmed, each action step done as its text asks, the scripted opponent's moves come between; every step
+        // shows its panel and callouts
+        [Fact]
+        public void TutorialPlaysToItsEnd()
+        {
+            Host.GameHost host = TestHost.Start(new StringWriter());
+            host.Execute("click /FrontEnd/MainMenu/TutorialButton");
+            host.Execute("frames 90");
+            TwilightStruggle ts = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
+            Text label = GameObject.Find("/uGui_Tutorial/TutorialPanel_Text/Label").GetComponent<Text>();
+            Transform map = GameObject.Find("/MapCanvas/Map/GameMap").transform;
+
+            TutorialStep[] steps = TutorialSteps1.m_TutorialSteps;
+            TutorialStep shown = null;
+            int loops = 0;
+            while (ts.GetTutorial() != null)
+            {
+                TutorialStep step = ts.GetTutorial().GetCurrentStep();
+                loops = (step == shown) ? loops + 1 : 0;
+                Assert.True(loops < 40, "tutorial stopped at step " + Array.IndexOf(steps, step));
+                if (step != shown)
+                {
+                    shown = step;
+                    int countryCallouts = 0;
+                    foreach (TutorialCallout callout in step.m_Callouts ?? new System.Collections.Generic.List<TutorialCallout>())
+                    {
+                        if (callout.m_CalloutType <= TutorialCallout.CALLOUT_TARGET_US)
+                        {
+                            ++countryCallouts;
+                        }
+                        else if (callout.m_CalloutType == TutorialCallout.CALLOUT_INTERFACE)
+                        {
+                            Assert.NotNull(GameObject.Find("/uGui_Tutorial/TutorialCallouts/Callout00_MilOps"));
+                        }
+                    }
+                    int calloutsShown = 0;
+                    foreach (Transform child in map)
+                    {
+                        calloutsShown += (child.gameObject.activeSelf && child.name.StartsWith("TutorialCalloutCountry")) ? 1 : 0;
+                    }
+                    Assert.Equal(countryCallouts, calloutsShown);
+                }
+
+                if (step.m_StepType == TutorialStepType.TextPopup)
+                {
+                    string panel = (step.m_StepFlags & TutorialStep.TEXT_POPUP_CONTROLS) != 0 ? "TutorialPanel_Controls" :
+                                   (step.m_StepFlags & TutorialStep.TEXT_POPUP_BATTLEGROUND) != 0 ? "TutorialPanel_Battleground" : "TutorialPanel_Text";
+                    if (panel == "TutorialPanel_Text")
+                    {
+                        Assert.Equal(step.m_TutorialText, label.text);
+                    }
+                    host.Execute("click /uGui_Tutorial/" + panel + "/ButtonConfirm");
+                }
+                else if (step.m_StepType == TutorialStepType.UserAction)
+                {
+                    // the text says what to do; there is nothing to confirm
+                    Assert.Equal(step.m_TutorialText, label.text);
+                    Assert.Null(GameObject.Find("/uGui_Tutorial/TutorialPanel_Text/ButtonConfirm"));
+                    if (loops == 2)
+                    {
+                        DoTutorialAction(host, ts, step, steps[Array.IndexOf(steps, step) + 1]);
+                    }
+                }
+                host.Execute("frames 10");
+            }
+
+            // the game goes on at turn 2's headline with every card selectable and no tutorial panel
+            Assert.Null(GameObject.Find("/uGui_Tutorial/TutorialPanel_Text"));
+            Assert.Equal(2, ts.m_GameWorld.m_Turn);
+            Assert.Equal("Select a Headline card", ts.m_OptionPromptBar.GetComponent<Text>().text);
+            Assert.Equal(8, GameOptions.m_OptionCount);
+        }
+
         // G35: an offline forfeit asks first, counts for the player's profile, deletes the saves and returns to the game list
         [Fact]
         public void ForfeitOfflineGame()

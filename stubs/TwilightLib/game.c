@@ -8,6 +8,7 @@
 Game g;
 static Game s_Snap;
 static int s_HasSnap;
+static int s_PauseSent;
 
 uint8_t g_Queue[QUEUE_BYTES];
 int g_QueueLen, g_QueueCount;
@@ -588,6 +589,7 @@ static void StartHeadline(void)
     g.ar = 0;
     Evi(EV_ActionRound, 8, 0, 0, 0, 1, SideID(0), 0, 0, 0);
     Log(LOG_BeginActionRound, SideID(0), 0, (g.turn << 8));
+    Evi(EV_HeadlineAnnounce, 1, 0);
     g.phase = PH_HEADLINE;
     g.ctx = CTX_HEADLINE;
     g.decider = 0;
@@ -712,7 +714,6 @@ void ContinueFlow(void)
             g.headlineRevealed = 1;
             Evi(EV_SetHeadlineCardRevealed, 2, SideID(0), 1);
             Evi(EV_SetHeadlineCardRevealed, 2, SideID(1), 1);
-            Evi(EV_HeadlineAnnounce, 1, 0);
             Log(LOG_RevealHeadline, SideID(0), CARD_ID_BASE + g.headline[0], 0);
             Log(LOG_RevealHeadline, SideID(1), CARD_ID_BASE + g.headline[1], 0);
             /* higher ops first, USA on a tie */
@@ -784,7 +785,8 @@ void CardDone(void)
         {
             int to = (g.cardAsEvent && Starred(c)) ? LOC_REMOVED : LOC_DISCARDED;
             MoveCard(c, to, 1, 0);
-            Evi(EV_OutputEventPause, 3, SideID(g.cardSide), 1, to == LOC_REMOVED ? LOCATOR_REMOVED_TRAY : LOCATOR_DISCARD_TRAY);
+            Evi(EV_OutputEventPause, 3, 0, 1, to == LOC_REMOVED ? LOCATOR_REMOVED_TRAY : LOCATOR_DISCARD_TRAY);
+            s_PauseSent = 1;
             Log(LOG_Discard, SideID(g.cardSide), CARD_ID_BASE + c, 0);
         }
         int t = g.turn <= 10 ? g.turn : 10, s = g.cardSide;
@@ -1428,6 +1430,9 @@ static void Apply(const GameOption* o, uint32_t data)
         g.cardFrom = g.loc[g.card];
         MoveCard(g.card, LOC_NONE, 0, (side != SeatSide(g.localSeat) ? ANIM_OPPONENT_CARD : 0) | ANIM_ANNOUNCE_PLAY);
         Evi(EV_PushResolveCard, 1, CARD_ID_BASE + g.card);
+        /* the other player sees the card arrive before it is resolved */
+        Evi(EV_OutputEventPause, 3, SideID(side), 1, LOCATOR_RESOLVING_CARDS);
+        s_PauseSent = 1;
         g.ops = CardOps(g.card) + (side == 1 && InPlayCard(25) && CardOps(g.card) < 4 ? 1 : 0);   /* Containment */
         g.opsUsed = 0;
         if (h == H_PLAY_SCORING_CARD || h == H_SELECT_PLAY_EVENT)
@@ -1598,10 +1603,14 @@ static void Apply(const GameOption* o, uint32_t data)
     default:
         return;
     }
-    /* an event decision is finished */
+    /* an event decision is finished; the card is put away with the next update (after a commit) */
     Log(LOG_EndCardEvent, SideID(g.cardSide), CARD_ID_BASE + g.card, 0);
     if (!g.over)
-        CardDone();
+    {
+        g.ctx = CTX_NONE;
+        g.decider = -1;
+        g.pendingCardDone = 1;
+    }
 }
 
 int SeatSide(int seat) { return seat >= 0 ? g.seat[seat].side : -1; }
@@ -1679,8 +1688,12 @@ void Advance(void)
 {
     GameOption o[MAX_OPTIONS];
     char prompt[128];
+    s_PauseSent = 0;
     for (int guard = 0; guard < 2000 && g.active; guard++)
     {
+        /* a pause was sent: the game goes on with the next update, once the board waited */
+        if (s_PauseSent)
+            return;
         if (g.over)
         {
             if (!g.overSent)
@@ -1704,6 +1717,12 @@ void Advance(void)
         {
             g.revealPause = 0;
             FinishReveal();
+            continue;
+        }
+        if (g.pendingCardDone)
+        {
+            g.pendingCardDone = 0;
+            CardDone();
             continue;
         }
         if (g.pendingContinue)

@@ -39,7 +39,7 @@ typedef struct
     int inf[NUMCOUNTRIES][2];
     int8_t loc[NUMCARDS];
     int deck[NUMCARDS], deckCount;
-    int phase, ctx, decider, pendingContinue, waitCommit;
+    int phase, ctx, decider, pendingContinue, pendingCardDone, waitCommit;
     int setupStep, placeSide, placeLeft, placeMask, placeCard;
     int placeMax, placeNoOpp;           /* event placement: most per country (0 any), not where the opponent controls */
     uint8_t placed[NUMCOUNTRIES];
