@@ -1,5 +1,5 @@
 // G7-G22: the in-game choice and result popups, reached from the user's own play through the host.
-// The deal is picked with TWILIGHTLIB_SEED (set through libc, where the stand-in's getenv reads it).
+// The deal is picked with TestHost.SetDealSeed.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -11,12 +11,6 @@ namespace Tests
 {
     public class PopupTests
     {
-        [DllImport("libc", EntryPoint = "setenv")]
-        private static extern int SetEnv(string name, string value, int overwrite);
-
-        [DllImport("libc", EntryPoint = "unsetenv")]
-        private static extern int UnsetEnv(string name);
-
         private const string k_popups = "/TwilightStruggle/Popups/";
         private const int k_uk = 4;
         private const int k_eastGermany = 16;
@@ -25,7 +19,7 @@ namespace Tests
         // Main menu -> offline create (a scenario, if given) -> CREATE, on the deal of seed
         private static Host.GameHost StartGame(StringWriter log, uint seed, string scenario)
         {
-            SetEnv("TWILIGHTLIB_SEED", seed.ToString(), 1);
+            TestHost.SetDealSeed(seed);
             Host.GameHost host = TestHost.Start(log);
             host.Execute("click /FrontEnd/MainMenu/OfflineCreateGameButton");
             host.Execute("frames 2");
@@ -36,7 +30,7 @@ namespace Tests
             }
             host.Execute("click /FrontEnd/OfflineCreateGame/CreateButton");
             host.Execute("frames 60");
-            UnsetEnv("TWILIGHTLIB_SEED");
+            TestHost.SetDealSeed(null);
             return host;
         }
 
@@ -217,14 +211,14 @@ namespace Tests
         [Fact]
         public void NoradAbilityFromInPlayIcon()
         {
-            SetEnv("TWILIGHTLIB_SEED", "6", 1);
+            TestHost.SetDealSeed(6);
             Host.GameHost host = TestHost.Start(new StringWriter());
             host.Execute("click /FrontEnd/MainMenu/OfflineCreateGameButton");
             host.Execute("frames 2");
             host.Execute("click /FrontEnd/OfflineCreateGame/OptionalCards");
             host.Execute("click /FrontEnd/OfflineCreateGame/CreateButton");
             host.Execute("frames 60");
-            UnsetEnv("TWILIGHTLIB_SEED");
+            TestHost.SetDealSeed(null);
             PlaceSetupAndCommit(host);
             PlayCard(host, "NORAD*", "BannerHeadlineUS");
             Commit(host);
@@ -409,7 +403,7 @@ namespace Tests
         [Fact]
         public void RevealedCardsWaitForContinue()
         {
-            SetEnv("TWILIGHTLIB_SEED", "2", 1);
+            TestHost.SetDealSeed(2);
             Host.GameHost host = TestHost.Start(new StringWriter());
             host.Execute("click /FrontEnd/MainMenu/OfflineCreateGameButton");
             host.Execute("frames 2");
@@ -418,7 +412,7 @@ namespace Tests
             host.Execute("click /FrontEnd/OfflineCreateGame/GameTypePopup/LateWar");
             host.Execute("click /FrontEnd/OfflineCreateGame/CreateButton");
             host.Execute("frames 60");
-            UnsetEnv("TWILIGHTLIB_SEED");
+            TestHost.SetDealSeed(null);
             PlaceSetupAndCommit(host, k_eastGermany, 6);
             PlayCard(host, "Aldrich Ames Remix*", "BannerHeadlineUSSR");
             Commit(host);

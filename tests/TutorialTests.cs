@@ -1,8 +1,7 @@
 // G32 tutorial, G35 forfeit, G38 achievements, G39 music, ambience and card art, through the host's start.
-// A deal is picked with TWILIGHTLIB_SEED (set through libc, where the stand-in's getenv reads it).
+// A deal is picked with TestHost.SetDealSeed.
 using System;
 using System.IO;
-using System.Runtime.InteropServices;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -11,12 +10,6 @@ namespace Tests
 {
     public class TutorialTests
     {
-        [DllImport("libc", EntryPoint = "setenv")]
-        private static extern int SetEnv(string name, string value, int overwrite);
-
-        [DllImport("libc", EntryPoint = "unsetenv")]
-        private static extern int UnsetEnv(string name);
-
         private const string k_controls = "/uGui_HUD/Controls/";
         private const string k_hand = "/uGui_HUD/HUD_Lower/handDisplayRootNode/LocalPlayerHandTray/Card: ";
         private const string k_banners = "/TwilightStruggle/ActionBanners/";
@@ -30,14 +23,14 @@ namespace Tests
         // 7 setup Influence in the United Kingdom and commits
         private static Host.GameHost StartLateWar(Host.GameHost host)
         {
-            SetEnv("TWILIGHTLIB_SEED", k_lateWarSeed.ToString(), 1);
+            TestHost.SetDealSeed(k_lateWarSeed);
             host.Execute("click /FrontEnd/MainMenu/OfflineCreateGameButton");
             host.Execute("frames 2");
             host.Execute("click /FrontEnd/OfflineCreateGame/GameTypeButton");
             host.Execute("click /FrontEnd/OfflineCreateGame/GameTypePopup/LateWar");
             host.Execute("click /FrontEnd/OfflineCreateGame/CreateButton");
             host.Execute("frames 60");
-            UnsetEnv("TWILIGHTLIB_SEED");
+            TestHost.SetDealSeed(null);
             for (int i = 0; i < 7; ++i)
             {
                 host.Execute("click /MapCanvas/Map/GameMap/CountryWidgets/Europe/UK");
