@@ -197,6 +197,11 @@ namespace Tests
             Assert.True(File.Exists(shortFile));
             Assert.True(new FileInfo(fullFile).Length > 0);
             Assert.Equal("BELLEVO", TwilightStruggle.GetLastSavedState().bellevoHeader);
+            // Both players' ids are kept in the save (slip 9)
+            int[] ids = { TwilightLib.GetLocalPlayerIndex(), TwilightLib.GetLocalOpponentPlayerIndex(1) };
+            Assert.Contains(TwilightStruggle.GetLastSavedState().player1ID, ids);
+            Assert.Contains(TwilightStruggle.GetLastSavedState().player2ID, ids);
+            Assert.NotEqual(TwilightStruggle.GetLastSavedState().player1ID, TwilightStruggle.GetLastSavedState().player2ID);
 
             host.Execute("click " + k_controls + "PauseButton");
             host.Execute("click " + k_controls + "PauseScreen/MainMenuButton");
@@ -213,12 +218,6 @@ namespace Tests
             Assert.Equal("Select a Headline card", Prompt());
         }
     
-        [System.Runtime.InteropServices.DllImport("libc", EntryPoint = "setenv")]
-        private static extern int SetEnv(string name, string value, int overwrite);
-
-        [System.Runtime.InteropServices.DllImport("libc", EntryPoint = "unsetenv")]
-        private static extern int UnsetEnv(string name);
-
         private const string k_popups = "/TwilightStruggle/Popups/";
         private const string k_banners = "/TwilightStruggle/ActionBanners/";
 
@@ -287,7 +286,7 @@ namespace Tests
         [Fact]
         public void LateWarGamePlayedToItsEnd()
         {
-            SetEnv("TWILIGHTLIB_SEED", "2", 1);
+            TestHost.SetDealSeed(2);
             Host.GameHost host = TestHost.Start(new StringWriter());
             ChooseAnnouncements(host, "Pause");
             host.Execute("click /FrontEnd/MainMenu/OfflineCreateGameButton");
@@ -296,7 +295,7 @@ namespace Tests
             host.Execute("click /FrontEnd/OfflineCreateGame/GameTypePopup/LateWar");
             host.Execute("click /FrontEnd/OfflineCreateGame/CreateButton");
             host.Execute("frames 60");
-            UnsetEnv("TWILIGHTLIB_SEED");
+            TestHost.SetDealSeed(null);
 
             string lastTurnBanner = null;
             string finalScoring = null;
@@ -376,14 +375,14 @@ namespace Tests
         [Fact]
         public void AnnouncementsShowAndLeaveByThemselves()
         {
-            SetEnv("TWILIGHTLIB_SEED", "2", 1);
+            TestHost.SetDealSeed(2);
             Host.GameHost host = TestHost.Start(new StringWriter());
             ChooseAnnouncements(host, "Auto");
             host.Execute("click /FrontEnd/MainMenu/OfflineCreateGameButton");
             host.Execute("frames 2");
             host.Execute("click /FrontEnd/OfflineCreateGame/CreateButton");
             host.Execute("frames 60");
-            UnsetEnv("TWILIGHTLIB_SEED");
+            TestHost.SetDealSeed(null);
             PlaceSetup(host);
 
             string turn = host.Dump(k_popups + "AnnounceTurn");
@@ -544,6 +543,38 @@ namespace Tests
             Assert.DoesNotContain("\"", host.Dump(tooltip));
             host.Execute("frames 25");
             Assert.StartsWith(tooltip + " \"Space Race\"", host.Dump(tooltip));
+        }
+
+        // G33: two humans share the device; the USSR places its setup and commits, the hand-over names the
+        // next player, and pressing it gives the USA its own setup
+        [Fact]
+        public void HotseatHandsOverToTheOtherPlayer()
+        {
+            Host.GameHost host = TestHost.Start(new StringWriter());
+            host.Execute("click /FrontEnd/MainMenu/OfflineCreateGameButton");
+            host.Execute("frames 2");
+            host.Execute("click /FrontEnd/OfflineCreateGame/Player2/TypeButton");
+            host.Execute("click /FrontEnd/OfflineCreateGame/CreateButton");
+            host.Execute("frames 60");
+            host.Execute("click " + k_controls + "HotseatScreen");
+            host.Execute("frames 30");
+            Assert.Equal("Place 6 Influence", Prompt());
+            Assert.Equal(EPlayer.FIRST, GameWorld.m_LocalPlayerSuperpower);
+
+            for (int i = 0; i < 6; ++i)
+            {
+                host.Execute("click " + k_europe + "Finland");
+                host.Execute("frames 5");
+            }
+            host.Execute("click " + k_controls + "ActionConfirmButton_Commit");
+            host.Execute("frames 30");
+            Assert.Contains("Name \"Player\"", host.Dump(k_controls + "HotseatScreen"));
+
+            host.Execute("click " + k_controls + "HotseatScreen");
+            host.Execute("frames 30");
+            Assert.Null(GameObject.Find(k_controls + "HotseatScreen"));
+            Assert.Equal(EPlayer.US, GameWorld.m_LocalPlayerSuperpower);
+            Assert.Equal("Place 7 Influence", Prompt());
         }
     }
 }

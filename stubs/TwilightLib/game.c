@@ -1871,6 +1871,9 @@ void NewGame(const GameParameters* params, const AppPlayerData* players, uint32_
     default: g.seat[0].side = 0; break;
     }
     g.seat[1].side = g.seat[0].side < 0 ? -1 : 1 - g.seat[0].side;
+    /* hotseat: the device starts with the USSR, who places first */
+    if (g.hotseat && g.seat[0].side >= 0)
+        g.localSeat = SeatOf(0);
     /* board */
     g.turn = 1;
     g.ar = -1;
