@@ -176,22 +176,22 @@ public class Network : MonoBehaviour
 
 	public static List<ShortSaveStruct> GetActiveGameList()
 	{
-		return GetGameList(TwilightLib.NetworkGetActiveGames);
+		return ReadRecords<ShortSaveStruct>(k_maxGames, TwilightLib.NetworkGetActiveGames);
 	}
 
 	public static List<ShortSaveStruct> GetCompletedGameList()
 	{
-		return GetGameList(TwilightLib.NetworkGetCompletedGames);
+		return ReadRecords<ShortSaveStruct>(k_maxGames, TwilightLib.NetworkGetCompletedGames);
 	}
 
 	public static List<ShortSaveStruct> GetAvailableGameList()
 	{
-		return GetGameList(TwilightLib.NetworkGetAvailableGames);
+		return ReadRecords<ShortSaveStruct>(k_maxGames, TwilightLib.NetworkGetAvailableGames);
 	}
 
 	public static List<ShortSaveStruct> GetMatchmakingGameList()
 	{
-		return GetGameList(TwilightLib.NetworkGetMatchmakingGames);
+		return ReadRecords<ShortSaveStruct>(k_maxGames, TwilightLib.NetworkGetMatchmakingGames);
 	}
 
 	// Asks for the open games; Event_AvailableGamesRefreshed follows
@@ -225,19 +225,7 @@ public class Network : MonoBehaviour
 
 	public static List<GamePlayerTimer> GetGamePlayerTimers(uint gameID)
 	{
-		int recordSize = Marshal.SizeOf(typeof(GamePlayerTimer));
-		byte[] data = new byte[k_maxPlayerTimers * recordSize];
-		List<GamePlayerTimer> timers = new List<GamePlayerTimer>();
-
-		GCHandle handle = GCHandle.Alloc(data, GCHandleType.Pinned);
-		IntPtr pData = handle.AddrOfPinnedObject();
-		int count = Math.Min(TwilightLib.NetworkGetGamePlayerTimers(gameID, pData), k_maxPlayerTimers);
-		for (int i = 0; i < count; ++i)
-		{
-			timers.Add((GamePlayerTimer)Marshal.PtrToStructure(new IntPtr(pData.ToInt64() + i * recordSize), typeof(GamePlayerTimer)));
-		}
-		handle.Free();
-		return timers;
+		return ReadRecords<GamePlayerTimer>(k_maxPlayerTimers, (pData, maxCount) => TwilightLib.NetworkGetGamePlayerTimers(gameID, pData));
 	}
 
 	// ------------------------------------------------------------------------
@@ -246,19 +234,7 @@ public class Network : MonoBehaviour
 
 	public static List<FriendInfo> GetFriendsList()
 	{
-		int recordSize = Marshal.SizeOf(typeof(FriendInfo));
-		byte[] data = new byte[k_maxFriends * recordSize];
-		List<FriendInfo> friends = new List<FriendInfo>();
-
-		GCHandle handle = GCHandle.Alloc(data, GCHandleType.Pinned);
-		IntPtr pData = handle.AddrOfPinnedObject();
-		int count = Math.Min(TwilightLib.NetworkGetFriendsList(pData, k_maxFriends), k_maxFriends);
-		for (int i = 0; i < count; ++i)
-		{
-			friends.Add((FriendInfo)Marshal.PtrToStructure(new IntPtr(pData.ToInt64() + i * recordSize), typeof(FriendInfo)));
-		}
-		handle.Free();
-		return friends;
+		return ReadRecords<FriendInfo>(k_maxFriends, TwilightLib.NetworkGetFriendsList);
 	}
 
 	// 0: pending, Event_FriendRequestReply follows; otherwise the EUpdateFriendReply at once
@@ -319,20 +295,21 @@ public class Network : MonoBehaviour
 	// Private
 	// ------------------------------------------------------------------------
 
-	private static List<ShortSaveStruct> GetGameList(Func<IntPtr, int, int> getGames)
+	// Fills a pinned buffer of at most maxCount records through fill(buffer, maxCount) and reads them back
+	private static List<T> ReadRecords<T>(int maxCount, Func<IntPtr, int, int> fill)
 	{
-		int recordSize = Marshal.SizeOf(typeof(ShortSaveStruct));
-		byte[] data = new byte[k_maxGames * recordSize];
-		List<ShortSaveStruct> games = new List<ShortSaveStruct>();
+		int recordSize = Marshal.SizeOf(typeof(T));
+		byte[] data = new byte[maxCount * recordSize];
+		List<T> records = new List<T>();
 
 		GCHandle handle = GCHandle.Alloc(data, GCHandleType.Pinned);
 		IntPtr pData = handle.AddrOfPinnedObject();
-		int count = Math.Min(getGames(pData, k_maxGames), k_maxGames);
+		int count = Math.Min(fill(pData, maxCount), maxCount);
 		for (int i = 0; i < count; ++i)
 		{
-			games.Add((ShortSaveStruct)Marshal.PtrToStructure(new IntPtr(pData.ToInt64() + i * recordSize), typeof(ShortSaveStruct)));
+			records.Add((T)Marshal.PtrToStructure(new IntPtr(pData.ToInt64() + i * recordSize), typeof(T)));
 		}
 		handle.Free();
-		return games;
+		return records;
 	}
 }
