@@ -247,21 +247,29 @@ namespace Tests
             Assert.Null(GameObject.Find(icon + "/GlowIcon"));
         }
 
-        // G10: the space race banner opens the attempt; the roll shows the die against the needed 1-3
+        // G10: the space race banner opens the attempt; seed 5's roll of 1 succeeds from level 0: the popup shows it
+        // against the level it was made at, with its 2 VP, and the track moves once it is checked
         [Fact]
         public void SpaceRacePopupRoll()
         {
-            Host.GameHost host = ToFirstActionRound();
-            PlayCard(host, "Socialist Governments", "BannerSpaceRaceUS");
+            Host.GameHost host = StartGame(new StringWriter(), 5, null);
+            PlaceSetupAndCommit(host);
+            PlayCard(host, "Fidel*", "BannerHeadlineUS");
+            Commit(host);
+            host.Execute("frames 200");
+            PlayCard(host, "Five Year Plan", "BannerSpaceRaceUS");
             Assert.NotNull(GameObject.Find(k_popups + "SpaceRace/ActionButton_Cancel"));
 
             host.Execute("click " + k_popups + "SpaceRace/ActionButton_Roll");
             host.Execute("frames 30");
-            int roll = Die(k_popups + "SpaceRace/Results_DieRoll_DieDisplay");
-            Assert.Equal(roll <= 3 ? "SUCCESS!" : "FAILURE...", Text(k_popups + "SpaceRace/Results_DieRoll_MessageText"));
+            Assert.Equal(1, Die(k_popups + "SpaceRace/Results_DieRoll_DieDisplay"));
+            Assert.Equal("SUCCESS!", Text(k_popups + "SpaceRace/Results_DieRoll_MessageText"));
+            Assert.Equal("2", Text(k_popups + "SpaceRace/Result_VP_Text_USA"));
             host.Execute("click " + k_popups + "SpaceRace/ActionButton_Check");
             host.Execute("frames 5");
             Assert.Null(GameObject.Find(k_popups + "SpaceRace"));
+            Commit(host);
+            Assert.Equal(1, GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>().m_GameWorld.m_SpaceRaceTrack[(int)EPlayer.US]);
         }
 
         // G11: a scoring card on the scoring banner shows the region's score; Score commits it

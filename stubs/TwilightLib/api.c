@@ -294,7 +294,7 @@ EXPORT int32_t GetGamePlayerSpaceRaceState(int32_t playerID, void* pData, int32_
         s.space_race_next_level = g.space[side] < 8 ? g.space[side] + 1 : 8;
         s.space_race_opponent_level = g.space[1 - side];
         s.space_race_required_roll = SpaceNeed(g.space[side]);
-        s.space_race_advance_victory_points = (g.space[side] + 1 == 1 || g.space[side] + 1 == 8) ? 2 : 0;
+        s.space_race_advance_victory_points = SpaceVP(side);
         s.space_race_remaining_attempts = g.spaced[side] < 1 ? 1 - g.spaced[side] : 0;
     }
     FILL(pData, maxDataSize, GamePlayerSpaceRaceState, s);

@@ -925,23 +925,44 @@ void DoWar(int side, int c)
 int SpaceNeed(int level) { static const int need[8] = {3, 4, 3, 4, 3, 4, 3, 2}; return level < 8 ? need[level] : 0; }
 int SpaceOps(int level) { return level < 4 ? 2 : (level < 7 ? 3 : 4); }
 
+int SpaceVP(int side)
+{
+    int next = g.space[side] + 1;
+    return next == 8 ? 2 : next == 1 ? 2 - (g.space[1 - side] >= 1) : 0;
+}
+
+/* the roll is reported against the level it was made at; its result is applied with the update after the roll */
 void DoSpace(int side)
 {
     int roll = D6(), ok = roll <= SpaceNeed(g.space[side]);
     g.spaced[side]++;
     Evi(EV_SpaceRaceRoll, 4, SideID(side), CARD_ID_BASE + g.card, roll, 0);
     Log(LOG_SpaceRaceResult, SideID(side), CARD_ID_BASE + g.card, roll | (ok << 8));
-    if (ok)
+    Evi(EV_CardsSpaced, 2, g.spaced[0], g.spaced[1]);
+    g.pendingSpace = 1 + side + 2 * ok;
+    g.spaceWait = 1;
+}
+
+static void SpaceResult(void)
+{
+    int side = (g.pendingSpace - 1) & 1, vp = SpaceVP(side);
+    if (g.pendingSpace > 2)
     {
         g.space[side]++;
         Evi(EV_SpaceRaceTrack, 2, g.space[0], g.space[1]);
         if (g.space[side] > g.space[1 - side])
             Achievement(side, 21);
         Log(LOG_SpaceRaceAdvance, SideID(side), 0, g.space[side]);
-        if (g.space[side] == 1 || g.space[side] == 8)
-            GainVP(side, g.space[side] == 8 ? 2 : 2 - (g.space[1 - side] >= g.space[side]), CARD_ID_BASE + g.card);
+        if (vp)
+            GainVP(side, vp, CARD_ID_BASE + g.card);
     }
-    Evi(EV_CardsSpaced, 2, g.spaced[0], g.spaced[1]);
+    g.pendingSpace = 0;
+    /* the user's attempt is committed with its result */
+    if (s_HasSnap)
+    {
+        g.waitCommit = 1;
+        Evi(EV_CommitPlayerDecision, 2, 0, g.over ? g.winner : 0);
+    }
 }
 
 /* ---------------------------------------------------------------- events */
@@ -1453,7 +1474,9 @@ static void Apply(const GameOption* o, uint32_t data)
         if (h == H_SELECT_SPACE_RACE)
         {
             DoSpace(side);
-            CardDone();
+            g.ctx = CTX_NONE;
+            g.decider = -1;
+            g.pendingCardDone = 1;
             return;
         }
         g.ctx = h == H_SELECT_OPERATIONS_INFLUENCE ? CTX_INFLUENCE : h == H_SELECT_OPERATIONS_COUP ? CTX_COUP : CTX_REALIGN;
@@ -1694,6 +1717,16 @@ void Advance(void)
         /* a pause was sent: the game goes on with the next update, once the board waited */
         if (s_PauseSent)
             return;
+        if (g.spaceWait)
+        {
+            g.spaceWait = 0;
+            return;
+        }
+        if (g.pendingSpace)
+        {
+            SpaceResult();
+            continue;
+        }
         if (g.over)
         {
             if (!g.overSent)
@@ -1789,7 +1822,7 @@ void HumanSelect(int index, uint32_t data)
     }
     Apply(&o[index], data);
     g_OptDirty = 1;
-    if (g.pendingContinue || g.over || g.revealPause || DeciderSeat() != seat)
+    if (!g.pendingSpace && (g.pendingContinue || g.over || g.revealPause || DeciderSeat() != seat))
     {
         g.waitCommit = 1;
         Evi(EV_CommitPlayerDecision, 2, 0, g.over ? g.winner : 0);

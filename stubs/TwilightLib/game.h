@@ -40,6 +40,7 @@ typedef struct
     int8_t loc[NUMCARDS];
     int deck[NUMCARDS], deckCount;
     int phase, ctx, decider, pendingContinue, pendingCardDone, waitCommit;
+    int pendingSpace, spaceWait;        /* a space race roll (1 + side + 2 if it succeeded), applied after the roll was shown */
     int setupStep, placeSide, placeLeft, placeMask, placeCard;
     int placeMax, placeNoOpp;           /* event placement: most per country (0 any), not where the opponent controls */
     uint8_t placed[NUMCOUNTRIES];
@@ -103,6 +104,7 @@ int ScoringCardRegion(int c);
 int RegionScoringCard(int region);
 int SpaceNeed(int level);
 int SpaceOps(int level);
+int SpaceVP(int side);
 void ContinueFlow(void);
 void CardDone(void);
 void PlayEvent(int side, int c);
