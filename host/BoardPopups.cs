@@ -1,8 +1,8 @@
 // The board scene's choice and result popups (coup, realignment, war, scoring, space race, DEFCON, trap,
 // yes/no and effect results, bidding, Turn Zero crisis): their inner objects the scripts dereference (dice
 // images, flags, entry rows, the open/close animator) and their buttons wired to the popup's own handlers,
-// each placed in PopupManager.m_Popups at its EPopups index. Also the flag table of /TempCountryManager and
-// the map score panels' click.
+// each placed in PopupManager.m_Popups at its EPopups index. Also the Turn Zero results panel, the flag table
+// of /TempCountryManager and the map score panels' click.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -158,6 +158,22 @@ namespace Host
                 Set(crisis, "m_ModifierText" + side, Scenes.Child(modifier, "ModifierText" + side, typeof(Text)).GetComponent<Text>());
             }
             ActionButton(crisis, "m_ActionButton_Check", "Check", crisis.OnActionButtonCheck);
+
+            // The Turn Zero results on the HUD: a display per crisis (a click shows its card with the result) and the
+            // button that shows or hides them
+            TwilightStruggle ts = twilightStruggle.GetComponent<TwilightStruggle>();
+            GameObject upper = EngineHost.Roots().Find(go => go.name == "uGui_HUD").transform.Find("HUD_Upper").gameObject;
+            CrisisCardResultPanel crisisResults = Scenes.Child(upper, "CrisisCardResults", typeof(CrisisCardResultPanel)).GetComponent<CrisisCardResultPanel>();
+            Entries(crisisResults, "m_CrisisCardResultDisplays", 6, (i, entry) =>
+            {
+                Click(entry, () => crisisResults.OnCrisisCardResultDisplayPressed(i + 1));
+                entry.SetActive(false);
+            });
+            Set(crisisResults, "m_CrisisCardResultBaseSprites", new Sprite[] { new Sprite { name = "Base0" }, new Sprite { name = "Base1" }, new Sprite { name = "Base2" } });
+            Set(crisisResults, "m_CrisisCardSprites", Array.ConvertAll(new int[6], n => new Sprite()));
+            crisisResults.gameObject.SetActive(false);
+            Set(ts, "m_CrisisCardResultPanel", crisisResults);
+            Scenes.Button(upper, "TurnZeroButton", "TURN ZERO", ts.OnTurnZeroHelpPressed);
 
             // The flag of every country, by its display name; a click on a map score panel opens its region's scoring
             foreach (GameObject root in EngineHost.Roots())

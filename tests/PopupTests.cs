@@ -12,6 +12,7 @@ namespace Tests
     public class PopupTests
     {
         private const string k_popups = "/TwilightStruggle/Popups/";
+        private const string k_results = "/uGui_HUD/HUD_Upper/CrisisCardResults/CrisisCardResultDisplays";
         private const int k_uk = 4;
         private const int k_eastGermany = 16;
         private const string k_syria = "/MapCanvas/Map/GameMap/CountryWidgets/MiddleEast/Syria";
@@ -543,6 +544,8 @@ namespace Tests
                 {
                     int roll = Die(k_popups + "TurnZero/ResultDisplay/ResultDie");
                     Assert.Equal(roll >= 4 ? "2" : "1", Text(k_popups + "TurnZero/ResultDisplay/ResultValue"));
+                    // the results panel keeps each crisis' result
+                    Assert.Equal(roll >= 4 ? "2" : "1", Text(k_results + crisis + "/ResultValue"));
                     Assert.Equal("0", Text(k_popups + "TurnZero/ModifierDisplayUSSR/ModifierTextUSSR"));
                     // the Check button shows with the result (slip 6 mended) and lets the next crisis come
                     Assert.NotNull(GameObject.Find(k_popups + "TurnZero/ActionButton_Check"));
@@ -550,6 +553,13 @@ namespace Tests
                     host.Execute("frames 15");
                 }
                 Assert.Null(GameObject.Find(k_popups + "TurnZero"));
+                // hidden after the crises, the HUD's Turn Zero button shows the results again; a click on one
+                // shows its crisis card
+                Assert.Null(GameObject.Find(k_results + "0"));
+                host.Execute("click /uGui_HUD/HUD_Upper/TurnZeroButton");
+                host.Execute("click " + k_results + "0");
+                host.Execute("frames 10");
+                Assert.Contains("Card: ", host.Dump(k_results + "0/CrisisCardResultLocator"));
             }
             finally
             {

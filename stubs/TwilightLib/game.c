@@ -1147,7 +1147,7 @@ void RunTurnZero(void)
         Evi(EV_TurnZeroCrisisCard, 1, CARD_ID_BASE + c);
         Evi(EV_SetStatecraftCardRevealed, 2, SideID(0), 1);
         Evi(EV_SetStatecraftCardRevealed, 2, SideID(1), 1);
-        Evi(EV_CrisisCardRoll, 6, i, CARD_ID_BASE + c, roll, 0, 0, result);
+        Evi(EV_CrisisCardRoll, 6, i + 1, CARD_ID_BASE + c, roll, 0, 0, result);
         s->resolved_crisis_card_instance_id[i] = CARD_ID_BASE + c;
         s->resolved_crisis_card_result[i] = result;
         s->resolved_crisis_card_count = i + 1;
