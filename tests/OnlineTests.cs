@@ -421,12 +421,9 @@ namespace Tests
             Assert.True(int.Parse(Text(slot + "/USA/playerRating")) < rating);
         }
 
-        // O5: another user ("Rival") invites Demo; Demo opens the invitation's details, accepts it, then
-        // leaves the game from its details again; Rival deletes it from its details
-        [Fact]
-        public void AcceptInvitationThenLeaveFromDetails()
+        // Rival (with Demo added as a friend) creates a game, with bid sides if asked, and invites Demo; its id
+        private static int RivalInvitesDemo(GameHost host, bool bidSides)
         {
-            GameHost host = TestHost.Start(new StringWriter());
             LogInAs(host, "rival@example.com", "rival");
             host.Execute("click /FrontEnd/OnlineLobby/FriendsListButton");
             host.Execute("click /FrontEnd/FriendsList/AddFriendButton");
@@ -436,11 +433,25 @@ namespace Tests
             host.Execute("click /FrontEnd/FriendsList/MessagePopup/OkButton");
             host.Execute("click /FrontEnd/FriendsList/BackButton");
             host.Execute("click /FrontEnd/OnlineLobby/OnlineCreateGameButton");
+            if (bidSides)
+            {
+                host.Execute("click /FrontEnd/OnlineCreateGame/Sides/BidSides");
+            }
             host.Execute("drag /FrontEnd/OnlineCreateGame/Friends/Content/FriendSlot(Clone) /FrontEnd/OnlineCreateGame/Player2");
             host.Execute("click /FrontEnd/OnlineCreateGame/CreateGameButton");
             host.Execute("frames 3");
             int id = NewestGameID();
             host.Execute("click /FrontEnd/OnlineLobby/BackButton");
+            return id;
+        }
+
+        // O5: another user ("Rival") invites Demo; Demo opens the invitation's details, accepts it, then
+        // leaves the game from its details again; Rival deletes it from its details
+        [Fact]
+        public void AcceptInvitationThenLeaveFromDetails()
+        {
+            GameHost host = TestHost.Start(new StringWriter());
+            int id = RivalInvitesDemo(host, false);
 
             LogInAs(host, "demo@example.com", "demo");
             string slot = Slot(k_lobbyGames, "#" + id + ")");
@@ -472,6 +483,60 @@ namespace Tests
             host.Execute("click /FrontEnd/ViewAndJoinGame/ConfirmPopup/ConfirmButton");
             host.Execute("frames 2");
             Assert.Null(Slot(k_lobbyGames, "#" + id + ")"));
+        }
+
+        // G17 as player 2: Rival creates a "bid for sides" game inviting Demo and bids 0 for the USA; Demo, who
+        // accepted, bids 3 for the USSR and wins: the result gives Demo, player 2, the USSR by Demo's own bid
+        // side (slip 3), and Rival no Influence, the sides bid for being different
+        [Fact]
+        public void BidResultForPlayerTwo()
+        {
+            const string popups = "/TwilightStruggle/Popups/Bidding/";
+            GameHost host = TestHost.Start(new StringWriter());
+            int id = RivalInvitesDemo(host, true);
+
+            LogInAs(host, "demo@example.com", "demo");
+            host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")"));
+            host.Execute("frames 20");
+            host.Execute("click /FrontEnd/ViewAndJoinGame/RightButton");
+            host.Execute("frames 2");
+            host.Execute("click /FrontEnd/OnlineLobby/BackButton");
+
+            // Rival launches the game, enters it and bids
+            LogInAs(host, "rival@example.com", "rival");
+            for (int i = 0; i < 2; ++i)
+            {
+                host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")"));
+                host.Execute("frames 3");
+            }
+            host.Execute("frames 300");
+            host.Execute("click " + popups + "Action/BidForUSA");
+            host.Execute("click " + popups + "ActionButton_Check");
+            host.Execute("frames 60");
+            host.Execute("click /uGui_HUD/Controls/PauseButton");
+            host.Execute("click /uGui_HUD/Controls/PauseScreen/MainMenuButton");
+            host.Execute("frames 10");
+
+            LogInAs(host, "demo@example.com", "demo");
+            host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")"));
+            host.Execute("frames 300");
+            for (int i = 0; i < 3; ++i)
+            {
+                host.Execute("click " + popups + "Action/Up");
+            }
+            host.Execute("click " + popups + "ActionButton_Check");
+            host.Execute("frames 60");
+            Assert.Equal("Demo", Text(popups + "Results/player2Name"));
+            Assert.Equal("Demo", Text(popups + "Results/winnerName"));
+            Assert.Equal("USSR", Text(popups + "Results/localPlayerSideText"));
+            Assert.Equal("0", Text(popups + "Results/loserInfluence"));
+            host.Execute("click " + popups + "ActionButton_Check");
+
+            // forfeited, so that no game of this process waits for Demo any more
+            host.Execute("click /uGui_HUD/Controls/PauseButton");
+            host.Execute("click /uGui_HUD/Controls/PauseScreen/ForfeitButton");
+            host.Execute("click /uGui_HUD/Controls/PauseScreen/ForfeitConfirm/YesButton");
+            host.Execute("frames 5");
         }
 
         // O11: in one game, the next game waiting for the local user is opened from the board; when the
