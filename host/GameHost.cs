@@ -1,7 +1,8 @@
 // The host's start and its typed commands (one a line): click PATH, type PATH TEXT (or a slider's
-// number), drag PATH PATH, hover PATH, key NAME, frames N, dump [PATH], quit. A PATH name may end with [n].
+// number), drag PATH PATH, hover PATH, key NAME, scroll DELTA, frames N, dump [PATH], quit. A PATH name may end with [n].
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -92,6 +93,20 @@ namespace Host
                         else
                         {
                             m_out.WriteLine("unknown key " + arg);
+                        }
+                    }
+                    break;
+                case "scroll":
+                    {
+                        float delta;
+                        if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out delta))
+                        {
+                            EngineHost.Scroll(delta);
+                            Frames(1);
+                        }
+                        else
+                        {
+                            m_out.WriteLine("scroll needs a number");
                         }
                     }
                     break;
@@ -330,12 +345,17 @@ namespace Host
             Slider slider = go.GetComponent<Slider>();
             if (slider != null)
             {
-                sb.Append(" =").Append(slider.value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                sb.Append(" =").Append(slider.value.ToString(CultureInfo.InvariantCulture));
             }
             InputField input = go.GetComponent<InputField>();
             if (input != null)
             {
                 sb.Append(" <").Append(input.text).Append('>');
+            }
+            Camera camera = go.GetComponent<Camera>();
+            if (camera != null && camera.orthographic)
+            {
+                sb.Append(" size=").Append(camera.orthographicSize.ToString("0.##", CultureInfo.InvariantCulture));
             }
             Selectable selectable = go.GetComponent<Selectable>();
             if (selectable != null && !selectable.interactable)

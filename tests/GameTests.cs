@@ -497,7 +497,8 @@ namespace Tests
         }
 
         // G31, G30: the help button shows the rules panel of the moment and stops the game until closed; a
-        // region button moves the map to its region and back out when pressed again
+        // region button moves the map to its region and back out when pressed again; the mouse wheel zooms the
+        // map's camera in and out
         [Fact]
         public void RulesHelpAndRegionZoom()
         {
@@ -523,6 +524,15 @@ namespace Tests
             host.Execute("frames 30");
             Assert.Null(GameObject.Find("/uGui_HUD/RegionButtons/Region_Asia/On"));
             Assert.Equal(1.0f, map.localScale.x, 3);
+
+            // one step of the wheel a frame, within the camera's limits
+            Camera camera = GameObject.Find("/MapCanvas/Camera").GetComponent<Camera>();
+            float size = camera.orthographicSize;
+            host.Execute("scroll 0.1");
+            Assert.Equal(size - 0.1f, camera.orthographicSize, 3);
+            host.Execute("scroll -0.1");
+            host.Execute("scroll -0.1");
+            Assert.Equal(size, camera.orthographicSize, 3);
         }
 
         // G29: the pointer resting on a HUD button shows its tooltip after the delay; moving on to another

@@ -368,11 +368,14 @@ namespace UnityEngine
     {
         internal static List<KeyCode> s_Pending = new List<KeyCode>();
         private static List<KeyCode> s_Down = new List<KeyCode>();
+        internal static float s_PendingScroll;
+        private static float s_Scroll;
 
         internal static void Clear()
         {
             s_Pending.Clear();
             s_Down.Clear();
+            s_PendingScroll = s_Scroll = 0f;
         }
 
         internal static void BeginFrame()
@@ -380,11 +383,14 @@ namespace UnityEngine
             s_Down.Clear();
             s_Down.AddRange(s_Pending);
             s_Pending.Clear();
+            s_Scroll = s_PendingScroll;
+            s_PendingScroll = 0f;
         }
 
         internal static void EndFrame()
         {
             s_Down.Clear();
+            s_Scroll = 0f;
         }
 
         public static bool GetKey(KeyCode key)
@@ -397,9 +403,10 @@ namespace UnityEngine
             return s_Down.Contains(key);
         }
 
+        // The scroll wheel's turn of this frame (EngineHost.Scroll); no other axis is driven
         public static float GetAxis(string axisName)
         {
-            return 0f;
+            return axisName == "Mouse ScrollWheel" ? s_Scroll : 0f;
         }
 
         public static Vector3 mousePosition

@@ -73,6 +73,12 @@ namespace UnityEngine
             Input.s_Pending.Add(key);
         }
 
+        // Input.GetAxis("Mouse ScrollWheel") is delta during the next frame.
+        public static void Scroll(float delta)
+        {
+            Input.s_PendingScroll = delta;
+        }
+
         // Current root objects of the scene (DontDestroyOnLoad ones included), in creation order.
         public static List<GameObject> Roots()
         {
