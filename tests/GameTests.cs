@@ -556,7 +556,7 @@ namespace Tests
         }
 
         // G33: two humans share the device; the USSR places its setup and commits, the hand-over names the
-        // next player, and pressing it gives the USA its own setup
+        // next player, and pressing it gives the USA its own setup, also when the game is resumed from its save
         [Fact]
         public void HotseatHandsOverToTheOtherPlayer()
         {
@@ -580,6 +580,19 @@ namespace Tests
             host.Execute("frames 30");
             Assert.Contains("Name \"Player\"", host.Dump(k_controls + "HotseatScreen"));
 
+            host.Execute("click " + k_controls + "HotseatScreen");
+            host.Execute("frames 30");
+            Assert.Null(GameObject.Find(k_controls + "HotseatScreen"));
+            Assert.Equal(EPlayer.US, GameWorld.m_LocalPlayerSuperpower);
+            Assert.Equal("Place 7 Influence", Prompt());
+
+            // resumed from its save, the game is handed over once, to the player to play
+            host.Execute("click " + k_controls + "PauseButton");
+            host.Execute("click " + k_controls + "PauseScreen/MainMenuButton");
+            host.Execute("frames 10");
+            host.Execute("click /FrontEnd/MainMenu/OfflineResumeButton");
+            host.Execute("click /FrontEnd/OfflineResume/ScrollView/Content/GameSlot(Clone)");
+            host.Execute("frames 60");
             host.Execute("click " + k_controls + "HotseatScreen");
             host.Execute("frames 30");
             Assert.Null(GameObject.Find(k_controls + "HotseatScreen"));

@@ -1729,6 +1729,11 @@ void Advance(void)
         }
         if (g.over)
         {
+            if (g.saveAtDecision)
+            {
+                g.saveAtDecision = 0;
+                SaveAfterCommit();
+            }
             if (!g.overSent)
             {
                 g.overSent = 1;
@@ -1777,6 +1782,11 @@ void Advance(void)
             /* a human decides: the hotseat view follows the decider */
             if (g.localSeat != seat && g.hotseat)
                 g.localSeat = seat;
+            if (g.saveAtDecision)
+            {
+                g.saveAtDecision = 0;
+                SaveAfterCommit();
+            }
             if (seat == g.localSeat)
                 g_OptDirty = 1;
             return;
@@ -1839,7 +1849,10 @@ void Commit(void)
     s_HasSnap = 0;
     g.waitCommit = 0;
     g_OptDirty = 1;
-    SaveAfterCommit();
+    if (g.hotseat)
+        g.saveAtDecision = 1;
+    else
+        SaveAfterCommit();
     if (s_CommitHook && g.online)
         s_CommitHook();
 }

@@ -40,6 +40,7 @@ typedef struct
     int8_t loc[NUMCARDS];
     int deck[NUMCARDS], deckCount;
     int phase, ctx, decider, pendingContinue, pendingCardDone, waitCommit;
+    int saveAtDecision;                 /* hotseat: the commit's save is written once the next player decides */
     int pendingSpace, spaceWait;        /* a space race roll (1 + side + 2 if it succeeded), applied after the roll was shown */
     int setupStep, placeSide, placeLeft, placeMask, placeCard;
     int placeMax, placeNoOpp;           /* event placement: most per country (0 any), not where the opponent controls */
