@@ -931,6 +931,13 @@ int SpaceVP(int side)
     return next == 8 ? 2 : next == 1 ? 2 - (g.space[1 - side] >= 1) : 0;
 }
 
+/* the user's decision waits for the commit button */
+static void AwaitCommit(void)
+{
+    g.waitCommit = 1;
+    Evi(EV_CommitPlayerDecision, 2, 0, g.over ? g.winner : 0);
+}
+
 /* the roll is reported against the level it was made at; its result is applied with the update after the roll */
 void DoSpace(int side)
 {
@@ -959,10 +966,7 @@ static void SpaceResult(void)
     g.pendingSpace = 0;
     /* the user's attempt is committed with its result */
     if (s_HasSnap)
-    {
-        g.waitCommit = 1;
-        Evi(EV_CommitPlayerDecision, 2, 0, g.over ? g.winner : 0);
-    }
+        AwaitCommit();
 }
 
 /* ---------------------------------------------------------------- events */
@@ -1707,6 +1711,16 @@ static int TutorialSetupPick(GameOption* o, int n)
     return -1;
 }
 
+/* hotseat: the last commit's save, written once the next player decides (or the game is over) */
+static void SaveIfDue(void)
+{
+    if (g.saveAtDecision)
+    {
+        g.saveAtDecision = 0;
+        SaveAfterCommit();
+    }
+}
+
 void Advance(void)
 {
     GameOption o[MAX_OPTIONS];
@@ -1729,11 +1743,7 @@ void Advance(void)
         }
         if (g.over)
         {
-            if (g.saveAtDecision)
-            {
-                g.saveAtDecision = 0;
-                SaveAfterCommit();
-            }
+            SaveIfDue();
             if (!g.overSent)
             {
                 g.overSent = 1;
@@ -1782,11 +1792,7 @@ void Advance(void)
             /* a human decides: the hotseat view follows the decider */
             if (g.localSeat != seat && g.hotseat)
                 g.localSeat = seat;
-            if (g.saveAtDecision)
-            {
-                g.saveAtDecision = 0;
-                SaveAfterCommit();
-            }
+            SaveIfDue();
             if (seat == g.localSeat)
                 g_OptDirty = 1;
             return;
@@ -1833,10 +1839,7 @@ void HumanSelect(int index, uint32_t data)
     Apply(&o[index], data);
     g_OptDirty = 1;
     if (!g.pendingSpace && (g.pendingContinue || g.over || g.revealPause || DeciderSeat() != seat))
-    {
-        g.waitCommit = 1;
-        Evi(EV_CommitPlayerDecision, 2, 0, g.over ? g.winner : 0);
-    }
+        AwaitCommit();
 }
 
 int HasSnapshot(void) { return s_HasSnap; }
