@@ -270,13 +270,13 @@ namespace Host
                 object value = type.IsSubclassOf(typeof(Component)) ? (object)entry.AddComponent(type) : Activator.CreateInstance(type);
                 if (!type.IsSubclassOf(typeof(Component)))
                 {
-                    bool rootUsed = false;
-                    foreach (FieldInfo part in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+                    // the entry itself is the struct's first field (a row's group, a button's base); other parts are its children
+                    FieldInfo[] parts = type.GetFields(BindingFlags.Instance | BindingFlags.Public);
+                    foreach (FieldInfo part in parts)
                     {
                         if (part.FieldType == typeof(GameObject))
                         {
-                            part.SetValue(value, rootUsed ? Scenes.Child(entry, PartName(part)) : entry);
-                            rootUsed = true;
+                            part.SetValue(value, (part == parts[0]) ? entry : Scenes.Child(entry, PartName(part)));
                         }
                         else if (typeof(Component).IsAssignableFrom(part.FieldType))
                         {

@@ -34,12 +34,19 @@ namespace Host
 
         // Locators whose cards the local player drags, and those that show card backs
         private static readonly System.Collections.Generic.HashSet<string> s_draggable = new System.Collections.Generic.HashSet<string> { "m_LocalPlayerHandTray" };
+        // Trays that keep their cards sorted (TwilightStruggle gives them its sort)
+        private static readonly System.Collections.Generic.HashSet<string> s_sorted = new System.Collections.Generic.HashSet<string> { "m_DiscardedCardsTray", "m_RemovedCardsTray" };
         private static readonly System.Collections.Generic.HashSet<string> s_hidden = new System.Collections.Generic.HashSet<string> { "m_OpponentHandLocatorUSSR", "m_OpponentHandLocatorUS", "m_DrawPileLocator", "m_HeadlineLocatorUSSR", "m_HeadlineLocatorUS", "m_RevealedCardsTray" };
 
-        // A serialized private field, as the scene file sets it
+        // A serialized private field (of the type or a base type), as the scene file sets it
         public static void Set(object target, string field, object value)
         {
-            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+            Type type = target.GetType();
+            while (type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public) == null)
+            {
+                type = type.BaseType;
+            }
+            type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
         }
 
         // A country's influence marker: base and control markers with their numbers, for each side
@@ -84,6 +91,8 @@ namespace Host
             {
                 GameObject item = Filler.Prefab("Prefab_LogItem", typeof(GameLogItem));
                 item.AddComponent<LayoutElement>();
+                // a click opens the item (a collapsed turn: its entries)
+                item.AddComponent<Button>().onClick.AddListener(item.GetComponent<GameLogItem>().ToggleOpen);
                 return item;
             });
 
@@ -100,12 +109,16 @@ namespace Host
             {
                 if (f.FieldType == typeof(AnimationLocator))
                 {
-                    GameObject locator = Scenes.Child(ts, f.Name.Substring(2), typeof(TwilightAnimationLocator));
+                    GameObject locator = Scenes.Child(ts, f.Name.Substring(2), s_sorted.Contains(f.Name) ? typeof(TwilightAnimationLocatorSorted) : typeof(TwilightAnimationLocator));
                     f.SetValue(twilightStruggle, locator.GetComponent<TwilightAnimationLocator>());
                     Set(locator.GetComponent<TwilightAnimationLocator>(), "m_CardDragType", s_draggable.Contains(f.Name) ? ETwilightCardDragType.Selectable : ETwilightCardDragType.Never);
                     Set(locator.GetComponent<TwilightAnimationLocator>(), "m_bHidden", s_hidden.Contains(f.Name));
                 }
             }
+
+            // The board's discard and removed piles place their cards in the trays
+            twilightStruggle.m_DiscardedCardsLocator.m_OverridePlaceLocator = twilightStruggle.m_DiscardedCardsTray;
+            twilightStruggle.m_RemovedCardsLocator.m_OverridePlaceLocator = twilightStruggle.m_RemovedCardsTray;
 
             // A card in play: its source card sits on it as an icon
             Set(twilightStruggle.m_CardManager, "m_Prefab_CardInPlay", EngineHost.BuildAsset(() =>
@@ -213,9 +226,9 @@ namespace Host
             GameObject controls = Scenes.Child(hud, "Controls");
             twilightStruggle.m_OptionPromptBar = Scenes.Child(controls, "OptionPromptBar", typeof(Text));
             twilightStruggle.m_ActionConfirmButton_None = Scenes.Button(controls, "ActionConfirmButton_None", "NONE", twilightStruggle.OnActionButtonNonePressed);
-            twilightStruggle.m_ActionConfirmButton_None_Text = twilightStruggle.m_ActionConfirmButton_None.GetComponentInChildren<Text>();
+            twilightStruggle.m_ActionConfirmButton_None_Text = twilightStruggle.m_ActionConfirmButton_None.GetComponentInChildren<Text>(true);
             twilightStruggle.m_ActionConfirmButton_Continue = Scenes.Button(controls, "ActionConfirmButton_Continue", "CONTINUE", twilightStruggle.OnActionButtonContinuePressed);
-            twilightStruggle.m_ActionConfirmButton_Continue_Text = twilightStruggle.m_ActionConfirmButton_Continue.GetComponentInChildren<Text>();
+            twilightStruggle.m_ActionConfirmButton_Continue_Text = twilightStruggle.m_ActionConfirmButton_Continue.GetComponentInChildren<Text>(true);
             twilightStruggle.m_ActionConfirmButton_Undo = Scenes.Button(controls, "ActionConfirmButton_Undo", "UNDO", twilightStruggle.OnActionConfirmButtonUndoPressed);
             twilightStruggle.m_ActionConfirmButton_Commit = Scenes.Button(controls, "ActionConfirmButton_Commit", "COMMIT", twilightStruggle.OnActionConfirmButtonCommitPressed);
             foreach (GameObject button in new GameObject[] { twilightStruggle.m_ActionConfirmButton_None, twilightStruggle.m_ActionConfirmButton_Continue, twilightStruggle.m_ActionConfirmButton_Undo, twilightStruggle.m_ActionConfirmButton_Commit })

@@ -1,5 +1,6 @@
 // The host's start and its typed commands (one a line): click PATH, type PATH TEXT (or a slider's
-// number), drag PATH PATH, hover PATH, key NAME, scroll DELTA, frames N, dump [PATH], quit. A PATH name may end with [n].
+// number), drag PATH PATH, hover PATH, key NAME, scroll DELTA, frames N, dump [PATH], quit. A PATH name may end with [n],
+// and writes a "/" of its own as "\/".
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -65,7 +66,7 @@ namespace Host
                     {
                         // The first path is the longest start of the line that names an active object (names may hold spaces)
                         int split = arg.LastIndexOf(" /");
-                        while (split > 0 && GameObject.Find(arg.Substring(0, split)) == null)
+                        while (split > 0 && Lookup(arg.Substring(0, split)) == null)
                         {
                             split = arg.LastIndexOf(" /", split - 1);
                         }
@@ -134,10 +135,11 @@ namespace Host
         }
 
         // PATH as GameObject.Find takes it; a name may end with [n]: the n-th (from 0) active object of
-        // that name under its parent, for lists of objects of one name (instances of a prefab)
+        // that name under its parent, for lists of objects of one name (instances of a prefab); a "/" in a
+        // name is written "\/"
         public GameObject Find(string path)
         {
-            GameObject go = path.Contains("[") ? FindIndexed(path) : GameObject.Find(path);
+            GameObject go = Lookup(path);
             if (go == null)
             {
                 m_out.WriteLine("no active object " + path);
@@ -145,13 +147,24 @@ namespace Host
             return go;
         }
 
+        private static GameObject Lookup(string path)
+        {
+            return (path.Contains("[") || path.Contains("\\/")) ? FindIndexed(path) : GameObject.Find(path);
+        }
+
+        // the path's names, split at each "/" that is not escaped
+        private static string[] SplitPath(string path)
+        {
+            return System.Text.RegularExpressions.Regex.Split(path, @"(?<!\\)/");
+        }
+
         private static GameObject FindIndexed(string path)
         {
-            string[] parts = path.TrimStart('/').Split('/');
+            string[] parts = SplitPath(path.TrimStart('/'));
             List<GameObject> level = EngineHost.Roots();
             for (int i = 0; i < parts.Length; ++i)
             {
-                string name = parts[i];
+                string name = parts[i].Replace("\\/", "/");
                 int index = -1;
                 int open = name.LastIndexOf('[');
                 if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out index))
@@ -260,11 +273,11 @@ namespace Host
             {
                 h.OnBeginDrag(data);
             }
-            GameObject to = GameObject.Find(toPath);
+            GameObject to = Lookup(toPath);
             for (int i = 0; i < 30 && to == null; ++i)
             {
                 Frames(1);
-                to = GameObject.Find(toPath);
+                to = Lookup(toPath);
             }
             if (to == null)
             {
@@ -313,8 +326,8 @@ namespace Host
                 GameObject go = Find(path);
                 if (go != null)
                 {
-                    int cut = path.TrimEnd('/').LastIndexOf('/');
-                    DumpObject(go, path.Substring(0, cut + 1), 0, sb);
+                    string[] names = SplitPath(path.TrimEnd('/'));
+                    DumpObject(go, path.Substring(0, path.TrimEnd('/').Length - names[names.Length - 1].Length), 0, sb);
                 }
             }
             return sb.ToString();

@@ -283,7 +283,8 @@ public class AnimationManager : MonoBehaviour
         }
     }
 
-    // drops the object's animations without finishing them
+    // drops the object's animations without finishing them, and the place kept for it at their destination
+    // (a return placeholder too: the object goes elsewhere)
     public void StopAnimation(AnimateObject animateObject)
     {
         m_QueuedAnimations.RemoveAll(a => a.m_Entry.m_AnimateObject == animateObject);
@@ -292,7 +293,7 @@ public class AnimationManager : MonoBehaviour
         if (animation != null)
         {
             m_Animations.Remove(animation);
-            if (animation.m_bReservedPlaceholder && animation.m_Destination != null)
+            if (animation.m_Destination != null)
             {
                 DestroyImmediate(animation.m_Destination);
             }

@@ -45,19 +45,6 @@ namespace Tests
             return host.Dump(k_europe + country + "/InfluenceMarker");
         }
 
-        private static string FirstHandCard()
-        {
-            // (a name with a '/' cannot be named by path)
-            foreach (Transform card in GameObject.Find(k_hand).transform)
-            {
-                if (!card.name.Contains("/"))
-                {
-                    return k_hand + "/" + card.name;
-                }
-            }
-            return null;
-        }
-
         // G1: the board is built from the engine's state: countries with influence, hand, HUD, prompt
         [Fact]
         public void EnterGameBuildsBoard()
@@ -108,17 +95,20 @@ namespace Tests
             Assert.Null(GameObject.Find(k_controls + "ActionConfirmButton_Commit"));
         }
 
-        // G4, G2: a card dragged onto the headline banner leaves the hand; after the commit the AI moves
+        // G4, G2: a card dragged onto the headline banner leaves the hand; after the commit the AI moves and the
+        // headlines resolve.
+        // Seed 4760 deals the user US/Japan, whose "/" the path writes "\/"
         [Fact]
         public void DragCardOntoHeadlineBanner()
         {
+            TestHost.SetDealSeed(4760);
             Host.GameHost host = StartGame(new StringWriter());
+            TestHost.SetDealSeed(null);
             PlaceSetup(host);
-            string card = FirstHandCard();
 
-            host.Execute("drag " + card + " /TwilightStruggle/ActionBanners/BannerHeadlineUS");
+            host.Execute("drag " + k_hand + "/Card: US\\/Japan Mutual Defense Pact* /TwilightStruggle/ActionBanners/BannerHeadlineUS");
             host.Execute("frames 10");
-            Assert.Null(GameObject.Find(card));
+            Assert.DoesNotContain("US/Japan", host.Dump(k_hand));
             Assert.Equal(7, GameObject.Find(k_hand).transform.childCount);
             Assert.Equal("Commit Your Decision", Prompt());
 
@@ -126,6 +116,9 @@ namespace Tests
             host.Execute("frames 300");
             Assert.Null(GameObject.Find(k_controls + "ActionConfirmButton_Commit"));
             Assert.DoesNotContain("HandSizeText \"8\"", host.Dump("/uGui_HUD/HUD_Upper/Player_L"));
+            // G28: its event played, the starred card shows in the removed cards' tray
+            host.Execute("click /uGui_HUD/HUD_Lower/RemovedButton");
+            Assert.Contains("RemovedCardsTray\n    Card: US/Japan Mutual Defense Pact*", host.Dump("/uGui_HUD/HUD_Lower/removedDisplayRootNode"));
         }
     
         // G3: the prompt names the choice and only the selectable countries glow
@@ -231,9 +224,9 @@ namespace Tests
         {
             foreach (Transform card in GameObject.Find(k_hand).transform)
             {
-                if (!card.name.Contains("/") && !card.name.Contains("Scoring") && card.Find("Prefab_GlowHalf(Clone)") != null && card.Find("Prefab_GlowHalf(Clone)").gameObject.activeSelf)
+                if (!card.name.Contains("Scoring") && card.Find("Prefab_GlowHalf(Clone)") != null && card.Find("Prefab_GlowHalf(Clone)").gameObject.activeSelf)
                 {
-                    return k_hand + "/" + card.name;
+                    return k_hand + "/" + card.name.Replace("/", "\\/");
                 }
             }
             return null;
@@ -361,6 +354,14 @@ namespace Tests
             string gameOver = host.Dump(k_popups + "DetailsGameOver");
             Assert.Contains("WinConditionText \"The Game was Ended by Final Scoring!\"", gameOver);
             Assert.Contains("CheckButton", gameOver);
+
+            // G27: the log shows the last turn; a click on a past turn's collapsed entry opens that turn's entries
+            const string grid = "/uGui_HUD/HUD_Lower/LogTray/grid";
+            Assert.Contains("LogItemName \"TURN 8\"\n    LogItemDesc \"Click to Expand\"", host.Dump(grid));
+            Assert.DoesNotContain("Turn 8, Headline Phase", host.Dump(grid));
+            // (the shown entries: SETUP, TURN 8, TURN 9, then turn 10's)
+            host.Execute("click " + grid + "/Prefab_LogItem(Clone)[1]");
+            Assert.Contains("LogItemName \"Turn 8, Headline Phase\"", host.Dump(grid));
 
             // Continue: back to the front end's saved games, the finished game's save deleted
             host.Execute("click " + k_popups + "DetailsGameOver/CheckButton");
@@ -493,6 +494,7 @@ namespace Tests
             host.Execute("frames 30");
             Assert.Null(GameObject.Find("/uGui_HUD/MagnifyCardPanel"));
             Assert.Null(GameObject.Find(k_hand + "/" + second));
+            Assert.DoesNotContain("ReturnPlaceholder", host.Dump(k_hand));
             Assert.Equal("Commit Your Decision", Prompt());
         }
 

@@ -114,6 +114,17 @@ namespace Tests
             return int.Parse(GameObject.Find(path).GetComponent<Image>().sprite.name.Substring(3));
         }
 
+        // The cards in the discard tray, shown or not, a line each
+        private static string Discarded()
+        {
+            string cards = string.Empty;
+            foreach (Transform card in GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>().m_DiscardedCardsTray.transform)
+            {
+                cards += card.name + "\n";
+            }
+            return cards;
+        }
+
         private static string Text(string path)
         {
             return GameObject.Find(path).GetComponent<Text>().text;
@@ -199,7 +210,7 @@ namespace Tests
             host.Execute("click " + k_popups + "Realignment/ActionButton_Check");
             host.Execute("frames 10");
             TwilightStruggle ts = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
-            Assert.Equal("End Realignments", ts.m_ActionConfirmButton_None_Text.text);
+            Assert.Contains("ActionConfirmButton_None\n  Text \"End Realignments\"", host.Dump(PathOf(ts.m_ActionConfirmButton_None)));
 
             host.Execute("click " + PathOf(ts.m_ActionConfirmButton_None));
             host.Execute("frames 10");
@@ -288,7 +299,7 @@ namespace Tests
             host.Execute("click " + k_popups + "Scoring/ActionButton_Commit");
             host.Execute("frames 30");
             Assert.Null(GameObject.Find(k_popups + "Scoring"));
-            Assert.NotNull(GameObject.Find("/TwilightStruggle/DiscardedCardsLocator/Card: Mideast Scoring"));
+            Assert.Contains("Card: Mideast Scoring\n", Discarded());
             Assert.Equal(score, TwilightLib.GetGameCurrentScore());
         }
 
@@ -305,7 +316,7 @@ namespace Tests
 
             host.Execute("click /uGui_HUD/HUD_Lower/HandButton");
             PlayCard(host, "COMECON*", "BannerDiscardUS");
-            Assert.NotNull(GameObject.Find("/TwilightStruggle/DiscardedCardsLocator/Card: COMECON*"));
+            Assert.Contains("Card: COMECON*\n", Discarded());
         }
 
         // G9: Indo-Pakistani War as the user's headline: the user picks India, the war popup shows the roll
@@ -349,7 +360,16 @@ namespace Tests
             Commit(host);
             Assert.NotNull(GameObject.Find(k_popups + "Defcon"));
 
+            // a level picked can be changed; after Check and Undo the popup offers the levels again
+            host.Execute("click " + k_popups + "Defcon/defconButtons3");
+            Assert.NotNull(GameObject.Find(k_popups + "Defcon/defconButtons2"));
+            host.Execute("click " + k_popups + "Defcon/ActionButton_Check");
+            host.Execute("frames 10");
+            host.Execute("click /uGui_HUD/Controls/ActionConfirmButton_Undo");
+            host.Execute("frames 30");
             host.Execute("click " + k_popups + "Defcon/defconButtons2");
+            Assert.NotNull(GameObject.Find(k_popups + "Defcon/defconButtons2/Selected"));
+            Assert.Null(GameObject.Find(k_popups + "Defcon/defconButtons3/Selected"));
             host.Execute("click " + k_popups + "Defcon/ActionButton_Check");
             host.Execute("frames 10");
             Commit(host);
@@ -383,7 +403,7 @@ namespace Tests
             host.Execute("frames 30");
             int roll = Die(k_popups + "Trap/centerDie");
             Assert.Equal(roll <= 4 ? "SUCCESS!" : "FAILURE...", Text(k_popups + "Trap/dieMessage"));
-            Assert.NotNull(GameObject.Find("/TwilightStruggle/DiscardedCardsLocator/Card: Shuttle Diplomacy"));
+            Assert.Contains("Card: Shuttle Diplomacy\n", Discarded());
             host.Execute("click " + k_popups + "Trap/ActionButton_Check");
             host.Execute("frames 10");
             Assert.Null(GameObject.Find(k_popups + "Trap/ActionButton_Check"));
@@ -431,13 +451,13 @@ namespace Tests
             Assert.Equal("Confirm Revealed Cards", GameObject.Find("/uGui_HUD/Controls/OptionPromptBar").GetComponent<Text>().text);
             Transform revealed = GameObject.Find("/TwilightStruggle/RevealedCardsTray").transform;
             Assert.True(revealed.childCount > 0);
-            int discarded = GameObject.Find("/TwilightStruggle/DiscardedCardsLocator").transform.childCount;
+            int discarded = Discarded().Split('\n').Length;
 
             host.Execute("click " + PathOf(ts.m_ActionConfirmButton_Continue));
             host.Execute("frames 60");
             Assert.False(ts.m_ActionConfirmButton_Continue.activeInHierarchy);
             Assert.Equal(0, revealed.childCount);
-            Assert.True(GameObject.Find("/TwilightStruggle/DiscardedCardsLocator").transform.childCount > discarded);
+            Assert.True(Discarded().Split('\n').Length > discarded);
         }
 
         // G17: an online game created with "bid for sides" (the offline screen has no bid method); once the bot

@@ -118,11 +118,8 @@ namespace Tests
             {
                 string banner = s_tutorialBanners[s_tutorialBanners.ContainsKey(hint) ? hint : next.m_SelectionHint];
                 GameObject card = ts.m_CardManager.GetCardFromInstanceID(step.m_SelectionID, false);
-                // a title with a slash (US/Japan...) cannot be named in a path
-                string name = card.name;
-                card.name = name.Replace('/', '_');
-                host.Execute("drag " + PathOf(card.transform) + " " + k_banners + banner);
-                card.name = name;
+                // a title with a slash (US/Japan...) is named with the slash escaped
+                host.Execute("drag " + PathOf(card.transform.parent) + "/" + card.name.Replace("/", "\\/") + " " + k_banners + banner);
             }
             else
             {
