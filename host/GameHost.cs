@@ -110,6 +110,11 @@ namespace Host
                         }
                     }
                     break;
+                case "minimize":
+                    EngineHost.ApplicationPause(true);
+                    EngineHost.ApplicationPause(false);
+                    Frames(1);
+                    break;
                 case "frames":
                     {
                         int n;
@@ -120,6 +125,8 @@ namespace Host
                     m_out.Write(Dump(arg));
                     break;
                 case "quit":
+                    // The window closes: the program quits as by Application.Quit, which saves PlayerPrefs
+                    Application.Quit();
                     return false;
                 default:
                     m_out.WriteLine("unknown command: " + parts[0]);

@@ -38,6 +38,8 @@ namespace Host
                     break;
                 }
             }
+            // The end of the input ends the program as the quit command does
+            host.Execute("quit");
             return 0;
         }
     }

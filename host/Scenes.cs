@@ -169,7 +169,8 @@ namespace Host
             GameObject frontEnd = Root(ScreenManager.k_frontEndScene, typeof(Canvas));
             foreach (KeyValuePair<ScreenManager.SceneNameRefs, Type[]> panel in s_panels)
             {
-                BuildPanel(frontEnd, panel.Key, panel.Value, true);
+                // Settings lies inactive in the scene: it wakes when first entered and starts after that OnEnterMenu
+                BuildPanel(frontEnd, panel.Key, panel.Value, true).SetActive(panel.Key != ScreenManager.SceneNameRefs.Settings);
             }
             GameObject profilePopup = Child(frontEnd, "ProfilePopup", typeof(UIP_ProfilePopup));
             Panels.WireProfilePopup(profilePopup);

@@ -9,8 +9,11 @@ public class AudioSettingsHandler : MonoBehaviour
 {
 	public void RetrieveAudioSliderSettings(Slider musicSlider, Slider effectsSlider)
 	{
-		musicSlider.value = PlayerPrefs.GetFloat("MusicVolume", 0.5f);
+		// Both are read before either slider is set, the effects first: the music slider's change handler
+		// stores both sliders
+		float musicVolume = PlayerPrefs.GetFloat("MusicVolume", 0.5f);
 		effectsSlider.value = PlayerPrefs.GetFloat("EffectsVolume", 1.0f);
+		musicSlider.value = musicVolume;
 	}
 
 	public void StoreAudioSliderSettings(Slider musicSlider, Slider effectsSlider)

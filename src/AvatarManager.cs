@@ -1,7 +1,7 @@
 /*
  * The avatars a player can choose: index 1 .. Count()-1 (0 is "none chosen"), named by
  * AvatarSpriteNames. The last one is the Kickstarter exclusive avatar, available only when its
- * store package is owned.
+ * content is unlocked.
  */
 using UnityEngine;
 
@@ -30,7 +30,7 @@ public class AvatarManager : MonoBehaviour
                 return false;
             }
             InAppPurchaseWrapper purchases = obj.GetComponent<InAppPurchaseWrapper>();
-            return purchases != null && purchases.IsUnlockedPackage(k_kickstarterAvatarPackage);
+            return purchases != null && purchases.IsUnlockedContent(k_kickstarterAvatarPackage) != InAppPurchaseWrapper.CONTENT_LOCKED;
         }
         return true;
     }

@@ -1,5 +1,5 @@
 public enum EAnalyticsResult
 {
-    DEFEAT,
-    FAIL,
+    DEFEAT = 2,
+    FAIL = 1,
 }

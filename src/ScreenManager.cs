@@ -1,7 +1,7 @@
 /*
  * Navigation between the front-end screens and the game. The front end is one scene whose root
- * "FrontEnd" holds one panel per SceneNameRefs value, named after it. The panels start with the
- * scene, then are hidden until entered. They form a stack: PushScene opens a panel over the current
+ * "FrontEnd" holds one panel per SceneNameRefs value, named after it. The panels active in the
+ * scene start with it, then are hidden until entered. They form a stack: PushScene opens a panel over the current
  * one, PopScene goes back, and GoToScene replaces the whole stack. The screen scripts on a panel are told through OnEnterMenu()
  * and OnExitMenu(bool bUnderPopup). LoadIntoGameScreen loads the game scene and starts the game;
  * GoToFrontEndScreens loads the front end again and opens s_onStartScreen. Lives on the persistent
@@ -133,7 +133,7 @@ public class ScreenManager : MonoBehaviour
     {
         LoadLevelSplashScreen.instance.MarkLoadComplete(LoadLevelSplashScreen.k_finalLoadStage);
 
-        // The panels have woken and started with the scene; each shows when entered
+        // The panels active in the scene have woken and started with it; each shows when entered
         foreach (SceneNameRefs scene in Enum.GetValues(typeof(SceneNameRefs)))
         {
             GameObject panel = FindPanel(scene);

@@ -95,7 +95,8 @@ public class UIC_FriendsList : MonoBehaviour
 	{
 		for (int i = 0; i < m_slots.Count; ++i)
 		{
-			if (m_slots[i].GetDisplayName() == displayName)
+			// The server matches user names without case
+			if (string.Equals(m_slots[i].GetDisplayName(), displayName, StringComparison.OrdinalIgnoreCase))
 			{
 				return m_slots[i];
 			}

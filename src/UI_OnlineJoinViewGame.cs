@@ -243,8 +243,8 @@ public class UI_OnlineJoinViewGame : UI_NetworkBase, INotifyParentMenu
 
     public void OnAdditionalInfluenceChanged()
     {
-        int nInfluenceUSSR = m_gameData.additionalInfluence;
-        int nInfluenceUSA = (nInfluenceUSSR * -1);
+        int nInfluenceUSA = m_gameData.additionalInfluence;
+        int nInfluenceUSSR = (nInfluenceUSA * -1);
         m_AdditionalInfluenceLabelUSA.text = ("+" + Math.Max(nInfluenceUSA, 0));
         m_AdditionalInfluenceLabelUSSR.text = ("+" + Math.Max(nInfluenceUSSR, 0));
         m_additionalInfluenceBaseUSA.SetActive((nInfluenceUSA > 0));

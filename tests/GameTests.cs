@@ -12,10 +12,15 @@ namespace Tests
         private const string k_hand = "/uGui_HUD/HUD_Lower/handDisplayRootNode/LocalPlayerHandTray";
         private const string k_europe = "/MapCanvas/Map/GameMap/CountryWidgets/Europe/";
 
-        // Main menu -> OfflineCreateGame -> Create -> the board (the AI is USSR, the user USA)
-        public static Host.GameHost StartGame(StringWriter log)
+        // Main menu (after the commands first, if any) -> OfflineCreateGame -> Create -> the board (the AI is
+        // USSR, the user USA)
+        public static Host.GameHost StartGame(StringWriter log, params string[] first)
         {
             Host.GameHost host = TestHost.Start(log);
+            foreach (string line in first)
+            {
+                host.Execute(line);
+            }
             host.Execute("click /FrontEnd/MainMenu/OfflineCreateGameButton");
             host.Execute("frames 2");
             host.Execute("click /FrontEnd/OfflineCreateGame/CreateButton");
@@ -167,14 +172,18 @@ namespace Tests
             Assert.NotNull(GameObject.Find(k_hand));
         }
 
-        // G34: pause stops the game, resume goes on, main menu leaves to the front end
+        // G34: pause stops the game (the volumes chosen in Settings kept), resume goes on, main menu leaves
+        // to the front end (windowed, as chosen in Settings)
         [Fact]
         public void PauseResumeAndLeave()
         {
-            Host.GameHost host = StartGame(new StringWriter());
+            StringWriter log = new StringWriter();
+            Host.GameHost host = StartGame(log, "click /FrontEnd/MainMenu/SettingsButton", "frames 2",
+                "type /FrontEnd/Settings/EffectsVolume 0.8", "click /FrontEnd/Settings/WindowedToggle", "click /FrontEnd/Settings/BackButton");
 
             host.Execute("click " + k_controls + "PauseButton");
-            Assert.NotNull(GameObject.Find(k_controls + "PauseScreen/MusicVolume"));
+            Assert.Contains("EffectsVolume =0.8", host.Dump(k_controls + "PauseScreen"));
+            Assert.Equal(0.8f, PlayerPrefs.GetFloat("EffectsVolume"));
             host.Execute("click " + k_controls + "PauseScreen/ResumeButton");
             Assert.Null(GameObject.Find(k_controls + "PauseScreen"));
 
@@ -183,6 +192,7 @@ namespace Tests
             host.Execute("frames 10");
             Assert.Null(GameObject.Find("/TwilightStruggle"));
             Assert.NotNull(GameObject.Find("/FrontEnd/MainMenu"));
+            Assert.DoesNotContain("NullReferenceException", log.ToString());
         }
 
         // G37: each committed step writes the short and full save files; the full one resumes the game
@@ -560,7 +570,8 @@ namespace Tests
         [Fact]
         public void HotseatHandsOverToTheOtherPlayer()
         {
-            Host.GameHost host = TestHost.Start(new StringWriter());
+            StringWriter log = new StringWriter();
+            Host.GameHost host = TestHost.Start(log);
             host.Execute("click /FrontEnd/MainMenu/OfflineCreateGameButton");
             host.Execute("frames 2");
             host.Execute("click /FrontEnd/OfflineCreateGame/Player2/TypeButton");
@@ -590,6 +601,7 @@ namespace Tests
             host.Execute("click " + k_controls + "PauseButton");
             host.Execute("click " + k_controls + "PauseScreen/MainMenuButton");
             host.Execute("frames 10");
+            Assert.Contains("metric_name=stop_game mode=hotseat player_count_ai=0 player_count_human=2", log.ToString());
             host.Execute("click /FrontEnd/MainMenu/OfflineResumeButton");
             host.Execute("click /FrontEnd/OfflineResume/ScrollView/Content/GameSlot(Clone)");
             host.Execute("frames 60");

@@ -174,6 +174,11 @@ namespace Tests
             Assert.Equal(5u, profile.avatarIndex_USSR);
             Assert.Equal(7u, profile.avatarIndex_USA);
             Assert.Equal(7, GameObject.Find(k_create + "/Player1/Avatar").GetComponent<Avatar_UI>().GetIndex());
+
+            // With the Kickstarter reward owned (test code only) the Kickstarter avatar is offered
+            GameObject.Find("/InAppPurchase Manager").GetComponent<InAppPurchaseWrapper>().SetRewardUnlockCode(1);
+            Run(host, "click " + k_create + "/Player1/AvatarButton", "frames 1");
+            Assert.DoesNotContain("(disabled)", host.Dump(k_avatars + "/ScrollView/Content"));
         }
 
         // F8: profiles created (an empty or taken name refused), one selected for play, one deleted

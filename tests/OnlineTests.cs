@@ -125,8 +125,8 @@ namespace Tests
             Assert.Equal("Demo", Text("/FrontEnd/OnlineLobby/userNameLabel"));
             // The rating the server holds (other tests of the process play rated games)
             Assert.Equal(UI_NetworkBase.m_localPlayerProfile.userGameTypeStats_std.userRating.ToString(), Text("/FrontEnd/OnlineLobby/userRatingLabel"));
-            // The program is closed and started again
-            Application.Quit();
+            // The program is closed by the quit command (PlayerPrefs saved as on Application.Quit) and started again
+            host.Execute("quit");
 
             host = Start(data);
             host.Execute("click /FrontEnd/MainMenu/LoginButton");
@@ -281,11 +281,13 @@ namespace Tests
             host.Execute("click /FrontEnd/FriendsList/MessagePopup/OkButton");
 
             host.Execute("click /FrontEnd/FriendsList/AddFriendButton");
-            host.Execute("type /FrontEnd/FriendsList/AddFriendPopup/UserName Bot");
+            host.Execute("type /FrontEnd/FriendsList/AddFriendPopup/UserName bot");
             host.Execute("click /FrontEnd/FriendsList/AddFriendPopup/OkButton");
             host.Execute("frames 2");
-            Assert.Equal("Successfully added \"Bot\" as a friend.", Text("/FrontEnd/FriendsList/MessagePopup/Text"));
+            Assert.Equal("Successfully added \"bot\" as a friend.", Text("/FrontEnd/FriendsList/MessagePopup/Text"));
             host.Execute("click /FrontEnd/FriendsList/MessagePopup/OkButton");
+            // The server matched the name without case: the panel shows the friend's profile
+            Assert.Equal("Bot", Text("/FrontEnd/FriendsList/displayNameLabel"));
             Assert.Equal("Bot", Text("/FrontEnd/FriendsList/Friends/Content/FriendSlot(Clone)/displayNameText"));
 
             host.Execute("click /FrontEnd/FriendsList/Friends/Content/FriendSlot(Clone)");
@@ -376,6 +378,9 @@ namespace Tests
             host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")"));
             host.Execute("frames 60");
             Assert.Equal((uint)id, TwilightLib.GetCurrentGameID());
+            // Both clocks as the lobby keeps them (three days a player, less the running turn)
+            Assert.Matches("^[23]d [0-9]+h$", Text("/uGui_HUD/HUD_Upper/Player_L/TimerText"));
+            Assert.Matches("^[23]d [0-9]+h$", Text("/uGui_HUD/HUD_Upper/Player_R/TimerText"));
 
             host.Execute("type /TwilightStruggle/Popup_Chat/Input Good luck");
             host.Execute("click /TwilightStruggle/Popup_Chat/SendButton");
@@ -433,6 +438,8 @@ namespace Tests
             host.Execute("click /FrontEnd/FriendsList/MessagePopup/OkButton");
             host.Execute("click /FrontEnd/FriendsList/BackButton");
             host.Execute("click /FrontEnd/OnlineLobby/OnlineCreateGameButton");
+            // USSR +5 (a bid game takes no additional influence)
+            host.Execute("type /FrontEnd/OnlineCreateGame/AdditionalInfluence -5");
             if (bidSides)
             {
                 host.Execute("click /FrontEnd/OnlineCreateGame/Sides/BidSides");
@@ -460,6 +467,8 @@ namespace Tests
             host.Execute("frames 20");
             Assert.Equal("ACCEPT INVITE", Text("/FrontEnd/ViewAndJoinGame/RightButton/Text"));
             Assert.Equal("Rival", Text("/FrontEnd/ViewAndJoinGame/Player1/Text"));
+            Assert.Equal("+5", Text("/FrontEnd/ViewAndJoinGame/AdditionalInfluenceLabelUSSR"));
+            Assert.Equal("+0", Text("/FrontEnd/ViewAndJoinGame/AdditionalInfluenceLabelUSA"));
             host.Execute("click /FrontEnd/ViewAndJoinGame/RightButton");
             host.Execute("frames 2");
             Assert.Equal("(#" + id + ") - WAITING FOR HOST", Text(Slot(k_lobbyGames, "#" + id + ")") + "/gameIDText"));
@@ -566,9 +575,8 @@ namespace Tests
             int seat = (game.player1ID == (int)Network.NetworkGetLocalID()) ? 0 : 1;
             Assert.NotEqual(0, (int)game.decisionPlayerFlags & (1 << seat));
 
-            // The connection drops
-            Network.Disconnect();
-            host.Execute("frames 1");
+            // The window is minimised and restored: the connection drops
+            host.Execute("minimize");
             Assert.Equal("Network Connection Lost.", Text("/InGameNetworkListener/Base/NetworkMessagePopup/Text"));
             host.Execute("click /InGameNetworkListener/Base/NetworkMessagePopup/OkButton");
             host.Execute("frames 30");

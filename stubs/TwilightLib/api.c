@@ -258,15 +258,6 @@ EXPORT int32_t GetGamePlayerInfo(int32_t playerID, void* pData, int32_t maxDataS
     return seat >= 0 ? (int)sizeof(info) : 0;
 }
 
-EXPORT int32_t GetGamePlayerTimer(int32_t playerID, void* pData, int32_t maxDataSize)
-{
-    GamePlayerTimer t;
-    memset(&t, 0, sizeof(t));
-    t.userID = playerID;
-    FILL(pData, maxDataSize, GamePlayerTimer, t);
-    return sizeof(t);
-}
-
 EXPORT int32_t GetGamePlayerHandState(int32_t playerID, void* pData, int32_t maxDataSize)
 {
     GamePlayerHandState h;

@@ -864,6 +864,19 @@ EXPORT int32_t NetworkGetGamePlayerTimers(uint32_t gameID, void* pTimers)
     return 2;
 }
 
+/* A player's clock in the online game the engine holds, as the lobby shows it (zero elsewhere) */
+EXPORT int32_t GetGamePlayerTimer(int32_t playerID, void* pData, int32_t maxDataSize)
+{
+    GamePlayerTimer t[2], timer = { playerID, 0, 0, 0 };
+    Game* g = GameByID(GetCurrentGameID());
+    int seat = g != NULL && EngineHolds(g) ? Seat(g, (uint32_t)playerID) : -1;
+    if (seat >= 0 && NetworkGetGamePlayerTimers(g->id, t) == 2)
+        timer = t[seat];
+    if (pData != NULL && maxDataSize >= (int32_t)sizeof(timer))
+        memcpy(pData, &timer, sizeof(timer));
+    return (int32_t)sizeof(timer);
+}
+
 EXPORT uint32_t NetworkGetNextActiveGameID(uint32_t allowedScenarioFlags, uint32_t allowedAdditionalCardFlags)
 {
     for (int i = 0; i < MAX_GAMES && m_local != NULL; i++)

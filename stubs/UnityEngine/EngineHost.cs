@@ -79,6 +79,12 @@ namespace UnityEngine
             Input.s_PendingScroll = delta;
         }
 
+        // The window is minimised (true) or restored (false): the behaviours hear OnApplicationPause.
+        public static void ApplicationPause(bool paused)
+        {
+            PlayerLoop.ApplicationPause(paused);
+        }
+
         // Current root objects of the scene (DontDestroyOnLoad ones included), in creation order.
         public static List<GameObject> Roots()
         {

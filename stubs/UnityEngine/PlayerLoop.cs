@@ -149,6 +149,27 @@ namespace UnityEngine
             }
         }
 
+        // OnApplicationPause(paused) to the behaviours of active objects, as when the window is minimised or restored
+        internal static void ApplicationPause(bool paused)
+        {
+            foreach (Behaviour b in s_Behaviours.ToArray())
+            {
+                MethodInfo mi = b.GetType().GetMethod("OnApplicationPause", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new Type[] { typeof(bool) }, null);
+                if (mi == null || b.m_Destroyed || !b.m_GameObject.activeInHierarchy)
+                {
+                    continue;
+                }
+                try
+                {
+                    mi.Invoke(b, new object[] { paused });
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException ?? e);
+                }
+            }
+        }
+
         // ---- lifecycle ----
 
         internal static void ComponentAdded(Component c)
