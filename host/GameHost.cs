@@ -1,5 +1,5 @@
 // The host's start and its typed commands (one a line): click PATH, type PATH TEXT (or a slider's
-// number), drag PATH PATH, hover PATH, key NAME, scroll DELTA, frames N, dump [PATH], quit. A PATH name may end with [n],
+// number), drag PATH PATH, hover PATH, key NAME, scroll DELTA, minimize, frames N, dump [PATH], quit. A PATH name may end with [n],
 // and writes a "/" of its own as "\/".
 using System;
 using System.Collections.Generic;

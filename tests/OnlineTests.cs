@@ -50,6 +50,8 @@ namespace Tests
         private static GameHost Start(string dataFolder)
         {
             EngineHost.Reset();
+            // a new process opens the main menu (a test that left a game set another)
+            ScreenManager.s_onStartScreen = ScreenManager.SceneNameRefs.MainMenu;
             GameHost host = new GameHost(new StringWriter());
             host.Start(dataFolder);
             host.Frames(TestHost.k_startFrames);
