@@ -281,8 +281,9 @@ namespace Tests
         }
 
         // G36: a Late War game (turns 8-10, seed 2's deal) played through, announcements until Continue:
-        // each headline and action round the first playable card for influence, results seen and closed;
-        // turn 10 announces the final scoring, which follows the turn, then the game is over
+        // each headline and action round the first playable card for influence (the first round's to the space
+        // race, rolled), results seen and closed; turn 10 announces the final scoring, which follows the turn, then
+        // the game is over
         [Fact]
         public void LateWarGamePlayedToItsEnd()
         {
@@ -299,6 +300,10 @@ namespace Tests
 
             string lastTurnBanner = null;
             string finalScoring = null;
+            string endTurn = null;
+            int finalVP = 0;
+            bool spaced = false;
+            TwilightStruggle ts = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
             int[] scoreStateUSSR = null;
             int[] finalStateUSSR = new int[7];
             for (int step = 0; step < 800 && !Active(k_popups + "DetailsGameOver"); ++step)
@@ -309,11 +314,16 @@ namespace Tests
                 {
                     lastTurnBanner = host.Dump(k_popups + "AnnounceTurn/CardsAdded");
                 }
+                if (popup == "AnnounceEndTurn" && endTurn == null)
+                {
+                    endTurn = host.Dump(k_popups + popup);
+                }
                 if (popup == "DetailsFinalScoring")
                 {
                     finalScoring = host.Dump(k_popups + popup);
+                    // the board shows the track as it was before the final scoring, which the engine has scored
+                    finalVP = TwilightLib.GetGameCurrentScore() - ts.m_GameWorld.m_VPTrack;
                     // the region states the board keeps for the USSR (slip 1) are the USSR's
-                    TwilightStruggle ts = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
                     scoreStateUSSR = (int[])typeof(TwilightStruggle).GetField("m_lastScoreStateUSSR", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(ts);
                     byte[] data = new byte[1024];
                     System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.Alloc(data, System.Runtime.InteropServices.GCHandleType.Pinned);
@@ -336,6 +346,10 @@ namespace Tests
                     // a result of the opponent's play: seen, closed
                     host.Execute("click " + k_popups + popup + "/ActionButton_Check");
                 }
+                else if (popup != null && Active(k_popups + popup + "/ActionButton_Roll"))
+                {
+                    host.Execute("click " + k_popups + popup + "/ActionButton_Roll");
+                }
                 else if (Active(k_controls + "ActionConfirmButton_Commit"))
                 {
                     host.Execute("click " + k_controls + "ActionConfirmButton_Commit");
@@ -346,7 +360,8 @@ namespace Tests
                 }
                 else if (prompt == "Select a card to play")
                 {
-                    host.Execute("drag " + FirstPlayableCard() + " " + k_banners + "BannerOpsInfluenceUS");
+                    host.Execute("drag " + FirstPlayableCard() + " " + k_banners + (spaced ? "BannerOpsInfluenceUS" : "BannerSpaceRaceUS"));
+                    spaced = true;
                 }
                 else if (popup == null && FirstGlowingCountry() != null)
                 {
@@ -357,6 +372,11 @@ namespace Tests
 
             Assert.Contains("CardsAddedText \"Final Scoring at End of Turn!\"", lastTurnBanner);
             Assert.Contains("finalScoreUSA", finalScoring);
+            // the popup's total, with the China card's VP, is the VP the final scoring gave (G36)
+            Assert.Contains("finalScore \"" + System.Math.Abs(finalVP).ToString("D2") + "\"", finalScoring);
+            // the user's space race success in the first round: the USA holds the space race at the turn's end
+            Assert.Contains("USASpaceRace", endTurn);
+            Assert.DoesNotContain("USSRSpaceRace", endTurn);
             Assert.Equal(finalStateUSSR, scoreStateUSSR);
             string gameOver = host.Dump(k_popups + "DetailsGameOver");
             Assert.Contains("WinConditionText \"The Game was Ended by Final Scoring!\"", gameOver);
@@ -371,7 +391,7 @@ namespace Tests
         }
 
         // G24: with automatic announcements (seed 2's deal) the turn is announced after the setup and leaves by itself; the
-        // headline and each side's action round follow
+        // headline and each side's action round follow, the HUD naming the round's side
         [Fact]
         public void AnnouncementsShowAndLeaveByThemselves()
         {
@@ -413,6 +433,11 @@ namespace Tests
                 if (popup != null && popup.StartsWith("Announce") && seen.Add(popup))
                 {
                     Assert.Contains(popup == "AnnounceHeadline" ? "AnnounceBase" : "roundText \"1\"", host.Dump(k_popups + popup));
+                    // the HUD names the announced round's side while the announcement holds the game
+                    if (popup.StartsWith("AnnounceRound"))
+                    {
+                        Assert.Contains("ActionRoundText \"AR 1: " + (popup == "AnnounceRoundUSA" ? "US" : "USSR") + "\"", host.Dump("/uGui_HUD/HUD_Upper"));
+                    }
                 }
                 else if (popup != null && Active(k_popups + popup + "/ActionButton_Check"))
                 {
@@ -423,12 +448,13 @@ namespace Tests
             Assert.Contains("AnnounceRoundUSA", seen);
         }
 
-        // G25, G26: the HUD tracks show VP, turn and round, DEFCON and the next space race; the DEFCON, space
-        // race and turn track buttons open their details, which close again
+        // G25, G26: the HUD tracks show VP, turn (SETUP before turn 1) and round, DEFCON and the next space race; the
+        // DEFCON, space race and turn track buttons open their details, which close again
         [Fact]
         public void HudTracksAndDetailsPopups()
         {
             Host.GameHost host = StartGame(new StringWriter());
+            Assert.Contains("TurnText \"SETUP\"", host.Dump("/uGui_HUD/HUD_Upper"));
             PlaceSetup(host);
 
             string hud = host.Dump("/uGui_HUD/HUD_Upper");
@@ -555,8 +581,9 @@ namespace Tests
             Assert.StartsWith(tooltip + " \"Space Race\"", host.Dump(tooltip));
         }
 
-        // G33: two humans share the device; the USSR places its setup and commits, the hand-over names the
-        // next player, and pressing it gives the USA its own setup, also when the game is resumed from its save
+        // G33: two humans share the device; the hand-over shows the setup, the USSR places its setup and commits, the
+        // hand-over names the next player, and pressing it gives the USA its own setup, also when the game is resumed
+        // from its save
         [Fact]
         public void HotseatHandsOverToTheOtherPlayer()
         {
@@ -566,6 +593,7 @@ namespace Tests
             host.Execute("click /FrontEnd/OfflineCreateGame/Player2/TypeButton");
             host.Execute("click /FrontEnd/OfflineCreateGame/CreateButton");
             host.Execute("frames 60");
+            Assert.Contains("RoundText \"SETUP\"", host.Dump(k_controls + "HotseatScreen"));
             host.Execute("click " + k_controls + "HotseatScreen");
             host.Execute("frames 30");
             Assert.Equal("Place 6 Influence", Prompt());

@@ -64,8 +64,8 @@ namespace Tests
             Assert.Equal(2, text.Split("OpenURL ").Length - 1);
         }
 
-        // F6: options chosen, kept when the screen is left and entered again, then the game starts with them;
-        // the locked promo pack cannot be switched on
+        // F6: options chosen, kept when the screen is left and entered again, then the game starts with them (its
+        // log's setup with the handicap); the locked promo pack cannot be switched on
         [Fact]
         public void CreateOfflineGameWithSavedOptions()
         {
@@ -95,6 +95,11 @@ namespace Tests
             Assert.Equal(-3, game.additionalInfluence);
             Assert.Null(GameObject.Find(k_create));
             Assert.EndsWith("OfflineGame0.full", ScreenTransitions.s_fullFilename);
+            // the game's log tells the handicap, and no bidding (G27)
+            host.Execute("frames 60");
+            string log = host.Dump("/uGui_HUD/HUD_Lower/LogTray/grid");
+            Assert.Contains("Handicap influence: USSR +3", log);
+            Assert.DoesNotContain("from bidding", log);
         }
 
         // F6: with chosen sides the left player is the creator, who plays the USA (side method 1); the game

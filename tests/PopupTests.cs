@@ -119,8 +119,14 @@ namespace Tests
             return GameObject.Find(path).GetComponent<Text>().text;
         }
 
+        // The game log's entries (G27)
+        private static string LogText(Host.GameHost host)
+        {
+            return host.Dump("/uGui_HUD/HUD_Lower/LogTray/grid");
+        }
+
         // G13, G15: the decision popup answers with the option's hint; the effect roll shows both dice with
-        // the sponsor's +2 and the winner, whose VP the commit keeps
+        // the sponsor's +2 and the winner, whose VP the commit keeps and the log tells (G27)
         [Fact]
         public void OlympicGamesDecisionAndEffectRoll()
         {
@@ -142,10 +148,12 @@ namespace Tests
             host.Execute("frames 10");
             Commit(host);
             Assert.Equal(ussrWins ? -2 : 2, TwilightLib.GetGameCurrentScore());
+            string winner = ussrWins ? "USSR" : "US";
+            Assert.Contains(winner + " gains 2 VP. Score is " + winner + " 2.", LogText(host));
         }
 
         // G7: a card on the coup banner, a click on Syria: the preview shows ops, target and DEFCON; the roll
-        // shows the die and its outcome (d6 + 3 Ops - 2 x stability 2)
+        // shows the die and its outcome (d6 + 3 Ops - 2 x stability 2), which the log tells once committed (G27)
         [Fact]
         public void CoupPopupPreviewAndRoll()
         {
@@ -164,9 +172,14 @@ namespace Tests
             host.Execute("click " + k_popups + "Coup/ActionButton_Check");
             host.Execute("frames 5");
             Assert.Null(GameObject.Find(k_popups + "Coup"));
+            // once committed, the log tells the roll as the popup showed it, and the military operations gained
+            Commit(host);
+            string log = LogText(host);
+            Assert.Contains("Target: Syria\n" + (roll + 3 - 4 > 0 ? "SUCCESS: " : "FAILURE: ") + roll + " [ + 3 - 2x2 = " + (roll - 1) + " ]", log);
+            Assert.Contains("US Military Ops to 3", log);
         }
 
-        // G8: a realignment in Syria: both dice and who loses what, as the stand-in rolled them
+        // G8: a realignment in Syria: both dice and who loses what, as the stand-in rolled them and the log tells (G27)
         [Fact]
         public void RealignmentPopupShowsBothDice()
         {
@@ -178,11 +191,18 @@ namespace Tests
 
             host.Execute("click " + k_popups + "Realignment/ActionButton_Roll");
             host.Execute("frames 30");
-            int usa = Die(k_popups + "Realignment/blueDie") + int.Parse(Text(k_popups + "Realignment/leftText"));
-            int ussr = Die(k_popups + "Realignment/redDie") + int.Parse(Text(k_popups + "Realignment/rightText"));
+            int usaDie = Die(k_popups + "Realignment/blueDie"), ussrDie = Die(k_popups + "Realignment/redDie");
+            int usa = usaDie + int.Parse(Text(k_popups + "Realignment/leftText"));
+            int ussr = ussrDie + int.Parse(Text(k_popups + "Realignment/rightText"));
             // the USA has no Influence in Syria to lose
             Assert.Equal(usa > ussr ? "USSR LOSES " : "NO CHANGE", Text(k_popups + "Realignment/dieMessage").Substring(0, usa > ussr ? 11 : 9));
             Assert.NotNull(GameObject.Find(k_popups + "Realignment/ActionButton_Check"));
+
+            // the log tells the country and both rolls with their modifiers
+            host.Execute("click " + k_popups + "Realignment/ActionButton_Check");
+            host.Execute("frames 5");
+            Assert.Contains("Target: Syria\nUSSR rolls " + ussrDie + (ussr != ussrDie ? " (+" + (ussr - ussrDie) + ") = " + ussr : "") +
+                "\nUS rolls " + usaDie + (usa != usaDie ? " (+" + (usa - usaDie) + ") = " + usa : "") + "\n", LogText(host));
         }
 
         // G21: after a first realignment the bar offers "End Realignments" (no action); pressing it ends the
@@ -249,7 +269,8 @@ namespace Tests
         }
 
         // G10: the space race banner opens the attempt; seed 5's roll of 1 succeeds from level 0: the popup shows it
-        // against the level it was made at, with its 2 VP, and the track moves once it is checked
+        // against the level it was made at, with its 2 VP, and the track moves once it is checked; the log tells the
+        // roll and the advance (G27)
         [Fact]
         public void SpaceRacePopupRoll()
         {
@@ -271,9 +292,12 @@ namespace Tests
             Assert.Null(GameObject.Find(k_popups + "SpaceRace"));
             Commit(host);
             Assert.Equal(1, GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>().m_GameWorld.m_SpaceRaceTrack[(int)EPlayer.US]);
+            string log = LogText(host);
+            Assert.Contains("Die roll: 1 -- Success! (Needed 3 or less)", log);
+            Assert.Contains("US advances to 1 in the Space Race.", log);
         }
 
-        // G11: a scoring card on the scoring banner shows the region's score; Score commits it
+        // G11: a scoring card on the scoring banner shows each side's total in the region; Score commits it
         [Fact]
         public void ScoringCardPopupScoresRegion()
         {
@@ -282,8 +306,9 @@ namespace Tests
             PlayCard(host, "Mideast Scoring", "BannerScoringCardUS");
             Assert.Equal("MIDEAST SCORING", Text(k_popups + "Scoring/leftText"));
             Assert.Equal("PRESENCE", Text(k_popups + "Scoring/USA_RegionText"));
-            Assert.Equal("3", Text(k_popups + "Scoring/USA_FinalText"));
-            Assert.Equal("3", Text(k_popups + "Scoring/USSR_FinalText"));
+            // the region's total: presence 3 and a battleground (Iran, Iraq) 1 each
+            Assert.Equal("4", Text(k_popups + "Scoring/USA_FinalText"));
+            Assert.Equal("4", Text(k_popups + "Scoring/USSR_FinalText"));
 
             host.Execute("click " + k_popups + "Scoring/ActionButton_Commit");
             host.Execute("frames 30");
@@ -292,7 +317,7 @@ namespace Tests
             Assert.Equal(score, TwilightLib.GetGameCurrentScore());
         }
 
-        // G19: Blockade played for its Op: its event makes the user discard a 3-Ops card
+        // G19: Blockade played for its Op: its event makes the user discard a 3-Ops card from the hand
         [Fact]
         public void BlockadeAsksForDiscard()
         {
@@ -303,13 +328,16 @@ namespace Tests
             Assert.Equal("Blockade*: discard a card with 3 or more Ops", GameObject.Find("/uGui_HUD/Controls/OptionPromptBar").GetComponent<Text>().text);
             Assert.NotNull(GameObject.Find("/uGui_HUD/HUD_Lower/discardDisplayRootNode"));
 
+            // the options come once: the hand the user opens stays open
             host.Execute("click /uGui_HUD/HUD_Lower/HandButton");
+            host.Execute("frames 5");
+            Assert.Null(GameObject.Find("/uGui_HUD/HUD_Lower/discardDisplayRootNode"));
             PlayCard(host, "COMECON*", "BannerDiscardUS");
             Assert.NotNull(GameObject.Find("/TwilightStruggle/DiscardedCardsLocator/Card: COMECON*"));
         }
 
         // G9: Indo-Pakistani War as the user's headline: the user picks India, the war popup shows the roll
-        // target and modifier, the roll its die and outcome (die + modifier >= 4)
+        // target and modifier, the roll its die and outcome (die + modifier >= 4), the log both (G27)
         [Fact]
         public void WarPopupPreviewAndRoll()
         {
@@ -330,6 +358,8 @@ namespace Tests
             host.Execute("frames 5");
             Commit(host);
             Assert.Equal(roll + modifier >= 4 ? 2 : 0, TwilightLib.GetGameCurrentScore());
+            Assert.Contains("War in India\n" + (roll + modifier >= 4 ? "VICTORY: " : "DEFEAT: ") + roll + (modifier != 0 ? " (" + modifier + ") " : "") +
+                (roll + modifier >= 4 ? " >= " : " < ") + "4\n", LogText(host));
         }
 
         // Late War, seed 254: the user (USA) holds How I Learned To Stop Worrying and Quagmire
@@ -340,7 +370,7 @@ namespace Tests
             return host;
         }
 
-        // G12: How I Learned as headline: the DEFCON popup offers the levels; the chosen one is set
+        // G12: How I Learned as headline: the DEFCON popup offers the levels; the chosen one is set and logged (G27)
         [Fact]
         public void DefconChoicePopupSetsLevel()
         {
@@ -354,6 +384,23 @@ namespace Tests
             host.Execute("frames 10");
             Commit(host);
             Assert.Equal(3, GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>().m_GameWorld.m_DefconLevel);
+            Assert.Contains("DEFCON degrades to 3", LogText(host));
+        }
+
+        // G13, G27: Chernobyl as the user's headline (Late War, seed 20) asks for a region; the log names the one chosen
+        [Fact]
+        public void ChernobylRegionChoiceLogged()
+        {
+            Host.GameHost host = StartGame(new StringWriter(), 20, "LateWar");
+            PlaceSetupAndCommit(host);
+            PlayCard(host, "Chernobyl*", "BannerHeadlineUS");
+            Commit(host);
+            Assert.Equal("Asia", Text(k_popups + "YesNo/buttons1/text"));
+
+            host.Execute("click " + k_popups + "YesNo/buttons1");
+            host.Execute("frames 10");
+            Commit(host);
+            Assert.Contains("US chooses Asia\n", LogText(host));
         }
 
         // G16: Quagmire played for its Ops traps the user; next round the trap popup asks for a discard and
@@ -494,7 +541,8 @@ namespace Tests
             Assert.DoesNotContain(Network.GetActiveGameList(), g => g.gameID == id && g.gameState == (int)UIP_GameSlot.ENetworkGameState.E_GAMESTATE_PLAYING);
         }
 
-        // G11: a map score panel opens the region's scoring, with the VP the stand-in computes for the board
+        // G11: a map score panel opens the region's scoring, with the VP the stand-in computes for the board (each
+        // side's total in the region)
         [Fact]
         public void MapScorePanelShowsRegionScoring()
         {
@@ -517,6 +565,13 @@ namespace Tests
             host.Execute("click " + k_popups + "Scoring/ActionButton_Check");
             host.Execute("frames 2");
             Assert.Null(GameObject.Find(k_popups + "Scoring"));
+
+            // Asia: each side's total, the USSR's with North Korea (a battleground), and the VP it would gain
+            host.Execute("click /MapCanvas/Map/GameMap/RegionScoring/Scoring_Asia");
+            host.Execute("frames 2");
+            Assert.Equal("4", Text(k_popups + "Scoring/USSR_FinalText"));
+            Assert.Equal("3", Text(k_popups + "Scoring/USA_FinalText"));
+            Assert.Equal("01", Text(k_popups + "Scoring/finalVP_Text_USSR"));
         }
 
         // G18: not owned, the Turn Zero toggle stays locked and the game made is the standard one, without crises

@@ -15,19 +15,26 @@ namespace Tests
         private const string k_banners = "/TwilightStruggle/ActionBanners/";
         private const string k_popups = "/TwilightStruggle/Popups/";
 
-        // Seed 254, Late War: the user (USA) holds How I Learned To Stop Worrying and Shuttle Diplomacy, whose
-        // space race roll succeeds
+        // Seed 254, Late War: the user (USA) holds How I Learned To Stop Worrying and Shuttle Diplomacy
         private const uint k_lateWarSeed = 254;
 
-        // Main menu -> offline create (Late War) -> CREATE on the seed's deal; the user (USA) places the
-        // 7 setup Influence in the United Kingdom and commits
         private static Host.GameHost StartLateWar(Host.GameHost host)
         {
-            TestHost.SetDealSeed(k_lateWarSeed);
+            return StartGame(host, k_lateWarSeed, true);
+        }
+
+        // Main menu -> offline create (Late War or standard) -> CREATE on the seed's deal; the user (USA) places the
+        // 7 setup Influence in the United Kingdom and commits
+        private static Host.GameHost StartGame(Host.GameHost host, uint seed, bool lateWar)
+        {
+            TestHost.SetDealSeed(seed);
             host.Execute("click /FrontEnd/MainMenu/OfflineCreateGameButton");
             host.Execute("frames 2");
-            host.Execute("click /FrontEnd/OfflineCreateGame/GameTypeButton");
-            host.Execute("click /FrontEnd/OfflineCreateGame/GameTypePopup/LateWar");
+            if (lateWar)
+            {
+                host.Execute("click /FrontEnd/OfflineCreateGame/GameTypeButton");
+                host.Execute("click /FrontEnd/OfflineCreateGame/GameTypePopup/LateWar");
+            }
             host.Execute("click /FrontEnd/OfflineCreateGame/CreateButton");
             host.Execute("frames 60");
             TestHost.SetDealSeed(null);
@@ -269,8 +276,8 @@ namespace Tests
             Assert.DoesNotContain(Network.GetActiveGameList(), game => game.gameID == id);
         }
 
-        // G38: the engine's space race achievement is queued; an undo drops it (the forfeit after it commits
-        // nothing), a commit keeps it
+        // G38: the achievement for the first advance in the space race is queued; an undo drops it (the forfeit after
+        // it commits nothing), a commit keeps it, counted once
         [Fact]
         public void SpaceRaceAchievementQueuedUndoneAndCommitted()
         {
@@ -287,13 +294,16 @@ namespace Tests
             Assert.Equal(1, PlayerPrefs.GetInt("Achievement_AdvanceSpaceRaceFirst", 0));
         }
 
-        // The user's first action round: Shuttle Diplomacy on the space race, rolled (a success)
+        // Seed 5's standard game, Fidel as headline; the user's first action round: Five Year Plan on the space race,
+        // rolled (a success from level 0)
         private static Host.GameHost SpaceRaceRoll()
         {
-            Host.GameHost host = StartLateWar(TestHost.Start(new StringWriter()));
-            HeadlineDefconThree(host);
-            host.Execute("frames 300");
-            host.Execute("drag " + k_hand + "Shuttle Diplomacy " + k_banners + "BannerSpaceRaceUS");
+            Host.GameHost host = StartGame(TestHost.Start(new StringWriter()), 5, false);
+            host.Execute("drag " + k_hand + "Fidel* " + k_banners + "BannerHeadlineUS");
+            host.Execute("frames 10");
+            Commit(host);
+            host.Execute("frames 200");
+            host.Execute("drag " + k_hand + "Five Year Plan " + k_banners + "BannerSpaceRaceUS");
             host.Execute("frames 10");
             host.Execute("click " + k_popups + "SpaceRace/ActionButton_Roll");
             host.Execute("frames 30");

@@ -63,6 +63,7 @@ void Engine_Exit(void)
     g.active = 0;
     g_QueueLen = g_QueueCount = 0;
     g_OptDirty = 0;
+    g_SentCount = 0;
     g_NeedLoad = 0;
     ClearSnapshot();
 }
@@ -118,19 +119,19 @@ void Engine_RunAI(void)
 
 /* ---------------------------------------------------------------- main loop */
 
-static void SendOptions(void)
+/* the options of the local human's decision, once the events before them are out (at once when forced) */
+static void SendOptions(int force)
 {
-    GameOption o[MAX_OPTIONS];
     char prompt[128];
     int seat = DeciderSeat();
-    if (!g_OptDirty || !g_Listener || g_QueueLen > 0)
+    if (!g_OptDirty || !g_Listener || (g_QueueLen > 0 && !force))
         return;
     g_OptDirty = 0;
     if (seat < 0 || seat != g.localSeat || g.waitCommit || g.seat[seat].type == PT_AI)
         return;
-    int n = BuildOptions(o, prompt, sizeof(prompt));
-    if (n > 0)
-        g_Listener(g.seat[seat].id, prompt, n, o);
+    g_SentCount = BuildOptions(g_SentOptions, prompt, sizeof(prompt));
+    if (g_SentCount > 0)
+        g_Listener(g.seat[seat].id, prompt, g_SentCount, g_SentOptions);
 }
 
 EXPORT int32_t UpdateGame(void* pGameEvents, int32_t maxEvents)
@@ -173,7 +174,7 @@ EXPORT int32_t UpdateGame(void* pGameEvents, int32_t maxEvents)
     memmove(g_Queue, g_Queue + written, g_QueueLen - written);
     g_QueueLen -= written;
     g_QueueCount -= count;
-    SendOptions();
+    SendOptions(0);
     return count;
 }
 
@@ -181,21 +182,8 @@ EXPORT int32_t ForceUpdateStateMachineInput(void* pGameEvents, int32_t maxEvents
 {
     (void)pGameEvents;
     (void)maxEvents;
-    if (!g.active)
-        return 0;
-    if (g_OptDirty && g_Listener)
-    {
-        GameOption o[MAX_OPTIONS];
-        char prompt[128];
-        int seat = DeciderSeat();
-        g_OptDirty = 0;
-        if (seat >= 0 && seat == g.localSeat && !g.waitCommit && g.seat[seat].type != PT_AI)
-        {
-            int n = BuildOptions(o, prompt, sizeof(prompt));
-            if (n > 0)
-                g_Listener(g.seat[seat].id, prompt, n, o);
-        }
-    }
+    if (g.active)
+        SendOptions(1);
     return 0;
 }
 
@@ -432,14 +420,14 @@ EXPORT int32_t GetGameFinalScoreState(BOOL bFinalScoring, void* pData, int32_t m
         GameRegionScoreState s;
         ScoreState(r, &s);
         f.region[r - 1].score_state_ussr = (uint16_t)s.player_score_state_ussr;
-        f.region[r - 1].vp_ussr = (uint16_t)s.player_state_victory_points_ussr;
+        f.region[r - 1].vp_ussr = (uint16_t)s.region_victory_points_ussr;
         f.region[r - 1].score_state_usa = (uint16_t)s.player_score_state_usa;
-        f.region[r - 1].vp_usa = (uint16_t)s.player_state_victory_points_usa;
+        f.region[r - 1].vp_usa = (uint16_t)s.region_victory_points_usa;
         f.region[r - 1].scoring_card_discarded = g.loc[RegionScoringCard(r)] == LOC_DISCARDED;
         f.region[r - 1].scoring_card_removed = g.loc[RegionScoringCard(r)] == LOC_REMOVED;
         f.region[r - 1].chernobyl = g.chernobylRegion == r;
     }
-    f.china_card = g.chinaSide + 1;
+    f.china_card = 2 * g.chinaSide - 1;
     FILL(pData, maxDataSize, GameFinalScoreState, f);
     return 1;
 }
@@ -587,7 +575,7 @@ EXPORT int32_t GetInstanceData(int32_t instanceType, int32_t instanceID, void* p
         memset(&w, 0, sizeof(w));
         if (g.active)
         {
-            w.turnNumber = g.turn; w.actionRound = g.ar; w.phasingPlayer = g.phasing + 1; w.endOfTurn = 0;
+            w.turnNumber = g.phase > PH_SETUP ? g.turn : 0; w.actionRound = g.ar; w.phasingPlayer = g.phasing + 1; w.endOfTurn = 0;
             w.VPTrack = g.vp; w.defconLevel = g.defcon; w.ussr_milops = g.milops[0]; w.us_milops = g.milops[1];
             w.ussr_space = g.space[0]; w.us_space = g.space[1]; w.ussr_cardsspaced = g.spaced[0]; w.us_cardsspaced = g.spaced[1];
             w.chinacard_ID = CARD_ID_BASE + CARD_CHINA; w.chinacard_player = g.chinaSide + 1; w.chinacard_faceup = g.chinaFaceUp;

@@ -13,6 +13,8 @@ static int s_PauseSent;
 uint8_t g_Queue[QUEUE_BYTES];
 int g_QueueLen, g_QueueCount;
 int g_OptDirty, g_NeedLoad, g_LogDirty;
+GameOption g_SentOptions[MAX_OPTIONS];
+int g_SentCount;
 GameOptionsListenerFn g_Listener;
 SaveWorldDataFn g_SaveFn;
 static void (*s_CommitHook)(void);
@@ -87,7 +89,6 @@ int EventSize(int tag)
     case EV_GameOver: return 8;
     case EV_SetHeadlineCardRevealed: return 8;
     case EV_CommitPlayerDecision: return 8;
-    case EV_Achievement: return 8;
     case EV_TutorialAISelectedOption: return 8;
     default: return 4;
     }
@@ -282,9 +283,9 @@ void MoveCard(int c, int loc, int fromResolving, int hint)
 
 static void SetVP(int vp)
 {
+    Log(LOG_VPTrack, vp, g.vp, 0);
     g.vp = vp;
     Evi(EV_VPTrack, 1, vp);
-    Log(LOG_VPTrack, 0, 0, vp);
     if (vp >= 20 || vp <= -20)
         EndGame(vp > 0 ? 1 : 0, WIN_VP);
 }
@@ -302,9 +303,10 @@ void SetDefcon(int d, int causeSide)
 {
     if (d > 5) d = 5;
     if (d < 1) d = 1;
+    if (d != g.defcon)
+        Log(LOG_DefconLevel, d, g.defcon, 0);
     g.defcon = d;
     Evi(EV_DefconLevel, 2, 0, d);
-    Log(LOG_DefconLevel, 0, 0, d);
     if (d <= 1 && causeSide >= 0)
         EndGame(1 - causeSide, WIN_DEFCON);
 }
@@ -315,7 +317,7 @@ void AddMilOps(int side, int n)
     if (g.milops[side] > 5)
         g.milops[side] = 5;
     Evi(EV_MilitaryOps, 2, g.milops[0], g.milops[1]);
-    Log(LOG_MilitaryOps, SideID(side), 0, g.milops[side]);
+    Log(LOG_MilitaryOps, side, g.milops[side], 0);
 }
 
 void EndGame(int winnerSide, int type)
@@ -491,8 +493,8 @@ void ScoreState(int region, GameRegionScoreState* s)
             all[side]++;
             if (region == 7)
             {
-                s->player_state_victory_points_ussr += side == 0 ? (c == CTRY_THAILAND ? 2 : 1) : 0;
-                s->player_state_victory_points_usa += side == 1 ? (c == CTRY_THAILAND ? 2 : 1) : 0;
+                s->region_victory_points_ussr += side == 0 ? (c == CTRY_THAILAND ? 2 : 1) : 0;
+                s->region_victory_points_usa += side == 1 ? (c == CTRY_THAILAND ? 2 : 1) : 0;
             }
             if (g_Countries[c].battleground)
             {
@@ -528,8 +530,8 @@ void ScoreState(int region, GameRegionScoreState* s)
         if (all[side] > all[o] && bg[side] == totalBg && totalBg > 0) st = 3;
         int vp = st ? s_ScoreVP[region][st - 1] : 0;
         int extra = bg[side] + (side ? s->control_adjacent_to_enemy_count_usa : s->control_adjacent_to_enemy_count_ussr);
-        if (side == 0) { s->player_score_state_ussr = st; s->region_victory_points_ussr = vp; s->player_state_victory_points_ussr = vp + extra; }
-        else { s->player_score_state_usa = st; s->region_victory_points_usa = vp; s->player_state_victory_points_usa = vp + extra; }
+        if (side == 0) { s->player_score_state_ussr = st; s->region_victory_points_ussr = vp + extra; s->player_state_victory_points_ussr = vp; }
+        else { s->player_score_state_usa = st; s->region_victory_points_usa = vp + extra; s->player_state_victory_points_usa = vp; }
     }
 }
 
@@ -554,19 +556,11 @@ int RegionScoringCard(int region)
     return region >= 1 && region <= 7 ? cards[region] : 0;
 }
 
-/* an achievement of the local human player that only the engine sees (EAchievements numbers; the game's
-   code counts the end-of-game ones itself) */
-static void Achievement(int side, int id)
-{
-    if (g.seat[g.localSeat].type != PT_AI && SeatSide(g.localSeat) == side)
-        Evi(EV_Achievement, 2, id, 1);
-}
-
 static void ScoreRegion(int region, int sourceCard)
 {
     GameRegionScoreState s;
     ScoreState(region, &s);
-    int net = s.player_state_victory_points_usa - s.player_state_victory_points_ussr;
+    int net = s.region_victory_points_usa - s.region_victory_points_ussr;
     if (region == 1 && (s.player_score_state_ussr == 3 || s.player_score_state_usa == 3))
     {
         EndGame(s.player_score_state_usa == 3 ? 1 : 0, WIN_EUROPE);
@@ -574,8 +568,6 @@ static void ScoreRegion(int region, int sourceCard)
     }
     if (net)
         GainVP(net > 0 ? 1 : 0, abs(net), sourceCard);
-    if (region == 7 && abs(net) >= 8)
-        Achievement(net > 0 ? 1 : 0, 20);
 }
 
 /* ---------------------------------------------------------------- flow */
@@ -620,7 +612,7 @@ static void FinalScoring(void)
 
 static void EndTurn(void)
 {
-    Evi(EV_EndTurn, 4, g.milops[0], g.milops[1], g.defcon, g.space[0] - g.space[1]);
+    Evi(EV_EndTurn, 4, g.milops[0], g.milops[1], g.defcon, g.space[0] > g.space[1] ? 1 : g.space[1] > g.space[0] ? 2 : 0);
     Log(LOG_EndTurn, 0, 0, g.turn);
     /* military operations penalty */
     for (int side = 0; side < 2 && !g.over; side++)
@@ -657,8 +649,8 @@ static void EndTurn(void)
 static void StartAR(void)
 {
     int side = g.phasing;
-    Evi(EV_ActionRound, 8, 0, g.ar, 0, side + 1, SideID(side), 0, 0, 0);
     Evi(EV_PhasingPlayer, 1, side + 1);
+    Evi(EV_ActionRound, 8, 0, g.ar, 0, side + 1, SideID(side), 0, 0, 0);
     Log(LOG_BeginActionRound, SideID(side), 0, (g.turn << 8) | g.ar);
     g.decider = side;
     g.ctx = g.trap[side] ? CTX_TRAP : CTX_CARD;
@@ -833,7 +825,7 @@ void DoCoup(int side, int c)
         v[side] = g.inf[c][side] + (result - rem);
         SetInf(c, v[0], v[1]);
     }
-    Log(LOG_CoupResult, SideID(side), c, roll | (g.ops << 8) | ((result > 0 ? result : 0) << 16));
+    Log(LOG_CoupResult, SideID(side), c, (roll << 24) | (g.ops << 16) | g_Countries[c].stability);
     AddMilOps(side, g.ops);
     if (g_Countries[c].battleground)
         SetDefcon(g.defcon - 1, side);
@@ -878,7 +870,7 @@ void DoRealign(int side, int c)
             Evi(EV_OutputEventAnimationRemoveInfluence, 4, SideID(sd), CARD_ID_BASE + g.card, c,
                 g.inf[c][sd] - (v[sd] < 0 ? 0 : v[sd]));
     SetInf(c, v[0], v[1]);
-    Log(LOG_RealignmentResult, SideID(side), c, r[0] | (r[1] << 8));
+    Log(LOG_RealignmentResult, c, SideID(side), (r[0] << 24) | ((t[0] - r[0]) << 16) | (r[1] << 8) | (t[1] - r[1]));
 }
 
 void DoWar(int side, int c)
@@ -916,7 +908,8 @@ void DoWar(int side, int c)
     }
     s->war_country_after_influence_ussr = g.inf[c][0];
     s->war_country_after_influence_usa = g.inf[c][1];
-    Log(LOG_WarResult, SideID(side), c, s->war_die_result | (win << 8));
+    Log(LOG_WarResult, SideID(side), c, (s->war_die_result << 16) | (-s->war_die_adjust_opponent_control << 8) |
+        (s->war_die_adjust_opponent_control < 0 ? 0x8000 : 0) | s->war_success_roll_target);
     AddMilOps(side, 2);
     if (win)
         GainVP(side, 2, CARD_ID_BASE + g.card);
@@ -944,7 +937,7 @@ void DoSpace(int side)
     int roll = D6(), ok = roll <= SpaceNeed(g.space[side]);
     g.spaced[side]++;
     Evi(EV_SpaceRaceRoll, 4, SideID(side), CARD_ID_BASE + g.card, roll, 0);
-    Log(LOG_SpaceRaceResult, SideID(side), CARD_ID_BASE + g.card, roll | (ok << 8));
+    Log(LOG_SpaceRaceResult, SideID(side), roll, SpaceNeed(g.space[side]));
     Evi(EV_CardsSpaced, 2, g.spaced[0], g.spaced[1]);
     g.pendingSpace = 1 + side + 2 * ok;
     g.spaceWait = 1;
@@ -957,9 +950,7 @@ static void SpaceResult(void)
     {
         g.space[side]++;
         Evi(EV_SpaceRaceTrack, 2, g.space[0], g.space[1]);
-        if (g.space[side] > g.space[1 - side])
-            Achievement(side, 21);
-        Log(LOG_SpaceRaceAdvance, SideID(side), 0, g.space[side]);
+        Log(LOG_SpaceRaceAdvance, SideID(side), g.space[side], 0);
         if (vp)
             GainVP(side, vp, CARD_ID_BASE + g.card);
     }
@@ -1575,7 +1566,7 @@ static void Apply(const GameOption* o, uint32_t data)
         if (h == H_SPECIAL_CARD_INTERFACE)
             return;
         g.chernobylRegion = (h - H_SELECT_REGION_EUROPE) + 1;
-        Log(LOG_Chernobyl, SideID(side), 0, 1 << (h - H_SELECT_REGION_EUROPE));
+        Log(LOG_Chernobyl, SideID(side), (int[]){ 3, 12, 16, 32, 64, 128 }[h - H_SELECT_REGION_EUROPE], 0);
         break;
     case CTX_DEFCON:
         SetDefcon(h - H_SELECT_DEFCON_1 + 1, side);
@@ -1793,7 +1784,8 @@ void Advance(void)
             if (g.localSeat != seat && g.hotseat)
                 g.localSeat = seat;
             SaveIfDue();
-            if (seat == g.localSeat)
+            /* a decision's options are sent once, and again when they change */
+            if (seat == g.localSeat && (n != g_SentCount || memcmp(o, g_SentOptions, n * sizeof(GameOption))))
                 g_OptDirty = 1;
             return;
         }
@@ -1811,6 +1803,7 @@ void HumanSelect(int index, uint32_t data)
     GameOption o[MAX_OPTIONS];
     char prompt[128];
     int seat = DeciderSeat();
+    g_SentCount = 0;    /* the caller drops the list it was sent */
     if (seat < 0 || seat != g.localSeat || g.waitCommit)
         return;
     int n = BuildOptions(o, prompt, sizeof(prompt));
@@ -1887,6 +1880,7 @@ void NewGame(const GameParameters* params, const AppPlayerData* players, uint32_
     memset(&g, 0, sizeof(g));
     s_HasSnap = 0;
     g_QueueLen = g_QueueCount = 0;
+    g_SentCount = 0;
     g.active = 1;
     g.online = online;
     g.gameID = gameID;
@@ -1959,7 +1953,7 @@ void BeginGame(void)
         if (OnMap(c))
             Evi(EV_CountryDefinition, 3, c, g_Countries[c].stability, g_Countries[c].battleground);
     Deal();
-    Log(LOG_ReportSides, SideID(0), SideID(1), 0);
+    Log(LOG_ReportSides, SideID(0), SideID(1), g.params.additionalInfluence);
     if (g.params.chooseSidesMethod == SIDES_BID)
     {
         g.phase = PH_BID;

@@ -73,6 +73,8 @@ typedef struct
 extern Game g;
 extern uint8_t g_Queue[QUEUE_BYTES];
 extern int g_QueueLen, g_QueueCount, g_OptDirty, g_NeedLoad, g_LogDirty;
+extern GameOption g_SentOptions[MAX_OPTIONS];   /* the options last sent to the listener */
+extern int g_SentCount;
 extern GameOptionsListenerFn g_Listener;
 extern SaveWorldDataFn g_SaveFn;
 
