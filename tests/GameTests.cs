@@ -148,6 +148,7 @@ namespace Tests
             Assert.Contains("LogItemName \"SETUP\"", log);
             Assert.Contains("US +1 in UK", log);
             Assert.Contains("Turn 1, Headline Phase", log);
+            Assert.DoesNotContain("Turn 0, Cleanup", log);
         }
 
         // G28: the tray buttons switch between hand, discard and removed cards
@@ -392,6 +393,9 @@ namespace Tests
             // (the shown entries: SETUP, TURN 8, TURN 9, then turn 10's)
             host.Execute("click " + grid + "/Prefab_LogItem(Clone)[1]");
             Assert.Contains("LogItemName \"Turn 8, Headline Phase\"", host.Dump(grid));
+            // the turn's cleanup entry holds the military operations penalties
+            string cleanup = host.Dump(grid).Split("LogItemName \"Turn 8, Cleanup\"")[1].Split("Prefab_LogItem")[0];
+            Assert.Contains("LogItemDetail \"US gains 5 VP.", cleanup);
 
             // Continue: back to the front end's saved games, the finished game's save deleted
             host.Execute("click " + k_popups + "DetailsGameOver/CheckButton");

@@ -160,7 +160,7 @@ namespace Tests
             Commit(host);
             Assert.Equal(ussrWins ? -2 : 2, TwilightLib.GetGameCurrentScore());
             string winner = ussrWins ? "USSR" : "US";
-            Assert.Contains(winner + " gains 2 VP. Score is " + winner + " 2.", LogText(host));
+            Assert.Contains("US chooses to participate in the Olympics\n" + winner + " gains 2 VP. Score is " + winner + " 2.", LogText(host));
         }
 
         // G7: a card on the coup banner, a click on Syria: the preview shows ops, target and DEFCON; the roll
@@ -188,6 +188,7 @@ namespace Tests
             string log = LogText(host);
             Assert.Contains("Target: Syria\n" + (roll + 3 - 4 > 0 ? "SUCCESS: " : "FAILURE: ") + roll + " [ + 3 - 2x2 = " + (roll - 1) + " ]", log);
             Assert.Contains("US Military Ops to 3", log);
+            Assert.Contains("LogItemName \"Turn 1, US AR1\"\n    LogItemDesc \"COMECON*\"", log);
         }
 
         // G8: a realignment in Syria: both dice and who loses what, as the stand-in rolled them and the log tells (G27)
@@ -260,6 +261,7 @@ namespace Tests
             host.Execute("frames 150");
             const string icon = "/uGui_HUD/HUD_Upper/CardsInPlayDisplayUS/[In Play] Card: NORAD*/Card: NORAD*";
             Assert.NotNull(GameObject.Find(icon + "/GlowIcon"));
+            Assert.Contains("NORAD* is now in play.", LogText(host));
 
             host.Execute("click " + icon);
             host.Execute("frames 10");
@@ -454,6 +456,8 @@ namespace Tests
             host.Execute("click " + k_popups + "Trap/ActionButton_Check");
             host.Execute("frames 10");
             Assert.Null(GameObject.Find(k_popups + "Trap/ActionButton_Check"));
+            Commit(host);
+            Assert.Contains("Trap Roll: " + roll + (roll <= 4 ? " <= 4" : " > 4"), LogText(host));
         }
 
         // G22: choosing DEFCON 1 ends the game; the commit bar shows the opponent's victory before the commit
@@ -551,6 +555,12 @@ namespace Tests
             Assert.Equal("3", Text(k_popups + "Bidding/Results/loserInfluence"));
             host.Execute("click " + k_popups + "Bidding/ActionButton_Check");
             Assert.Null(GameObject.Find(k_popups + "Bidding"));
+            // the log tells both bids (the USSR's player first) and the Influence the bid gave, and no handicap
+            host.Execute("frames 30");
+            string log = LogText(host);
+            Assert.Contains("Bot bids 0 Influence for USA\nDemo bids 3 Influence for USA\n", log);
+            Assert.Contains("Additional Influence from bidding: USSR +3", log);
+            Assert.DoesNotContain("Handicap", log);
 
             // the game is forfeited, so that no game of this process waits for the user any more
             int id = (int)TwilightLib.GetCurrentGameID();

@@ -118,7 +118,7 @@ void Log(int type, int source, int target, int data)
 {
     if (g.logCount >= MAX_LOG)
         return;
-    if (g.groupCount == 0 || type == LOG_BeginTurn || type == LOG_BeginActionRound)
+    if (g.groupCount == 0 || type == LOG_EndTurn || type == LOG_BeginActionRound)
     {
         if (g.groupCount >= MAX_LOG_GROUPS)
             return;
@@ -445,7 +445,7 @@ static int PutInPlay(int c, int side, int duration, int ability)
     g.loc[c] = LOC_INPLAY;
     Evi(EV_CardLocation, 3, CARD_ID_BASE + c, LOC_INPLAY, 0);
     Evi(EV_CardInPlayStatus, 5, p->id, CARD_ID_BASE + c, SideID(side), duration, 1);
-    Log(LOG_CardInPlayStatus, SideID(side), CARD_ID_BASE + c, 1);
+    Log(LOG_CardInPlayStatus, CARD_ID_BASE + c, SideID(side), 1);
     return p->id;
 }
 
@@ -678,10 +678,10 @@ void ContinueFlow(void)
         {
             g.placeSide = 1; g.placeLeft = 7; g.placeMask = (1 << REG_WESTERN_EUROPE) | (1 << REG_EUROPE);
         }
-        else if (g.setupStep == 2 && g.params.additionalInfluence != 0)
+        else if (g.setupStep == 2 && g.bonus != 0)
         {
-            g.placeSide = g.params.additionalInfluence > 0 ? 1 : 0;
-            g.placeLeft = abs(g.params.additionalInfluence);
+            g.placeSide = g.bonus > 0 ? 1 : 0;
+            g.placeLeft = abs(g.bonus);
             g.placeMask = 0;
         }
         else
@@ -1379,12 +1379,12 @@ static void Apply(const GameOption* o, uint32_t data)
         g.seat[0].side = s0;
         g.seat[1].side = 1 - s0;
         int bonus = win < 0 ? 0 : g.bid[win];
-        g.params.additionalInfluence = g.seat[win < 0 ? 0 : win].side == 1 ? -bonus : bonus;
+        g.bonus += g.seat[win < 0 ? 0 : win].side == 1 ? -bonus : bonus;
         Evi(EV_BiddingResults, 7, g.seat[0].id, g.bid[0], g.bidSide[0] == 0 ? 1 : 2, g.seat[1].id, g.bid[1],
             g.bidSide[1] == 0 ? 1 : 2, win == 1 ? 0 : (g.bid[0] == g.bid[1] ? 0 : 0));
         Evi(EV_AssignSides, 1, SideID(0));
-        Log(LOG_BiddingResult, g.seat[0].id, g.seat[1].id, g.bid[0] | (g.bid[1] << 8));
-        Log(LOG_ReportSides, SideID(0), SideID(1), bonus);
+        Log(LOG_BiddingResult, g.bid[SeatOf(0)], g.bid[SeatOf(1)], g.bidSide[SeatOf(0)] | (g.bidSide[SeatOf(1)] << 1));
+        Log(LOG_ReportSides, SideID(0), SideID(1), g.bonus);
         g.ctx = CTX_NONE;
         g.decider = -1;
         g.pendingContinue = 1;
@@ -1446,6 +1446,9 @@ static void Apply(const GameOption* o, uint32_t data)
         g.cardFrom = g.loc[g.card];
         MoveCard(g.card, LOC_NONE, 0, (side != SeatSide(g.localSeat) ? ANIM_OPPONENT_CARD : 0) | ANIM_ANNOUNCE_PLAY);
         Evi(EV_PushResolveCard, 1, CARD_ID_BASE + g.card);
+        /* the round's log entry names the card played in it */
+        if (g.log[g.groupStart[g.groupCount - 1]].logType == LOG_BeginActionRound && g.log[g.groupStart[g.groupCount - 1]].target == 0)
+            g.log[g.groupStart[g.groupCount - 1]].target = CARD_ID_BASE + g.card;
         /* the other player sees the card arrive before it is resolved */
         Evi(EV_OutputEventPause, 3, SideID(side), 1, LOCATOR_RESOLVING_CARDS);
         s_PauseSent = 1;
@@ -1525,18 +1528,17 @@ static void Apply(const GameOption* o, uint32_t data)
             return;
         if (g.card == 20)
         {
+            Log(LOG_Olympics, SideID(g.cardSide), h == H_YES, 0);
             if (h == H_YES)
             {
                 int r[2], m[2] = {0, 0};
                 m[g.cardSide] = 2;
                 do { r[0] = D6(); r[1] = D6(); } while (r[0] + m[0] == r[1] + m[1]);
                 Evi(EV_EffectRoll, 5, CARD_ID_BASE + 20, r[0], m[0], r[1], m[1]);
-                Log(LOG_Olympics, SideID(side), r[0] | (r[1] << 8), 1);
                 GainVP(r[0] + m[0] > r[1] + m[1] ? 0 : 1, 2, CARD_ID_BASE + 20);
             }
             else
             {
-                Log(LOG_Olympics, SideID(side), 0, 0);
                 SetDefcon(g.defcon - 1, side);
             }
         }
@@ -1588,7 +1590,7 @@ static void Apply(const GameOption* o, uint32_t data)
                 Evi(EV_TrapRoll, 6, SideID(side), roll, CARD_ID_BASE + tc, 2, 4, CARD_ID_BASE + c);
                 g.trapRoll = roll;
                 g.trapDiscard = CARD_ID_BASE + c;
-                Log(LOG_TrapResult, SideID(side), CARD_ID_BASE + tc, roll | (escape << 8));
+                Log(LOG_TrapResult, SideID(side), CARD_ID_BASE + tc, roll);
                 if (escape)
                 {
                     g.trap[side] = 0;
@@ -1953,7 +1955,8 @@ void BeginGame(void)
         if (OnMap(c))
             Evi(EV_CountryDefinition, 3, c, g_Countries[c].stability, g_Countries[c].battleground);
     Deal();
-    Log(LOG_ReportSides, SideID(0), SideID(1), g.params.additionalInfluence);
+    g.bonus = g.params.additionalInfluence;
+    Log(LOG_ReportSides, SideID(0), SideID(1), g.bonus);
     if (g.params.chooseSidesMethod == SIDES_BID)
     {
         g.phase = PH_BID;

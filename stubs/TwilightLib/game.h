@@ -50,6 +50,7 @@ typedef struct
     int card, cardSide, cardFrom, cardAsEvent, ops, opsUsed;
     int oppEvent;                       /* opponent's event of the card played for ops: 1 after the ops, 2 played first, 3 ops after it */
     int bid[2], bidSide[2], bidDone[2];
+    int bonus;                          /* the setup's additional influence: the handicap, with the bid won (positive: the USA's) */
     int over, overSent, winner, winType;
     int trap[2], trapRoll, trapDiscard;
     int noradUsed, chernobylRegion, turnZeroDone;
