@@ -41,12 +41,12 @@ namespace Host
         // A serialized private field (of the type or a base type), as the scene file sets it
         public static void Set(object target, string field, object value)
         {
-            Type type = target.GetType();
-            while (type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public) == null)
+            System.Reflection.FieldInfo f = null;
+            for (Type type = target.GetType(); f == null; type = type.BaseType)
             {
-                type = type.BaseType;
+                f = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
             }
-            type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+            f.SetValue(target, value);
         }
 
         // A country's influence marker: base and control markers with their numbers, for each side

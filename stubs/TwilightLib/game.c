@@ -1447,8 +1447,9 @@ static void Apply(const GameOption* o, uint32_t data)
         MoveCard(g.card, LOC_NONE, 0, (side != SeatSide(g.localSeat) ? ANIM_OPPONENT_CARD : 0) | ANIM_ANNOUNCE_PLAY);
         Evi(EV_PushResolveCard, 1, CARD_ID_BASE + g.card);
         /* the round's log entry names the card played in it */
-        if (g.log[g.groupStart[g.groupCount - 1]].logType == LOG_BeginActionRound && g.log[g.groupStart[g.groupCount - 1]].target == 0)
-            g.log[g.groupStart[g.groupCount - 1]].target = CARD_ID_BASE + g.card;
+        GameTurnLogEntry* round = &g.log[g.groupStart[g.groupCount - 1]];
+        if (round->logType == LOG_BeginActionRound && round->target == 0)
+            round->target = CARD_ID_BASE + g.card;
         /* the other player sees the card arrive before it is resolved */
         Evi(EV_OutputEventPause, 3, SideID(side), 1, LOCATOR_RESOLVING_CARDS);
         s_PauseSent = 1;
