@@ -1,7 +1,7 @@
 // The board scene's choice and result popups (coup, realignment, war, scoring, space race, DEFCON, trap,
 // yes/no and effect results, bidding, Turn Zero crisis): their inner objects the scripts dereference (dice
-// images, flags, entry rows, the open/close animator) and their buttons wired to the popup's own handlers,
-// each placed in PopupManager.m_Popups at its EPopups index. Also the Turn Zero results panel, the flag table
+// images, flags, entry rows, the open/close animator), each result or preview part under the group that shows
+// it, and their buttons wired to the popup's own handlers, each placed in PopupManager.m_Popups at its EPopups index. Also the Turn Zero results panel, the flag table
 // of /TempCountryManager and the map score panels' click.
 using System;
 using System.Reflection;
@@ -34,9 +34,15 @@ namespace Host
             }
 
             ActionPopup_Coup coup = Popup<ActionPopup_Coup>(manager, layer, EPopups.COUP, "Coup");
-            Entries(coup, "m_rolls", 6, null);
+            Entries(coup, "m_rolls", 6, null, Group(coup, "m_rightSidePreview"));
             Dice(coup, "m_dieSprites");
             Images(coup, "m_DisplayResultDie", "m_DisplayRerollOriginalDie", "m_DisplayRerollFinalDie");
+            foreach (string message in new string[] { "m_DisplayResultMessage", "m_DisplayRerollOriginalMessage", "m_DisplayRerollFinalMessage" })
+            {
+                Group(coup, message, message + "Text");
+            }
+            Group(coup, "m_DisplayResult", "m_DisplayResultCountryLocator", "m_DisplayResultDie", "m_DisplayResultMessage");
+            Group(coup, "m_DisplayReroll", "m_DisplayRerollCountryLocator", "m_DisplayRerollOriginalDie", "m_DisplayRerollOriginalMessage", "m_DisplayRerollFinalDie", "m_DisplayRerollFinalMessage");
             ActionButton(coup, "m_ActionButton_Cancel", "Cancel", coup.OnActionButtonCancel);
             ActionButton(coup, "m_ActionButton_Check", "Check", coup.OnActionButtonCheck);
             ActionButton(coup, "m_ActionButton_Roll", "Roll", coup.OnActionButtonRoll);
@@ -46,11 +52,13 @@ namespace Host
             ActionButton(coup, "m_ActionButton_AcceptCoup", "Accept", coup.OnActionButtonCommit);
 
             ActionPopup_Realignment realign = Popup<ActionPopup_Realignment>(manager, layer, EPopups.REALIGN, "Realignment");
-            Entries(realign, "m_rolls", 6, null);
+            Entries(realign, "m_rolls", 6, null, Group(realign, "m_rightSidePreview"));
             Entries(realign, "m_USAflags", 6, null);
             Entries(realign, "m_USSRflags", 6, null);
             Dice(realign, "m_dieSprites");
             Images(realign, "m_blueDie", "m_redDie", "m_centerDie");
+            Group(realign, "m_dieMessageObj", "m_dieMessage");
+            Group(realign, "m_rightSideResult", "m_blueDie", "m_redDie", "m_centerDie", "m_dieMessageObj", "m_rightCountryLocator");
             ActionButton(realign, "m_ActionButton_Cancel", "Cancel", realign.OnActionButtonCancel);
             ActionButton(realign, "m_ActionButton_Check", "Check", realign.OnActionButtonCheck);
             ActionButton(realign, "m_ActionButton_Roll", "Roll", realign.OnActionButtonRoll);
@@ -60,8 +68,16 @@ namespace Host
             Entries(war, "m_AdjacentCountryLocators", 6, null);
             Dice(war, "m_dieDisplaySprites");
             Images(war, "m_dieDisplayNeutral");
-            Objects(war, "m_FailureDiceLocators", 6);
-            Objects(war, "m_SuccessDiceLocators", 6);
+            Group(war, "m_dieDisplayMessage", "m_dieDisplayMessageText");
+            Group(war, "m_rightSideResult", "m_dieDisplayNeutral", "m_dieDisplayMessage", "m_ResultInfluenceText", "m_ResultMilOpsText", "m_Result_VP_Display_USSR", "m_Result_VP_Display_USA", "m_rightCountryResultLocator");
+            GameObject warPreview = Group(war, "m_rightSidePreview", "m_FailureChanceText", "m_SuccessChanceText", "m_Preview_MilOpsText", "m_Preview_VP_Display_USSR", "m_Preview_VP_Display_USA", "m_rightCountryPreviewLocator");
+            Objects(war, "m_FailureDiceLocators", 6, warPreview);
+            Objects(war, "m_SuccessDiceLocators", 6, warPreview);
+            foreach (string vp in new string[] { "m_Result_VP_", "m_Preview_VP_" })
+            {
+                Group(war, vp + "Display_USSR", vp + "Text_USSR");
+                Group(war, vp + "Display_USA", vp + "Text_USA");
+            }
             ActionButton(war, "m_ActionButton_Cancel", "Cancel", war.OnActionButtonCancel);
             ActionButton(war, "m_ActionButton_Check", "Check", war.OnActionButtonCheck);
             ActionButton(war, "m_ActionButton_Roll", "Roll", war.OnActionButtonRoll);
@@ -73,6 +89,7 @@ namespace Host
                 Entries(scoring, "m_" + side + "_BattlegroundFlags0", 7, null);
                 Entries(scoring, "m_" + side + "_NonBattlegroundFlags0", 18, null);
                 Entries(scoring, "m_" + side + "_AdjacentFlags0", 6, null);
+                Group(scoring, "m_finalVP_Base_" + side, "m_finalVP_Text_" + side);
             }
             ActionButton(scoring, "m_ActionButton_Cancel", "Cancel", scoring.OnActionButtonCancel);
             ActionButton(scoring, "m_ActionButton_Check", "Check", scoring.OnActionButtonCheck);
@@ -84,6 +101,11 @@ namespace Host
             ActionPopup_SpaceRace space = Popup<ActionPopup_SpaceRace>(manager, layer, EPopups.SPACE_RACE, "SpaceRace");
             Dice(space, "m_dieSprites");
             Images(space, "m_Results_DieRoll_DieDisplay");
+            Group(space, "m_Results_DieRoll_Message", "m_Results_DieRoll_MessageText");
+            Group(space, "m_Results_DieRoll", "m_Results_DieRoll_Message", "m_Results_DieRoll_DieDisplay");
+            Group(space, "m_Result_VP_Display_USSR", "m_Result_VP_Text_USSR");
+            Group(space, "m_Result_VP_Display_USA", "m_Result_VP_Text_USA");
+            Group(space, "m_Result_VP_Display", "m_Result_VP_Display_USSR", "m_Result_VP_Display_USA");
             ActionButton(space, "m_ActionButton_Cancel", "Cancel", space.OnActionButtonCancel);
             ActionButton(space, "m_ActionButton_Check", "Check", space.OnActionButtonCheck);
             ActionButton(space, "m_ActionButton_Roll", "Roll", space.OnActionButtonRoll);
@@ -99,6 +121,8 @@ namespace Host
             OpenCloseAnimator(trap);
             Dice(trap, "m_dieSprites");
             Images(trap, "m_blueDie", "m_redDie", "m_centerDie");
+            Group(trap, "m_dieMessageObj", "m_dieMessage");
+            Group(trap, "m_rightSideResult", "m_blueDie", "m_redDie", "m_centerDie", "m_dieMessageObj");
             ActionButton(trap, "m_ActionButton_Check", "Check", trap.OnActionButtonCheck);
             ActionButton(trap, "m_ShowButton", "Show", () => trap.SetHideValue(false));
             ActionButton(trap, "m_skipButton", "Skip Action Round", trap.OnSkipActionRoundButtonPressed);
@@ -117,6 +141,8 @@ namespace Host
                 Entries(yesNo, "m_buttonsLarge", 2, (i, entry) => Click(entry, () => yesNo.OnButtonPressedLarge(i)));
                 Dice(yesNo, "m_dieSprites");
                 Images(yesNo, "m_blueDie", "m_redDie", "m_centerDie");
+                Group(yesNo, "m_dieMessageObj", "m_dieMessage");
+                Group(yesNo, "m_diceRollGroup", "m_blueDie", "m_redDie", "m_centerDie", "m_dieMessageObj", "m_leftDieModifier", "m_rightDieModifier", "m_leftDieFinal", "m_rightDieFinal");
                 ActionButton(yesNo, "m_checkButton", "Check", yesNo.OnActionButtonCheck);
                 ActionButton(yesNo, "m_cancelButton", "Cancel", yesNo.OnActionButtonCancel);
                 ActionButton(yesNo, "m_rollButton", "Roll", yesNo.OnActionButtonRoll);
@@ -247,26 +273,53 @@ namespace Host
             }
         }
 
-        private static void Objects(Component popup, string field, int count)
+        private static void Objects(Component popup, string field, int count, GameObject parent)
         {
             GameObject[] objects = new GameObject[count];
             for (int i = 0; i < count; ++i)
             {
-                objects[i] = Scenes.Child(popup.gameObject, field.Substring(2) + i);
+                objects[i] = Scenes.Child(parent, field.Substring(2) + i);
             }
             Set(popup, field, objects);
         }
 
-        // An array of the popup's entries (flags, rows, buttons): entry i is a child named field + i, its first
-        // GameObject part; its other parts are children of it named after their fields
-        private static void Entries(Component popup, string field, int count, Action<int, GameObject> wire)
+        // A group the popup shows or hides as one (a result, a preview side, a message's box): the child named after
+        // its field, and the parts the code sets only while the group shows are moved under it (those not built yet are
+        // built as the filler would: an object inactive, a text on its own child), so that what hides it hides them
+        private static GameObject Group(Component popup, string field, params string[] parts)
+        {
+            GameObject group = Part(popup, field);
+            foreach (string part in parts)
+            {
+                Part(popup, part).transform.SetParent(group.transform, false);
+            }
+            return group;
+        }
+
+        private static GameObject Part(Component popup, string field)
+        {
+            FieldInfo f = popup.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f.GetValue(popup) == null)
+            {
+                bool plain = (f.FieldType == typeof(GameObject));
+                GameObject go = Scenes.Child(popup.gameObject, field.Substring(2), plain ? Type.EmptyTypes : new Type[] { f.FieldType });
+                go.SetActive(!plain);
+                f.SetValue(popup, plain ? (object)go : go.GetComponent(f.FieldType));
+            }
+            object value = f.GetValue(popup);
+            return (value as GameObject) ?? ((Component)value).gameObject;
+        }
+
+        // An array of the popup's entries (flags, rows, buttons): entry i is a child (of the popup, or of a group of it
+        // when one is given) named field + i, its first GameObject part; its other parts are children of it named after their fields
+        private static void Entries(Component popup, string field, int count, Action<int, GameObject> wire, GameObject parent = null)
         {
             FieldInfo f = popup.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             Type type = f.FieldType.GetElementType();
             Array entries = Array.CreateInstance(type, count);
             for (int i = 0; i < count; ++i)
             {
-                GameObject entry = Scenes.Child(popup.gameObject, field.Substring(2) + i);
+                GameObject entry = Scenes.Child(parent ?? popup.gameObject, field.Substring(2) + i);
                 object value = type.IsSubclassOf(typeof(Component)) ? (object)entry.AddComponent(type) : Activator.CreateInstance(type);
                 if (!type.IsSubclassOf(typeof(Component)))
                 {

@@ -1,4 +1,4 @@
 public enum EndGameStatus
 {
-    Abandoned,
+    Abandoned = 2,
 }

@@ -555,7 +555,9 @@ namespace Tests
         [Fact]
         public void NextWaitingGameAndLostConnection()
         {
-            GameHost host = LogIn();
+            StringWriter log = new StringWriter();
+            GameHost host = TestHost.Start(log);
+            LogInAs(host, "demo@example.com", "demo");
             int first = CreateGame(host);
             int second = CreateGame(host);
             host.Execute("frames " + k_botFrames);
@@ -585,6 +587,9 @@ namespace Tests
             Assert.Null(GameObject.Find("/TwilightStruggle"));
             Assert.True(Network.m_Network.m_bConnectedToServer);
             Assert.Equal("(#" + next + ")", Text(Slot(k_lobbyGames, "#" + next + ")") + "/gameIDText"));
+            // each game left is reported with its two humans
+            Assert.Contains("player_count_ai=0 player_count_human=2", log.ToString());
+            Assert.DoesNotContain("player_count_ai=2", log.ToString());
         }
 
         // O12: a forfeited game, opened from the completed list, ends with the result and both ratings;

@@ -147,11 +147,11 @@ namespace Tests
 
             host.Execute("click " + k_popups + "YesNo/buttonsLarge0");
             host.Execute("frames 30");
-            int usa = Die(k_popups + "Results/blueDie");
-            int ussr = Die(k_popups + "Results/redDie");
-            Assert.Equal("+0", Text(k_popups + "Results/leftDieModifier"));
-            Assert.Equal("+2", Text(k_popups + "Results/rightDieModifier"));
-            Assert.Equal((ussr + 2).ToString(), Text(k_popups + "Results/rightDieFinal"));
+            int usa = Die(k_popups + "Results/diceRollGroup/blueDie");
+            int ussr = Die(k_popups + "Results/diceRollGroup/redDie");
+            Assert.Equal("+0", Text(k_popups + "Results/diceRollGroup/leftDieModifier"));
+            Assert.Equal("+2", Text(k_popups + "Results/diceRollGroup/rightDieModifier"));
+            Assert.Equal((ussr + 2).ToString(), Text(k_popups + "Results/diceRollGroup/rightDieFinal"));
             bool ussrWins = ussr + 2 > usa;
             Assert.Equal(ussrWins ? "USSR Gains 2 VP" : "USA Gains 2 VP", Text(k_popups + "Results/descText"));
 
@@ -178,11 +178,23 @@ namespace Tests
 
             host.Execute("click " + k_popups + "Coup/ActionButton_Roll");
             host.Execute("frames 30");
-            int roll = Die(k_popups + "Coup/DisplayResultDie");
-            Assert.Equal(roll + 3 - 4 > 0 ? "SUCCESS!" : "FAILURE...", Text(k_popups + "Coup/DisplayResultMessageText"));
+            int roll = Die(k_popups + "Coup/DisplayResult/DisplayResultDie");
+            Assert.Equal(roll + 3 - 4 > 0 ? "SUCCESS!" : "FAILURE...", Text(k_popups + "Coup/DisplayResult/DisplayResultMessage/DisplayResultMessageText"));
             host.Execute("click " + k_popups + "Coup/ActionButton_Check");
             host.Execute("frames 5");
             Assert.Null(GameObject.Find(k_popups + "Coup"));
+            // undone and played again, the coup opens on its preview: no result shows before its own roll
+            host.Execute("click /uGui_HUD/Controls/ActionConfirmButton_Undo");
+            host.Execute("frames 30");
+            PlayCard(host, "COMECON*", "BannerOpsCoupUS");
+            host.Execute("click " + k_syria);
+            host.Execute("frames 5");
+            Assert.DoesNotContain("DisplayResult", host.Dump(k_popups + "Coup"));
+            host.Execute("click " + k_popups + "Coup/ActionButton_Roll");
+            host.Execute("frames 30");
+            roll = Die(k_popups + "Coup/DisplayResult/DisplayResultDie");
+            host.Execute("click " + k_popups + "Coup/ActionButton_Check");
+            host.Execute("frames 5");
             // once committed, the log tells the roll as the popup showed it, and the military operations gained
             Commit(host);
             string log = LogText(host);
@@ -203,11 +215,11 @@ namespace Tests
 
             host.Execute("click " + k_popups + "Realignment/ActionButton_Roll");
             host.Execute("frames 30");
-            int usaDie = Die(k_popups + "Realignment/blueDie"), ussrDie = Die(k_popups + "Realignment/redDie");
+            int usaDie = Die(k_popups + "Realignment/rightSideResult/blueDie"), ussrDie = Die(k_popups + "Realignment/rightSideResult/redDie");
             int usa = usaDie + int.Parse(Text(k_popups + "Realignment/leftText"));
             int ussr = ussrDie + int.Parse(Text(k_popups + "Realignment/rightText"));
             // the USA has no Influence in Syria to lose
-            Assert.Equal(usa > ussr ? "USSR LOSES " : "NO CHANGE", Text(k_popups + "Realignment/dieMessage").Substring(0, usa > ussr ? 11 : 9));
+            Assert.Equal(usa > ussr ? "USSR LOSES " : "NO CHANGE", Text(k_popups + "Realignment/rightSideResult/dieMessageObj/dieMessage").Substring(0, usa > ussr ? 11 : 9));
             Assert.NotNull(GameObject.Find(k_popups + "Realignment/ActionButton_Check"));
 
             // the log tells the country and both rolls with their modifiers
@@ -215,6 +227,14 @@ namespace Tests
             host.Execute("frames 5");
             Assert.Contains("Target: Syria\nUSSR rolls " + ussrDie + (ussr != ussrDie ? " (+" + (ussr - ussrDie) + ") = " + ussr : "") +
                 "\nUS rolls " + usaDie + (usa != usaDie ? " (+" + (usa - usaDie) + ") = " + usa : "") + "\n", LogText(host));
+
+            // the next realignment shows its chances, and no dice or loss before its own roll
+            host.Execute("click /MapCanvas/Map/GameMap/CountryWidgets/MiddleEast/Iraq");
+            host.Execute("frames 5");
+            string next = host.Dump(k_popups + "Realignment");
+            Assert.Contains("ActionButton_Roll", next);
+            Assert.DoesNotContain("Die", next);
+            Assert.DoesNotContain("dieMessage", next);
         }
 
         // G21: after a first realignment the bar offers "End Realignments" (no action); pressing it ends the
@@ -297,9 +317,9 @@ namespace Tests
 
             host.Execute("click " + k_popups + "SpaceRace/ActionButton_Roll");
             host.Execute("frames 30");
-            Assert.Equal(1, Die(k_popups + "SpaceRace/Results_DieRoll_DieDisplay"));
-            Assert.Equal("SUCCESS!", Text(k_popups + "SpaceRace/Results_DieRoll_MessageText"));
-            Assert.Equal("2", Text(k_popups + "SpaceRace/Result_VP_Text_USA"));
+            Assert.Equal(1, Die(k_popups + "SpaceRace/Results_DieRoll/Results_DieRoll_DieDisplay"));
+            Assert.Equal("SUCCESS!", Text(k_popups + "SpaceRace/Results_DieRoll/Results_DieRoll_Message/Results_DieRoll_MessageText"));
+            Assert.Equal("2", Text(k_popups + "SpaceRace/Result_VP_Display/Result_VP_Display_USA/Result_VP_Text_USA"));
             host.Execute("click " + k_popups + "SpaceRace/ActionButton_Check");
             host.Execute("frames 5");
             Assert.Null(GameObject.Find(k_popups + "SpaceRace"));
@@ -365,8 +385,8 @@ namespace Tests
 
             host.Execute("click " + k_popups + "War/ActionButton_Roll");
             host.Execute("frames 30");
-            int roll = Die(k_popups + "War/dieDisplayNeutral");
-            Assert.Equal(roll + modifier >= 4 ? "SUCCESS!" : "FAILURE...", Text(k_popups + "War/dieDisplayMessageText"));
+            int roll = Die(k_popups + "War/rightSideResult/dieDisplayNeutral");
+            Assert.Equal(roll + modifier >= 4 ? "SUCCESS!" : "FAILURE...", Text(k_popups + "War/rightSideResult/dieDisplayMessage/dieDisplayMessageText"));
             host.Execute("click " + k_popups + "War/ActionButton_Check");
             host.Execute("frames 5");
             Commit(host);
@@ -450,8 +470,8 @@ namespace Tests
 
             host.Drag(k_hand + "Shuttle Diplomacy", k_popups + "Trap/TrapTarget");
             host.Execute("frames 30");
-            int roll = Die(k_popups + "Trap/centerDie");
-            Assert.Equal(roll <= 4 ? "SUCCESS!" : "FAILURE...", Text(k_popups + "Trap/dieMessage"));
+            int roll = Die(k_popups + "Trap/rightSideResult/centerDie");
+            Assert.Equal(roll <= 4 ? "SUCCESS!" : "FAILURE...", Text(k_popups + "Trap/rightSideResult/dieMessageObj/dieMessage"));
             Assert.Contains("Card: Shuttle Diplomacy\n", Discarded());
             host.Execute("click " + k_popups + "Trap/ActionButton_Check");
             host.Execute("frames 10");
@@ -601,7 +621,9 @@ namespace Tests
             host.Execute("frames 2");
             Assert.Equal("4", Text(k_popups + "Scoring/USSR_FinalText"));
             Assert.Equal("3", Text(k_popups + "Scoring/USA_FinalText"));
-            Assert.Equal("01", Text(k_popups + "Scoring/finalVP_Text_USSR"));
+            Assert.Equal("01", Text(k_popups + "Scoring/finalVP_Base_USSR/finalVP_Text_USSR"));
+            // only the total of the side that gains shows, none left from the Europe scoring before
+            Assert.DoesNotContain("finalVP_Text_USA", host.Dump(k_popups + "Scoring"));
         }
 
         // G18: not owned, the Turn Zero toggle stays locked and the game made is the standard one, without crises

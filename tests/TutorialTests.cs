@@ -304,7 +304,7 @@ namespace Tests
             host.Execute("frames 10");
             host.Execute("click " + k_popups + "SpaceRace/ActionButton_Roll");
             host.Execute("frames 30");
-            Assert.Equal("SUCCESS!", GameObject.Find(k_popups + "SpaceRace/Results_DieRoll_MessageText").GetComponent<Text>().text);
+            Assert.Equal("SUCCESS!", GameObject.Find(k_popups + "SpaceRace/Results_DieRoll/Results_DieRoll_Message/Results_DieRoll_MessageText").GetComponent<Text>().text);
             host.Execute("click " + k_popups + "SpaceRace/ActionButton_Check");
             host.Execute("frames 5");
             return host;
