@@ -1,8 +1,8 @@
 // The board scene's choice and result popups (coup, realignment, war, scoring, space race, DEFCON, trap,
 // yes/no and effect results, bidding, Turn Zero crisis): their inner objects the scripts dereference (dice
 // images, flags, entry rows, the open/close animator), each result or preview part under the group that shows
-// it, and their buttons wired to the popup's own handlers, each placed in PopupManager.m_Popups at its EPopups index. Also the Turn Zero results panel, the flag table
-// of /TempCountryManager and the map score panels' click.
+// it, and their buttons wired to the popup's own handlers, each placed in PopupManager.m_Popups at its EPopups
+// index. Also the Turn Zero results panel, the flag table of /TempCountryManager and the map score panels' click.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -299,14 +299,15 @@ namespace Host
         private static GameObject Part(Component popup, string field)
         {
             FieldInfo f = popup.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f.GetValue(popup) == null)
+            object value = f.GetValue(popup);
+            if (value == null)
             {
                 bool plain = (f.FieldType == typeof(GameObject));
                 GameObject go = Scenes.Child(popup.gameObject, field.Substring(2), plain ? Type.EmptyTypes : new Type[] { f.FieldType });
                 go.SetActive(!plain);
-                f.SetValue(popup, plain ? (object)go : go.GetComponent(f.FieldType));
+                value = plain ? (object)go : go.GetComponent(f.FieldType);
+                f.SetValue(popup, value);
             }
-            object value = f.GetValue(popup);
             return (value as GameObject) ?? ((Component)value).gameObject;
         }
 
