@@ -230,7 +230,7 @@ public class ActionBannerManager : MonoBehaviour {
 
     public void DisplayActionBannerOpsInfluence()
     {
-        if (m_ActiveBanner_OpsInfluence != null)
+        if (!m_DisableAllActionBanners && m_ActiveBanner_OpsInfluence != null)
         {
             m_ActiveBanner_OpsInfluence.SetActive(true);
         }
