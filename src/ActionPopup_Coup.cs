@@ -576,6 +576,7 @@ public class ActionPopup_Coup : Popup_Base
 
 
 		GCHandle pinnedArray				= GCHandle.Alloc(data, GCHandleType.Pinned);
+		try {
 
 		IntPtr pointer						= pinnedArray.AddrOfPinnedObject();
 
@@ -1233,7 +1234,9 @@ public class ActionPopup_Coup : Popup_Base
 
 
 
+		} finally {
 		pinnedArray.Free();
+		}
 
 
 
