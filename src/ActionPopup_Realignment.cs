@@ -465,7 +465,7 @@ public class ActionPopup_Realignment : Popup_Base
                 {
                     if (country != null)
                     {
-                        country.SetInfluence(state.realign_country_before_influence_ussr - infDiff,
+                        country.SetInfluence(Math.Max(0, state.realign_country_before_influence_ussr - infDiff),
                             state.realign_country_before_influence_usa);
                     }
                     // Update text
@@ -476,7 +476,7 @@ public class ActionPopup_Realignment : Popup_Base
                     if (country != null)
                     {
                         country.SetInfluence(state.realign_country_before_influence_ussr,
-                            state.realign_country_before_influence_usa - infDiff);
+                            Math.Max(0, state.realign_country_before_influence_usa - infDiff));
                     }
                     // Update text
                     infLoss = Math.Min(state.realign_country_before_influence_usa, infDiff);
