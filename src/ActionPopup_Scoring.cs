@@ -401,7 +401,7 @@ public class ActionPopup_Scoring : Popup_Base
         m_USA_NonBattlegroundText.text = gameRegionScoreState.control_nonbattleground_count_usa.ToString();
         m_USA_AdjacentText.text = gameRegionScoreState.control_adjacent_to_enemy_count_usa.ToString();
         m_USA_RegionText.text = GetRegionString(gameRegionScoreState.player_score_state_usa);
-        m_USA_FinalText.text = gameRegionScoreState.region_victory_points_usa.ToString();
+        m_USA_FinalText.text = (regionIndex == 1 && gameRegionScoreState.player_score_state_usa == 3) ? "WIN" : gameRegionScoreState.region_victory_points_usa.ToString();
         m_USA_EuropeWin.SetActive((regionIndex == 1) && (gameRegionScoreState.player_state_victory_points_usa >= 100));
         m_USA_PDC_Base.SetActive((regionIndex != 7) && !m_USA_EuropeWin.activeSelf);
 
