@@ -548,6 +548,15 @@ public class ActionPopup_SpaceRace : Popup_Base
 			// Die result
 			if (rollResult >= 7) // Can no longer fail.
 			{
+				// Advance level on automatic success
+				if (bIsUSAPlaying)
+				{
+					_US_level = _spaceRaceState.space_race_next_level;
+				}
+				else
+				{
+					_USSR_level = _spaceRaceState.space_race_next_level;
+				}
 				if (m_Results_DieRoll != null)
 				{
 					m_Results_DieRoll.SetActive(false);
