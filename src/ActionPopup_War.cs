@@ -251,14 +251,20 @@ public class ActionPopup_War : Popup_Base {
 		GCHandle pinnedData = GCHandle.Alloc(data, GCHandleType.Pinned);
 		IntPtr p = pinnedData.AddrOfPinnedObject();
 
-		int ret  = TwilightLib.GetGamePlayerWarCountryState(currentPlayerIndex, countryDefIndex, p, k_maxDataSize);
-		if (ret == 0)
+		GameData.PlayerWarCountryState warCountryState;
+		try
+		{
+			int ret  = TwilightLib.GetGamePlayerWarCountryState(currentPlayerIndex, countryDefIndex, p, k_maxDataSize);
+			if (ret == 0)
+			{
+				return;
+			}
+			warCountryState = (GameData.PlayerWarCountryState) Marshal.PtrToStructure(p, typeof(GameData.PlayerWarCountryState));
+		}
+		finally
 		{
 			pinnedData.Free();
-
-			return;
 		}
-		GameData.PlayerWarCountryState warCountryState = (GameData.PlayerWarCountryState) Marshal.PtrToStructure(p, typeof(GameData.PlayerWarCountryState));
 
 		// See if the war is for the US or the USSR
 		bool bIsUSA = (ts.m_GameWorld.GetSuperpowerFromPlayerID(warCountryState.war_player_index) == EPlayer.US);
@@ -501,7 +507,7 @@ public class ActionPopup_War : Popup_Base {
 			fail_target_max -= dije_modifier;
 
 			int roll_Index = 1;
-			for (; roll_Index < fail_target_max; ++roll_Index)
+			for (; roll_Index < fail_target_max && roll_Index <= m_FailureDiceLocators.Length; ++roll_Index)
 			{
 				if (m_FailureDiceLocators[roll_Index - 1] != null)
 				{
@@ -526,7 +532,7 @@ public class ActionPopup_War : Popup_Base {
 			m_FailureChanceText.text = failurePercentage.ToString() + "%";
 			
 			roll_Index = 1;
-			for (; roll_Index < fail_target_max; ++roll_Index)
+			for (; roll_Index < fail_target_max && roll_Index <= m_SuccessDiceLocators.Length; ++roll_Index)
 			{
 				if (m_SuccessDiceLocators[roll_Index - 1] != null)
 				{
@@ -543,6 +549,10 @@ public class ActionPopup_War : Popup_Base {
 			}
 			
 			int successPercentage = ((7 - fail_target_max) * 100) / 6;
+			if (successPercentage < 0)
+			{
+				successPercentage = 0;
+			}
 			
 			m_SuccessChanceText.text = successPercentage.ToString() + "%";
 			
@@ -605,7 +615,6 @@ public class ActionPopup_War : Popup_Base {
 				}
 			}
 		}
-		pinnedData.Free();
 	}
 
 	public void ReturnCard()
