@@ -63,7 +63,7 @@ public class AmplitudeWrapper : MonoBehaviour
             while (m_waitingForApiKeyQueue.Count > 0)
             {
                 string urlToUse = "https://api.amplitude.com/httpapi?api_key=" + m_apiKey + "&event=" + m_waitingForApiKeyQueue.Dequeue();
-                urlToUse = urlToUse.Replace("\"device_id\":\"\"", "\"device_id\":\"" + m_device_id + "\"");
+                urlToUse = urlToUse.Replace(WWW.EscapeURL("\"device_id\":\"\""), WWW.EscapeURL("\"device_id\":\"" + m_device_id + "\""));
                 m_eventQueue.Enqueue(urlToUse);
             }
         }
@@ -116,11 +116,11 @@ public class AmplitudeWrapper : MonoBehaviour
         outString = outString.Replace(@"""}""", @"""}");
         if (m_apiKey != string.Empty && m_device_id != string.Empty)
         {
-            string urlToUse = "https://api.amplitude.com/httpapi?api_key=" + m_apiKey + "&event=" + outString;
+            string urlToUse = "https://api.amplitude.com/httpapi?api_key=" + m_apiKey + "&event=" + WWW.EscapeURL(outString);
             m_eventQueue.Enqueue(urlToUse);
         }
         else
-            m_waitingForApiKeyQueue.Enqueue(outString);
+            m_waitingForApiKeyQueue.Enqueue(WWW.EscapeURL(outString));
     }
 
     public void logEvent(string evt, IDictionary<string, object> properties)
