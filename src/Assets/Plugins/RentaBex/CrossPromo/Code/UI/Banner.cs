@@ -34,6 +34,7 @@ namespace Assets.Plugins.RentaBex.CrossPromo.Code.UI
         /// Stays at float.MinValue until a banner image loads successfully.
         /// </summary>
         private float _displayTime = float.MinValue;
+        private DeviceScaler _deviceScaler;
 
         private void Start()
         {
@@ -42,6 +43,15 @@ namespace Assets.Plugins.RentaBex.CrossPromo.Code.UI
             // one is found.
             DeviceScaler deviceScaler = GetComponentInParent<DeviceScaler>();
             deviceScaler.DeviceOrientationChangedEvent += RefreshBanner;
+            _deviceScaler = deviceScaler;
+        }
+
+        private void OnDestroy()
+        {
+            if (_deviceScaler != null)
+            {
+                _deviceScaler.DeviceOrientationChangedEvent -= RefreshBanner;
+            }
         }
 
         public void Init(ShowcaseProduct product, CrossPromoView view)
@@ -101,7 +111,7 @@ namespace Assets.Plugins.RentaBex.CrossPromo.Code.UI
             ui.Image.gameObject.SetActive(false);
             // Rounded to milliseconds; for example, shown at 10.0 and hidden at 14.2567 reports
             // 4.257.
-            float displayTime = (float)Math.Round(Time.unscaledTime - _displayTime, 3);
+            float displayTime = (_displayTime == float.MinValue) ? 0f : (float)Math.Round(Time.unscaledTime - _displayTime, 3);
             CoreApplication.Instance.AnalyticsManager.TrackAdDisplay(AnalyticsAdDisplayItem.AdTypes.Banner, false, false, displayTime);
         }
 
