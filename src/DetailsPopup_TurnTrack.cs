@@ -135,7 +135,7 @@ public class DetailsPopup_TurnTrack : Popup_Base
 			m_currentTurnText.text = currentTurn.ToString().PadLeft(2, '0');
 		}
 
-		DisplayTurn(m_TS.m_GameWorld.m_Turn, true);
+		DisplayTurn(currentTurn, true);
 
 		byte[] bytes = new byte[k_maxDataSize];
 

@@ -470,6 +470,10 @@ namespace Tests
         {
             Host.GameHost host = StartGame(new StringWriter());
             Assert.Contains("TurnText \"SETUP\"", host.Dump("/uGui_HUD/HUD_Upper"));
+            // before turn 1 the turn track shows turn 1
+            host.Execute("click /uGui_HUD/HUD_Upper/TurnTrackButton");
+            Assert.Contains("viewingTurnText \"01\"", host.Dump(k_popups + "DetailsTurnTrack"));
+            host.Execute("click " + k_popups + "DetailsTurnTrack/CheckButton");
             PlaceSetup(host);
 
             string hud = host.Dump("/uGui_HUD/HUD_Upper");
