@@ -12,7 +12,8 @@ public class FirstStartup : MonoBehaviour {
         Debug.Log("    TwilightLib.Initialize:");
         TwilightLib.Initialize(dataPath, SystemInfo.processorCount);
         Debug.Log("    TwilightLib.SetSaveDataFunc:");
-        TwilightLib.SetSaveDataFunc(TwilightStruggle.OnSaveData);
+        s_SaveWorldDataDelegate = TwilightStruggle.OnSaveData;
+        TwilightLib.SetSaveDataFunc(s_SaveWorldDataDelegate);
         Debug.Log("    TwilightLib.SetGameOptionsListener:");
         TwilightLib.SetGameOptionsListener(null);
         Debug.Log("Initialized");
