@@ -668,6 +668,11 @@ public class GameLog : MonoBehaviour
         }
         
         m_logItemList.Clear();
+        foreach (GameLogItem turnItem in m_logItemListTurns)
+        {
+            Destroy(turnItem.gameObject);
+        }
+        m_logItemListTurns.Clear();
         UpdateGameLog();
     }
 }
