@@ -69,8 +69,8 @@ public class GameWorld
     m_PlayerHUDs = new HUD_PlayerDisplay[(int)EPlayer.NUM];
     m_PlayerHUDs[(int)EPlayer.FIRST] = GameObject.Find("/uGui_HUD/HUD_Upper/Player_L").GetComponent<HUD_PlayerDisplay>();
     m_PlayerHUDs[(int)EPlayer.US] = GameObject.Find("/uGui_HUD/HUD_Upper/Player_R").GetComponent<HUD_PlayerDisplay>();
-    m_PlayerHUDs[(int)EPlayer.FIRST].SetIsUSADisplay(true);
-    m_PlayerHUDs[(int)EPlayer.US].SetIsUSADisplay(false);
+    m_PlayerHUDs[(int)EPlayer.FIRST].SetIsUSADisplay(false);
+    m_PlayerHUDs[(int)EPlayer.US].SetIsUSADisplay(true);
 
     m_Turn = 0;
     m_ActionRound = -1;

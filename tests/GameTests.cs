@@ -475,6 +475,8 @@ namespace Tests
             Assert.Contains("viewingTurnText \"01\"", host.Dump(k_popups + "DetailsTurnTrack"));
             host.Execute("click " + k_popups + "DetailsTurnTrack/CheckButton");
             PlaceSetup(host);
+            // the USA panel shows the player's USA avatar (the offline profile's 2)
+            Assert.Equal(2, GameObject.Find("/uGui_HUD/HUD_Upper/Player_R/Avatar").GetComponent<Avatar_UI>().GetIndex());
 
             string hud = host.Dump("/uGui_HUD/HUD_Upper");
             Assert.Contains("VP_Counter \"00\"", hud);
