@@ -225,7 +225,8 @@ public class HUD_PlayerDisplay : MonoBehaviour
 	
     private void UpdateHandDisplay()
     {
-        int retVal = TwilightLib.GetGamePlayerHandState(this.m_playerId, this.m_bufPtr, k_maxDataSize);
+        int handPlayerId = this.m_bInitialized ? this.m_playerId : this.m_playerIDOverride;
+        int retVal = TwilightLib.GetGamePlayerHandState(handPlayerId, this.m_bufPtr, k_maxDataSize);
         GamePlayerHandState playerHandState = (GamePlayerHandState)Marshal.PtrToStructure(this.m_bufPtr, typeof(GamePlayerHandState));
 
         this.m_HandSizeText.text = playerHandState.handCardCount.ToString();
