@@ -267,10 +267,11 @@ namespace Tests
             // The skip button stays locked for its countdown
             host.Execute("click /FrontEnd/MainMenu/PromoInterstitial");
             host.Execute("frames 2");
-            Assert.Contains("SkipButton (disabled)\n    Text \"\"\n    Label \"Close (2)\"", host.Dump("/FrontEnd/MainMenu/CrossPromo/InterstitialPopup"));
+            Assert.Contains("SkipButton (disabled)\n    Text \"\"\n    Label \"Close (3)\"", host.Dump("/FrontEnd/MainMenu/CrossPromo/InterstitialPopup"));
+            host.Execute("frames 60");
             host.Execute("click /FrontEnd/MainMenu/CrossPromo/InterstitialPopup/SkipButton");
             Assert.NotNull(GameObject.Find("/FrontEnd/MainMenu/CrossPromo/InterstitialPopup"));
-            host.Execute("frames 90");
+            host.Execute("frames 30");
             host.Execute("click /FrontEnd/MainMenu/CrossPromo/InterstitialPopup/SkipButton");
             Assert.Null(GameObject.Find("/FrontEnd/MainMenu/CrossPromo/InterstitialPopup"));
             Assert.Contains("ad_type=interstitial", log.ToString());

@@ -54,9 +54,9 @@ namespace RentaBex.CrossPromo.Plugin.UI
         // When it is finished, we can unlcok it to close the popup
         private void Update()
         {
-            // The value is truncated toward zero; with 1.3 s elapsed, (int)(3 - 1.3) = 1 shows
-            // "Close (1)", and the button unlocks once the result truncates to 0 or less.
-            int displayTime = (int)(DelayBeforeSkip - (Time.time - _startTime));
+            // The value is rounded up; with 1.3 s elapsed, CeilToInt(3 - 1.3) = 2 shows
+            // "Close (2)", and the button unlocks once the remaining time reaches 0 or less.
+            int displayTime = Mathf.CeilToInt(DelayBeforeSkip - (Time.time - _startTime));
             if (displayTime > 0)
             {
                 uiInterstitial.SkipButton.interactable = false;
@@ -105,7 +105,10 @@ namespace RentaBex.CrossPromo.Plugin.UI
                 {
                     // On a failed load the popup closes and reports "Error Happened" as the
                     // navigation action.
-                    Close("Error Happened");
+                    if (this != null && gameObject.activeInHierarchy)
+                    {
+                        Close("Error Happened");
+                    }
                 });
             }
         }
