@@ -257,6 +257,11 @@ namespace Tests
             Assert.Contains("Name \"Lantern Fleet\"", host.Dump("/FrontEnd/MainMenu/CrossPromo/GameDetailsPopup"));
             Assert.Null(GameObject.Find("/FrontEnd/MainMenu/CrossPromo/MoreGamesPopup"));
             host.Execute("click /FrontEnd/MainMenu/CrossPromo/GameDetailsPopup/BackButton");
+            // reopened while the background fades out, the popup keeps its background
+            host.Execute("click /FrontEnd/MainMenu/CrossPromo/MoreGamesPopup/CloseButton");
+            host.Execute("click /FrontEnd/MainMenu/MoreGames");
+            host.Execute("frames 10");
+            Assert.NotNull(GameObject.Find("/FrontEnd/MainMenu/CrossPromo/Background"));
             host.Execute("click /FrontEnd/MainMenu/CrossPromo/MoreGamesPopup/CloseButton");
             host.Execute("frames 10");
             Assert.Null(GameObject.Find("/FrontEnd/MainMenu/CrossPromo/MoreGamesPopup"));

@@ -166,7 +166,12 @@ namespace RentaBex.CrossPromo.Plugin.View
 
         public void ShowBackground()
         {
-            if (!ui.Background.gameObject.activeInHierarchy)
+            if (IsInvoking("DeactivateBackground"))
+            {
+                CancelInvoke("DeactivateBackground");
+                ui.Background.CrossFadeAlpha(ModalBackgroundAlpha, ModalBackgroundAnimationDuration, true);
+            }
+            else if (!ui.Background.gameObject.activeInHierarchy)
             {
                 // Alpha is set to zero before activation so the fade starts from transparent;
                 // ignoreTimeScale is true, so the fade also runs while time is scaled to zero.
