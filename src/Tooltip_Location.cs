@@ -19,6 +19,8 @@ public class Tooltip_Location : MonoBehaviour, IPointerEnterHandler, IPointerExi
 
     public Tooltip_Object   m_tooltip;
 
+    private bool            m_bTooltipRegistered;
+
 
     private void Start()
     {
@@ -72,6 +74,7 @@ public class Tooltip_Location : MonoBehaviour, IPointerEnterHandler, IPointerExi
         if (m_tooltip == null || m_tooltipText == string.Empty) { return; }
 
         m_tooltip.SetCurrentTooltipLocation(this);
+        m_bTooltipRegistered = true;
     }
 
 
@@ -80,8 +83,9 @@ public class Tooltip_Location : MonoBehaviour, IPointerEnterHandler, IPointerExi
     /// </summary>
     private void HandleStop()
     {
-        if (m_tooltip == null || m_tooltipText == string.Empty) { return; }
+        if (m_tooltip == null || m_tooltipText == string.Empty || !m_bTooltipRegistered) { return; }
 
+        m_bTooltipRegistered = false;
         m_tooltip.ReleaseTooltip();
     }
 }
