@@ -187,6 +187,7 @@ public class TwilightCard : CardObject, IPointerClickHandler, IPointerEnterHandl
     float m_MagnifiedFromTargetScale = 1.0f;
     float m_MagnifiedFromIconStartScale;
     EPlayer m_iconPlayer = EPlayer.NONE;
+    bool m_bIconEndCallbackAdded = false;
 
     public void MakeSelectable(int selectionHint, bool bSelectable)
     {
@@ -1048,7 +1049,11 @@ public class TwilightCard : CardObject, IPointerClickHandler, IPointerEnterHandl
             AnimateObject animateObject = card.GetComponent<AnimateObject>();
             if (animateObject != null)
             {
-                animateObject.AddOnEndAnimationCallback(EndAnimationCallback);
+                if (!m_bIconEndCallbackAdded)
+                {
+                    animateObject.AddOnEndAnimationCallback(EndAnimationCallback);
+                    m_bIconEndCallbackAdded = true;
+                }
                 animateObject.SetCurrentScale(0.1f);
                 animateObject.SetTargetScale(0.5f);
                 AnimationManager animationMgr = animateObject.GetAnimationManager();
