@@ -13,7 +13,8 @@ public class TwilightDebug
 
     public static void Initialize()
     {
-        SetDebugFunction(DebugCallBackFunction);
+        agd = DebugCallBackFunction;
+        SetDebugFunction(agd);
     }
 
 	static void DebugCallBackFunction(string str)
