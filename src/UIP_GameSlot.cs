@@ -121,6 +121,8 @@ public class UIP_GameSlot : MonoBehaviour
 	private Network											m_network;
 	private ClickCallback									m_callback;
 	private Coroutine										m_matchmakingTimerCoroutine;
+	private Color[]											m_playerTextColors;
+	private Color[]											m_playerRatingColors;
 
 	private ShortSaveStruct		m_save_struct;
 	private ESlotType							m_type;
@@ -432,6 +434,12 @@ public class UIP_GameSlot : MonoBehaviour
 	{			
 		m_matchmakingOpponentGameObjectIndex = -1;
 
+		if(m_matchmakingTimerCoroutine != null)
+		{
+			StopCoroutine(m_matchmakingTimerCoroutine);
+			m_matchmakingTimerCoroutine = null;
+		}
+
 		m_bDeleteMode = false;
 		m_bOwner = false;
 		m_bReadyToStart = false;
@@ -473,10 +481,23 @@ public class UIP_GameSlot : MonoBehaviour
 			m_alternateSpaceRaceIcon.SetActive(false);
 		}
 
+		if(m_playerTextColors == null)
+		{
+			m_playerTextColors = new Color[m_playerInfoGameObjects.Length];
+			m_playerRatingColors = new Color[m_playerInfoGameObjects.Length];
+			for(int i = 0; i < m_playerInfoGameObjects.Length; ++i)
+			{
+				m_playerTextColors[i] = m_playerInfoGameObjects[i].m_playerText.color;
+				m_playerRatingColors[i] = m_playerInfoGameObjects[i].m_playerRating.color;
+			}
+		}
+
 		for(int i = 0; i < m_playerInfoGameObjects.Length; ++i)
 		{
 			m_playerInfoGameObjects[i].m_playerText.enabled = false;
 			m_playerInfoGameObjects[i].m_playerRating.enabled = false;
+			m_playerInfoGameObjects[i].m_playerText.color = m_playerTextColors[i];
+			m_playerInfoGameObjects[i].m_playerRating.color = m_playerRatingColors[i];
 			m_playerInfoGameObjects[i].m_activePlayerObject.SetActive(false);
 			m_playerInfoGameObjects[i].m_playerStatusIndicatorRoot.SetActive(false);
 		}
