@@ -85,13 +85,14 @@ public class UIP_ProfilePopup : UI_NetworkBase
 
         // Clears the wait state left from an earlier profile so that an old stored reply is not
         // replayed for this one.
-        m_delayCoroutine = null;
+        OnExit();
         m_bMinDialogDisplayTimeReached = false;
         m_bProcessFriendRequestReply = false;
 
-        // The viewer's own profile gets no friend button.
+        // The friend button stays hidden until this profile's data arrives. The viewer's own
+        // profile gets no friend button.
         m_bDisplayingLocal = (userID == UI_NetworkBase.m_localUserID);
-        m_addRemoveFriendButton.SetActive(!m_bDisplayingLocal);
+        m_addRemoveFriendButton.SetActive(false);
 
         // Send a request to update the player info.
         Network.RequestNetworkPlayerProfile(userID);
@@ -225,6 +226,7 @@ public class UIP_ProfilePopup : UI_NetworkBase
     {
         // The button text follows m_bDisplayingFriend as it was set in DisplayPlayerProfile or by
         // a later reply.
+        m_addRemoveFriendButton.SetActive(!m_bDisplayingLocal);
         m_addRemoveFriendButtonText.SetMessage(m_bDisplayingFriend ? "REMOVE FRIEND" : "ADD FRIEND");
         if (m_confirmMessagePopup != null)
         {
