@@ -61,7 +61,8 @@ public class UI_AvatarSelect : UI_NetworkBase
     {       
         // OnEnterMenu also creates the list if it is still null, so either of the two may run
         // first.
-        m_buttons = new List<AvatarButton>();
+        if (m_buttons == null)
+            m_buttons = new List<AvatarButton>();
     }
 	
 	// Update is called once per frame
