@@ -717,6 +717,7 @@ public class UI_FriendsList : UI_NetworkBase, INotifyParentMenu
 		m_lossesVSNumLabel.text = profileInfo.losses_vs.ToString ();
 		
 		//std game type
+		m_stdRatingNumLabel.text = profileInfo.userGameTypeStats_std.userRating.ToString ();
 		m_stdGamesCompletedNumLabel.text = profileInfo.userGameTypeStats_std.completedGames.ToString ();
 		m_stdForfeitsNumLabel.text = profileInfo.userGameTypeStats_std.forfeits.ToString ();
 		m_stdUSWinsNumLabel.text = profileInfo.userGameTypeStats_std.wins_us.ToString ();
@@ -725,6 +726,7 @@ public class UI_FriendsList : UI_NetworkBase, INotifyParentMenu
 		m_stdUSSRLossesNumLabel.text = profileInfo.userGameTypeStats_std.losses_ussr.ToString ();
 		
 		//alt game type
+		m_altRatingNumLabel.text = profileInfo.userGameTypeStats_alt.userRating.ToString ();
 		m_altGamesCompletedNumLabel.text = profileInfo.userGameTypeStats_alt.completedGames.ToString ();
 		m_altForfeitsNumLabel.text = profileInfo.userGameTypeStats_alt.forfeits.ToString ();
 		m_altUSWinsNumLabel.text = profileInfo.userGameTypeStats_alt.wins_us.ToString ();
