@@ -34,6 +34,11 @@ public class UI_Login : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Tab))
         {
+            if (m_system.currentSelectedGameObject == null)
+            {
+                return;
+            }
+
             // If we are pressing shift, go backwards in the selector.
             if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
             {

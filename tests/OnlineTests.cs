@@ -141,8 +141,12 @@ namespace Tests
         [Fact]
         public void WrongPasswordIsRefused()
         {
-            GameHost host = TestHost.Start(new StringWriter());
+            StringWriter log = new StringWriter();
+            GameHost host = TestHost.Start(log);
             host.Execute("click /FrontEnd/MainMenu/LoginButton");
+            // Tab with no field selected
+            host.Execute("key Tab");
+            Assert.DoesNotContain("NullReferenceException", log.ToString());
             host.Execute("type /FrontEnd/Login/Email demo@example.com");
             host.Execute("type /FrontEnd/Login/Password wrong");
             host.Execute("click /FrontEnd/Login/LoginButton");
