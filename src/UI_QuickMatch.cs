@@ -179,6 +179,19 @@ public class UI_QuickMatch : UI_NetworkBase
             m_useAlternateSpaceRace = m_alternateSpaceRace.isOn ? 1 : 0;
         }
 
+        if (m_Side_USA.isOn)
+        {
+            m_sideChooseMethod = (int)EChooseSidesMethod.UsaVsUssr;
+        }
+        else if (m_Side_USSR.isOn)
+        {
+            m_sideChooseMethod = (int)EChooseSidesMethod.UssrVsUsa;
+        }
+        else if (m_Side_Random.isOn)
+        {
+            m_sideChooseMethod = (int)EChooseSidesMethod.Random;
+        }
+
         StoreSettings();
 
         if (m_delayCoroutine != null)

@@ -256,6 +256,10 @@ namespace Tests
             GameHost host = LogIn();
             host.Execute("click /FrontEnd/OnlineLobby/QuickMatchButton");
             host.Execute("click /FrontEnd/QuickMatch/Sides/USSR");
+            // the side chosen is kept when the screen is left and entered again
+            host.Execute("click /FrontEnd/QuickMatch/BackButton");
+            host.Execute("click /FrontEnd/OnlineLobby/QuickMatchButton");
+            Assert.Contains("USSR [x]", host.Dump("/FrontEnd/QuickMatch/Sides"));
             host.Execute("click /FrontEnd/QuickMatch/RankingButton");
             Assert.Equal("+/- 100", Text("/FrontEnd/QuickMatch/RankingValue"));
             Assert.Contains("TurnZero [ ] (disabled)", host.Dump("/FrontEnd/QuickMatch"));
