@@ -269,6 +269,7 @@ public class TwilightStruggle : MonoBehaviour {
 
     static private GameLog m_GameLog = null;
     static private ShortSaveStruct m_lastSavedState = new ShortSaveStruct();
+    static private TwilightLib.SaveWorldDataDelegate s_SaveWorldDataDelegate = OnSaveData;
 
     // Use this for initialization
     void Awake()
@@ -310,7 +311,7 @@ public class TwilightStruggle : MonoBehaviour {
 
         GameOptions.Initialize();
 
-        TwilightLib.SetSaveDataFunc(OnSaveData);
+        TwilightLib.SetSaveDataFunc(s_SaveWorldDataDelegate);
 
         m_Buffer = new byte[m_EventBufferLength];
         
