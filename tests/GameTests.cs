@@ -470,7 +470,13 @@ namespace Tests
         {
             Host.GameHost host = StartGame(new StringWriter());
             Assert.Contains("TurnText \"SETUP\"", host.Dump("/uGui_HUD/HUD_Upper"));
+            // before turn 1 the turn track shows turn 1
+            host.Execute("click /uGui_HUD/HUD_Upper/TurnTrackButton");
+            Assert.Contains("viewingTurnText \"01\"", host.Dump(k_popups + "DetailsTurnTrack"));
+            host.Execute("click " + k_popups + "DetailsTurnTrack/CheckButton");
             PlaceSetup(host);
+            // the USA panel shows the player's USA avatar (the offline profile's 2)
+            Assert.Equal(2, GameObject.Find("/uGui_HUD/HUD_Upper/Player_R/Avatar").GetComponent<Avatar_UI>().GetIndex());
 
             string hud = host.Dump("/uGui_HUD/HUD_Upper");
             Assert.Contains("VP_Counter \"00\"", hud);

@@ -257,6 +257,11 @@ namespace Tests
             Assert.Contains("Name \"Lantern Fleet\"", host.Dump("/FrontEnd/MainMenu/CrossPromo/GameDetailsPopup"));
             Assert.Null(GameObject.Find("/FrontEnd/MainMenu/CrossPromo/MoreGamesPopup"));
             host.Execute("click /FrontEnd/MainMenu/CrossPromo/GameDetailsPopup/BackButton");
+            // reopened while the background fades out, the popup keeps its background
+            host.Execute("click /FrontEnd/MainMenu/CrossPromo/MoreGamesPopup/CloseButton");
+            host.Execute("click /FrontEnd/MainMenu/MoreGames");
+            host.Execute("frames 10");
+            Assert.NotNull(GameObject.Find("/FrontEnd/MainMenu/CrossPromo/Background"));
             host.Execute("click /FrontEnd/MainMenu/CrossPromo/MoreGamesPopup/CloseButton");
             host.Execute("frames 10");
             Assert.Null(GameObject.Find("/FrontEnd/MainMenu/CrossPromo/MoreGamesPopup"));
@@ -267,10 +272,11 @@ namespace Tests
             // The skip button stays locked for its countdown
             host.Execute("click /FrontEnd/MainMenu/PromoInterstitial");
             host.Execute("frames 2");
-            Assert.Contains("SkipButton (disabled)\n    Text \"\"\n    Label \"Close (2)\"", host.Dump("/FrontEnd/MainMenu/CrossPromo/InterstitialPopup"));
+            Assert.Contains("SkipButton (disabled)\n    Text \"\"\n    Label \"Close (3)\"", host.Dump("/FrontEnd/MainMenu/CrossPromo/InterstitialPopup"));
+            host.Execute("frames 60");
             host.Execute("click /FrontEnd/MainMenu/CrossPromo/InterstitialPopup/SkipButton");
             Assert.NotNull(GameObject.Find("/FrontEnd/MainMenu/CrossPromo/InterstitialPopup"));
-            host.Execute("frames 90");
+            host.Execute("frames 30");
             host.Execute("click /FrontEnd/MainMenu/CrossPromo/InterstitialPopup/SkipButton");
             Assert.Null(GameObject.Find("/FrontEnd/MainMenu/CrossPromo/InterstitialPopup"));
             Assert.Contains("ad_type=interstitial", log.ToString());
