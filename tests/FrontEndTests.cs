@@ -6,7 +6,7 @@ namespace Tests
 {
     public class FrontEndTests
     {
-        // F1: boot (FirstStartup, ThirdPartyInit, logo, LoadLevelSplashScreen) ends on the main menu
+        // boot (FirstStartup, ThirdPartyInit, logo, LoadLevelSplashScreen) ends on the main menu
         [Fact]
         public void StartShowsMainMenuWithVersion()
         {
@@ -20,7 +20,7 @@ namespace Tests
             Assert.Null(GameObject.Find("/LogoSplash"));
         }
 
-        // F2: the main menu's quit button ends the program
+        // the main menu's quit button ends the program
         [Fact]
         public void QuitFromMainMenu()
         {
@@ -31,7 +31,7 @@ namespace Tests
             Assert.True(EngineHost.QuitRequested);
         }
 
-        // F3: panels pushed, popped and replaced by ScreenManager
+        // panels pushed, popped and replaced by ScreenManager
         [Fact]
         public void ScreenManagerNavigatesPanels()
         {
@@ -57,7 +57,7 @@ namespace Tests
             Assert.NotNull(GameObject.Find("/FrontEnd/Credits"));
         }
 
-        // F3: MenuManager opens one animated menu and closes the other
+        // MenuManager opens one animated menu and closes the other
         [Fact]
         public void MenuManagerSwitchesMenus()
         {
@@ -75,7 +75,7 @@ namespace Tests
             Assert.False(first.GetComponent<CanvasGroup>().interactable);
         }
 
-        // F3: ScreenTransitions loads its named scenes
+        // ScreenTransitions loads its named scenes
         [Fact]
         public void ScreenTransitionsLoadNamedScenes()
         {

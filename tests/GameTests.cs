@@ -50,7 +50,7 @@ namespace Tests
             return host.Dump(k_europe + country + "/InfluenceMarker");
         }
 
-        // G1: the board is built from the engine's state: countries with influence, hand, HUD, prompt
+        // the board is built from the engine's state: countries with influence, hand, HUD, prompt
         [Fact]
         public void EnterGameBuildsBoard()
         {
@@ -65,7 +65,7 @@ namespace Tests
             Assert.Equal("Place 7 Influence", Prompt());
         }
 
-        // G6, G23: a click places influence provisionally; undo restores the board
+        // a click places influence provisionally; undo restores the board
         [Fact]
         public void PlaceInfluenceThenUndo()
         {
@@ -82,7 +82,7 @@ namespace Tests
             Assert.Null(GameObject.Find(k_controls + "ActionConfirmButton_Undo"));
         }
 
-        // G22: the last placement asks for a commit; committing moves the game on to the headline
+        // the last placement asks for a commit; committing moves the game on to the headline
         [Fact]
         public void CommitSetupMovesToHeadline()
         {
@@ -100,7 +100,7 @@ namespace Tests
             Assert.Null(GameObject.Find(k_controls + "ActionConfirmButton_Commit"));
         }
 
-        // G4, G2: a card dragged onto the headline banner leaves the hand; after the commit the AI moves and the
+        // a card dragged onto the headline banner leaves the hand; after the commit the AI moves and the
         // headlines resolve.
         // Seed 4760 deals the user US/Japan, whose "/" the path writes "\/"
         [Fact]
@@ -121,12 +121,12 @@ namespace Tests
             host.Execute("frames 300");
             Assert.Null(GameObject.Find(k_controls + "ActionConfirmButton_Commit"));
             Assert.DoesNotContain("HandSizeText \"8\"", host.Dump("/uGui_HUD/HUD_Upper/Player_L"));
-            // G28: its event played, the starred card shows in the removed cards' tray
+            // its event played, the starred card shows in the removed cards' tray
             host.Execute("click /uGui_HUD/HUD_Lower/RemovedButton");
             Assert.Contains("RemovedCardsTray\n    Card: US/Japan Mutual Defense Pact*", host.Dump("/uGui_HUD/HUD_Lower/removedDisplayRootNode"));
         }
     
-        // G3: the prompt names the choice and only the selectable countries glow
+        // the prompt names the choice and only the selectable countries glow
         [Fact]
         public void SelectableCountriesGlow()
         {
@@ -137,7 +137,7 @@ namespace Tests
             Assert.DoesNotContain("goGlow", host.Dump(k_europe + "Poland"));
         }
 
-        // G27: the log tray lists the setup and the turn's entries
+        // the log tray lists the setup and the turn's entries
         [Fact]
         public void GameLogListsSetup()
         {
@@ -151,7 +151,7 @@ namespace Tests
             Assert.DoesNotContain("Turn 0, Cleanup", log);
         }
 
-        // G28: the tray buttons switch between hand, discard and removed cards
+        // the tray buttons switch between hand, discard and removed cards
         [Fact]
         public void TrayButtonsSwitchTrays()
         {
@@ -166,7 +166,7 @@ namespace Tests
             Assert.NotNull(GameObject.Find(k_hand));
         }
 
-        // G34: pause stops the game (the volumes chosen in Settings kept), resume goes on, main menu leaves
+        // pause stops the game (the volumes chosen in Settings kept), resume goes on, main menu leaves
         // to the front end (windowed, as chosen in Settings)
         [Fact]
         public void PauseResumeAndLeave()
@@ -189,7 +189,7 @@ namespace Tests
             Assert.DoesNotContain("NullReferenceException", log.ToString());
         }
 
-        // G37: each committed step writes the short and full save files; the full one resumes the game
+        // each committed step writes the short and full save files; the full one resumes the game
         [Fact]
         public void AutosaveWritesFilesThatResume()
         {
@@ -201,7 +201,7 @@ namespace Tests
             Assert.True(File.Exists(shortFile));
             Assert.True(new FileInfo(fullFile).Length > 0);
             Assert.Equal("BELLEVO", TwilightStruggle.GetLastSavedState().bellevoHeader);
-            // Both players' ids are kept in the save (slip 9)
+            // Both players' ids are kept in the save
             int[] ids = { TwilightLib.GetLocalPlayerIndex(), TwilightLib.GetLocalOpponentPlayerIndex(1) };
             Assert.Contains(TwilightStruggle.GetLastSavedState().player1ID, ids);
             Assert.Contains(TwilightStruggle.GetLastSavedState().player2ID, ids);
@@ -211,7 +211,7 @@ namespace Tests
             host.Execute("click " + k_controls + "PauseScreen/MainMenuButton");
             host.Execute("frames 10");
 
-            // What the offline game list does with a slot (F9)
+            // What the offline game list does with a slot
             byte[] worldData = File.ReadAllBytes(fullFile);
             System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.Alloc(worldData, System.Runtime.InteropServices.GCHandleType.Pinned);
             TwilightLib.ResumeGame(handle.AddrOfPinnedObject(), worldData.Length, 1);
@@ -284,7 +284,7 @@ namespace Tests
             host.Execute("frames 2");
         }
 
-        // G36: a Late War game (turns 8-10, seed 2's deal) played through, announcements until Continue:
+        // a Late War game (turns 8-10, seed 2's deal) played through, announcements until Continue:
         // each headline and action round the first playable card for influence (the first round's to the space
         // race, rolled), results seen and closed; turn 10 announces the final scoring, which follows the turn, then
         // the game is over
@@ -327,7 +327,7 @@ namespace Tests
                     finalScoring = host.Dump(k_popups + popup);
                     // the board shows the track as it was before the final scoring, which the engine has scored
                     finalVP = TwilightLib.GetGameCurrentScore() - ts.m_GameWorld.m_VPTrack;
-                    // the region states the board keeps for the USSR (slip 1) are the USSR's
+                    // the region states the board keeps for the USSR are the USSR's
                     scoreStateUSSR = (int[])typeof(TwilightStruggle).GetField("m_lastScoreStateUSSR", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(ts);
                     byte[] data = new byte[1024];
                     System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.Alloc(data, System.Runtime.InteropServices.GCHandleType.Pinned);
@@ -376,7 +376,7 @@ namespace Tests
 
             Assert.Contains("CardsAddedText \"Final Scoring at End of Turn!\"", lastTurnBanner);
             Assert.Contains("finalScoreUSA", finalScoring);
-            // the popup's total, with the China card's VP, is the VP the final scoring gave (G36)
+            // the popup's total, with the China card's VP, is the VP the final scoring gave
             Assert.Contains("finalScore \"" + System.Math.Abs(finalVP).ToString("D2") + "\"", finalScoring);
             // the user's space race success in the first round: the USA holds the space race at the turn's end
             Assert.Contains("USASpaceRace", endTurn);
@@ -386,7 +386,7 @@ namespace Tests
             Assert.Contains("WinConditionText \"The Game was Ended by Final Scoring!\"", gameOver);
             Assert.Contains("CheckButton", gameOver);
 
-            // G27: the log shows the last turn; a click on a past turn's collapsed entry opens that turn's entries
+            // the log shows the last turn; a click on a past turn's collapsed entry opens that turn's entries
             const string grid = "/uGui_HUD/HUD_Lower/LogTray/grid";
             Assert.Contains("LogItemName \"TURN 8\"\n    LogItemDesc \"Click to Expand\"", host.Dump(grid));
             Assert.DoesNotContain("Turn 8, Headline Phase", host.Dump(grid));
@@ -405,7 +405,7 @@ namespace Tests
             Assert.False(File.Exists(UIC_OfflineGameList.GetShortFileName(0)));
         }
 
-        // G24: with automatic announcements (seed 2's deal) the turn is announced after the setup and leaves by itself; the
+        // with automatic announcements (seed 2's deal) the turn is announced after the setup and leaves by itself; the
         // headline and each side's action round follow, the HUD naming the round's side
         [Fact]
         public void AnnouncementsShowAndLeaveByThemselves()
@@ -463,7 +463,7 @@ namespace Tests
             Assert.Contains("AnnounceRoundUSA", seen);
         }
 
-        // G25, G26: the HUD tracks show VP, turn (SETUP before turn 1) and round, DEFCON and the next space race; the
+        // the HUD tracks show VP, turn (SETUP before turn 1) and round, DEFCON and the next space race; the
         // DEFCON, space race and turn track buttons open their details, which close again
         [Fact]
         public void HudTracksAndDetailsPopups()
@@ -512,7 +512,7 @@ namespace Tests
             Assert.Null(GameObject.Find(k_popups + "DetailsTurnTrack"));
         }
 
-        // G5: a click magnifies a hand card with its neighbour arrows and the actions it offers; the arrow moves
+        // a click magnifies a hand card with its neighbour arrows and the actions it offers; the arrow moves
         // to the neighbour; an action button plays the card (here: the headline)
         [Fact]
         public void MagnifyBrowseAndActFromCloseUp()
@@ -544,7 +544,7 @@ namespace Tests
             Assert.Equal("Commit Your Decision", Prompt());
         }
 
-        // G31, G30: the help button shows the rules panel of the moment and stops the game until closed; a
+        // the help button shows the rules panel of the moment and stops the game until closed; a
         // region button moves the map to its region and back out when pressed again; the mouse wheel zooms the
         // map's camera in and out
         [Fact]
@@ -583,7 +583,7 @@ namespace Tests
             Assert.Equal(size, camera.orthographicSize, 3);
         }
 
-        // G29: the pointer resting on a HUD button shows its tooltip after the delay; moving on to another
+        // the pointer resting on a HUD button shows its tooltip after the delay; moving on to another
         // shows that one's text instead, after its own wait
         [Fact]
         public void HoverShowsTooltipAfterDelay()
@@ -603,7 +603,7 @@ namespace Tests
             Assert.StartsWith(tooltip + " \"Space Race\"", host.Dump(tooltip));
         }
 
-        // G33: two humans share the device; the hand-over shows the setup, the USSR places its setup and commits, the
+        // two humans share the device; the hand-over shows the setup, the USSR places its setup and commits, the
         // hand-over names the next player, and pressing it gives the USA its own setup, also when the game is resumed
         // from its save
         [Fact]

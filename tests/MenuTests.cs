@@ -16,7 +16,7 @@ namespace Tests
             return host;
         }
 
-        // F10: options, volumes, resolution change kept through the countdown, achievements
+        // options, volumes, resolution change kept through the countdown, achievements
         [Fact]
         public void SettingsChangeOptionsAndKeepResolution()
         {
@@ -67,7 +67,7 @@ namespace Tests
             Assert.Null(GameObject.Find("/FrontEnd/Settings"));
         }
 
-        // F10: with no answer the countdown puts the old size back and closes the list
+        // with no answer the countdown puts the old size back and closes the list
         [Fact]
         public void ResolutionRevertsWhenCountdownEnds()
         {
@@ -84,7 +84,7 @@ namespace Tests
             Assert.Contains("Text \"Resolution 1920x1080\"", host.Dump("/FrontEnd/Settings/ResolutionButton"));
         }
 
-        // F10: switching to windowed reports old value False and new value True (was reversed)
+        // switching to windowed reports old value False and new value True
         [Fact]
         public void WindowedModeReportsOldThenNewValue()
         {
@@ -97,7 +97,7 @@ namespace Tests
             Assert.Matches("setting=windowed_mode .*value_new=True value_old=False", log.ToString());
         }
 
-        // F11: the credits scroll down and start again from the top on the next visit
+        // the credits scroll down and start again from the top on the next visit
         [Fact]
         public void CreditsScrollAndRestart()
         {
@@ -112,7 +112,7 @@ namespace Tests
             Assert.Equal(1.0f, scroll.verticalNormalizedPosition);
         }
 
-        // F12: one chapter at a time; switching the shown chapter's tab off keeps it
+        // one chapter at a time; switching the shown chapter's tab off keeps it
         [Fact]
         public void RulebookShowsChosenChapter()
         {
@@ -129,7 +129,7 @@ namespace Tests
             Assert.Contains("Chapter_Operations", dump);
         }
 
-        // F13: filter, enlarge, history, display mode; no period chosen keeps the list
+        // filter, enlarge, history, display mode; no period chosen keeps the list
         [Fact]
         public void CardGalleryFiltersAndEnlarges()
         {
@@ -170,7 +170,7 @@ namespace Tests
             Assert.DoesNotContain("History [", dump);
         }
 
-        // F14: the package's contents listed locked, bought only in Steam's client; rewards stay locked
+        // the package's contents listed locked, bought only in Steam's client; rewards stay locked
         [Fact]
         public void StoreListsLockedContent()
         {
@@ -182,7 +182,7 @@ namespace Tests
             Assert.Contains("ContentName \"Turn Zero Scenario\"", dump);
             Assert.Contains("ContentName \"Collector's Edition Card Art\"", dump);
             Assert.DoesNotContain("OwnedIcon", dump);
-            // Nothing unlocked: no "Content Unlocked" (slip 10)
+            // Nothing unlocked: no "Content Unlocked"
             Assert.Contains("Steam [ ] (disabled)\n        Text \"Purchase in Steam Client\"", dump);
             Assert.DoesNotContain("Content Unlocked", dump);
 
@@ -207,7 +207,7 @@ namespace Tests
             Assert.Contains("did_purchase=False", log.ToString());
         }
 
-        // F14: with the DLC owned (test-only switch) the package shows as owned and collector's art opens
+        // with the DLC owned (test-only switch) the package shows as owned and collector's art opens
         [Fact]
         public void OwnedPackageShowsOwned()
         {
@@ -236,7 +236,7 @@ namespace Tests
             }
         }
 
-        // F15: more games with a filter, a game's details and back; interstitial skip after its countdown;
+        // more games with a filter, a game's details and back; interstitial skip after its countdown;
         // banner and its details
         [Fact]
         public void CrossPromoPopups()
@@ -291,7 +291,7 @@ namespace Tests
             Assert.Contains("ad_type=banner", log.ToString());
         }
 
-        // F15: with the ad service unreachable the more-games popup closes and a message says so
+        // with the ad service unreachable the more-games popup closes and a message says so
         [Fact]
         public void MoreGamesWithoutServiceShowsMessage()
         {
@@ -312,7 +312,7 @@ namespace Tests
             }
         }
 
-        // F16: screen, setting and shop events wait in the analytics queue while there is no network
+        // screen, setting and shop events wait in the analytics queue while there is no network
         [Fact]
         public void AnalyticsEventsWaitWhileOffline()
         {

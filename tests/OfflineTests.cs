@@ -47,7 +47,7 @@ namespace Tests
             return host;
         }
 
-        // F4: URL buttons and the login's forgot-password link open their addresses; one with no address does nothing
+        // URL buttons and the login's forgot-password link open their addresses; one with no address does nothing
         [Fact]
         public void UrlButtonsOpenTheirAddresses()
         {
@@ -64,7 +64,7 @@ namespace Tests
             Assert.Equal(2, text.Split("OpenURL ").Length - 1);
         }
 
-        // F6: options chosen, kept when the screen is left and entered again, then the game starts with them (its
+        // options chosen, kept when the screen is left and entered again, then the game starts with them (its
         // log's setup with the handicap); the locked promo pack cannot be switched on
         [Fact]
         public void CreateOfflineGameWithSavedOptions()
@@ -95,14 +95,14 @@ namespace Tests
             Assert.Equal(-3, game.additionalInfluence);
             Assert.Null(GameObject.Find(k_create));
             Assert.EndsWith("OfflineGame0.full", ScreenTransitions.s_fullFilename);
-            // the game's log tells the handicap, and no bidding (G27)
+            // the game's log tells the handicap, and no bidding
             host.Execute("frames 60");
             string log = host.Dump("/uGui_HUD/HUD_Lower/LogTray/grid");
             Assert.Contains("Handicap influence: USSR +3", log);
             Assert.DoesNotContain("from bidding", log);
         }
 
-        // F6: with chosen sides the left player is the creator, who plays the USA (side method 1); the game
+        // with chosen sides the left player is the creator, who plays the USA (side method 1); the game
         // start reports the human's side
         [Fact]
         public void GameStartReportsHumanSide()
@@ -115,7 +115,7 @@ namespace Tests
             Assert.Contains("player_faction=USA ", log.ToString());
         }
 
-        // F6 rule: without the store package Turn Zero is locked and a game of it is not started
+        // without the store package Turn Zero is locked and a game of it is not started
         [Fact]
         public void LockedScenarioCannotStart()
         {
@@ -153,7 +153,7 @@ namespace Tests
             }
         }
 
-        // F7: a player's avatars and name chosen from the offline setup; an empty name and the locked avatar are refused
+        // a player's avatars and name chosen from the offline setup; an empty name and the locked avatar are refused
         [Fact]
         public void ChooseAvatarsAndRenameProfile()
         {
@@ -186,7 +186,7 @@ namespace Tests
             Assert.DoesNotContain("(disabled)", host.Dump(k_avatars + "/ScrollView/Content"));
         }
 
-        // F8: profiles created (an empty or taken name refused), one selected for play, one deleted
+        // profiles created (an empty or taken name refused), one selected for play, one deleted
         [Fact]
         public void CreateSelectAndDeleteProfiles()
         {
@@ -215,7 +215,7 @@ namespace Tests
             Assert.Contains("Player1\n    Name \"Truman\"", host.Dump(k_create));
         }
 
-        // F8 rule: the last profile cannot be deleted
+        // the last profile cannot be deleted
         [Fact]
         public void LastProfileIsKept()
         {
@@ -226,7 +226,7 @@ namespace Tests
             Assert.Equal(1, GameObject.Find("/ScreenManager").GetComponent<ProfileManager>().Count());
         }
 
-        // F9: saved offline games listed; one deleted with its files, the other resumed on the board
+        // saved offline games listed; one deleted with its files, the other resumed on the board
         [Fact]
         public void ResumeOrDeleteSavedGames()
         {
@@ -260,7 +260,7 @@ namespace Tests
             Assert.Equal(PlayerPrefs.GetString("OfflineMatchID_0"), PlayerPrefs.GetString("ActiveOfflineMatchID"));
         }
 
-        // F9 rule: a saved game of content no longer owned shows its locks and is not resumed
+        // a saved game of content no longer owned shows its locks and is not resumed
         [Fact]
         public void LockedSavedGameCannotResume()
         {

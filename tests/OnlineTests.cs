@@ -96,7 +96,7 @@ namespace Tests
             return GameObject.Find(path).GetComponent<Text>().text;
         }
 
-        // F5: empty fields refused with their message, help and e-mail popups, connecting screen -> lobby,
+        // empty fields refused with their message, help and e-mail popups, connecting screen -> lobby,
         // credentials remembered for the next start
         [Fact]
         public void LogInWithRememberedCredentials()
@@ -137,7 +137,7 @@ namespace Tests
             Assert.Contains("RememberPassword [x]", host.Dump("/FrontEnd/Login"));
         }
 
-        // F5: a wrong password is refused: back on the login screen, not connected
+        // a wrong password is refused: back on the login screen, not connected
         [Fact]
         public void WrongPasswordIsRefused()
         {
@@ -158,7 +158,7 @@ namespace Tests
             Assert.Equal(0u, Network.NetworkGetLocalID());
         }
 
-        // O7 + O1 + O2: create a game (locked content shown locked), the lobby lists it with its count,
+        // create a game (locked content shown locked), the lobby lists it with its count,
         // the bot joins, the host launches it
         [Fact]
         public void CreateGameBotJoinsAndLaunch()
@@ -187,7 +187,7 @@ namespace Tests
             Assert.Equal((int)UIP_GameSlot.ENetworkGameState.E_GAMESTATE_PLAYING, Network.GetActiveGameList().Find(s => s.gameID == id).gameState);
         }
 
-        // O3: deleting your own open game asks first, then removes it
+        // deleting your own open game asks first, then removes it
         [Fact]
         public void DeleteOwnGameAfterConfirmation()
         {
@@ -207,7 +207,7 @@ namespace Tests
             Assert.DoesNotContain(Network.GetActiveGameList(), s => s.gameID == id);
         }
 
-        // O4 + O5: the bot's open game is listed, its details opened and joined; the bot launches it
+        // the bot's open game is listed, its details opened and joined; the bot launches it
         [Fact]
         public void FindGameAndJoinIt()
         {
@@ -228,7 +228,7 @@ namespace Tests
             Assert.Equal("(#" + id + ")", Text(Slot(k_lobbyGames, "#" + id + ")") + "/gameIDText"));
         }
 
-        // O4: a join the server refuses shows its error (the seat was taken meanwhile) and stays on the details
+        // a join the server refuses shows its error (the seat was taken meanwhile) and stays on the details
         [Fact]
         public void JoinErrorIsShown()
         {
@@ -249,7 +249,7 @@ namespace Tests
             Assert.NotNull(GameObject.Find("/FrontEnd/ViewAndJoinGame"));
         }
 
-        // O6: a quick-match request is listed, then matched with the bot; its options are kept
+        // a quick-match request is listed, then matched with the bot; its options are kept
         [Fact]
         public void QuickMatchIsMatchedWithBot()
         {
@@ -277,7 +277,7 @@ namespace Tests
             Assert.Equal("(#" + id + ")", Text(Slot(k_lobbyGames, "#" + id + ")") + "/gameIDText"));
         }
 
-        // O8: an unknown user name is refused; a friend is added, viewed in the profile popup and removed
+        // an unknown user name is refused; a friend is added, viewed in the profile popup and removed
         [Fact]
         public void FriendsAddViewAndRemove()
         {
@@ -315,7 +315,7 @@ namespace Tests
             Assert.Empty(Network.GetFriendsList());
         }
 
-        // O7: a friend dragged onto the open seat is invited; seats swap; the bot accepts the invitation
+        // a friend dragged onto the open seat is invited; seats swap; the bot accepts the invitation
         [Fact]
         public void InviteFriendByDragAndSwapSeats()
         {
@@ -343,7 +343,7 @@ namespace Tests
             Assert.Equal("(#" + id + ") - LAUNCH GAME!", Text(Slot(k_lobbyGames, "#" + id + ")") + "/gameIDText"));
         }
 
-        // O9: avatars chosen while online go to the server
+        // avatars chosen while online go to the server
         [Fact]
         public void AvatarChoiceSentOnline()
         {
@@ -360,7 +360,7 @@ namespace Tests
             Assert.NotNull(GameObject.Find("/FrontEnd/OnlineLobby"));
         }
 
-        // O1: the lobby's chat tab shows the chat and posts a typed message
+        // the lobby's chat tab shows the chat and posts a typed message
         [Fact]
         public void LobbyChat()
         {
@@ -373,7 +373,7 @@ namespace Tests
             Assert.Contains("Demo:</color> Hello from the test", Text("/FrontEnd/OnlineLobby/Chat/Text"));
         }
 
-        // O2 + O10: a launched game is resumed from the lobby onto the board; chat is posted in the game
+        // a launched game is resumed from the lobby onto the board; chat is posted in the game
         // and the opponent's profile opens from the avatar
         [Fact]
         public void ResumeGameChatAndOpponentProfile()
@@ -403,7 +403,7 @@ namespace Tests
             Assert.Equal("Bot", Text("/uGui_HUD/ProfilePopup/displayNameLabel"));
         }
 
-        // O3: a quick-match request is deleted; a game in play is forfeited from the lobby and moves to the
+        // a quick-match request is deleted; a game in play is forfeited from the lobby and moves to the
         // completed list with the ratings settled
         [Fact]
         public void DeleteQuickMatchRequestAndForfeitGame()
@@ -462,7 +462,7 @@ namespace Tests
             return id;
         }
 
-        // O5: another user ("Rival") invites Demo; Demo opens the invitation's details, accepts it, then
+        // another user ("Rival") invites Demo; Demo opens the invitation's details, accepts it, then
         // leaves the game from its details again; Rival deletes it from its details
         [Fact]
         public void AcceptInvitationThenLeaveFromDetails()
@@ -504,9 +504,9 @@ namespace Tests
             Assert.Null(Slot(k_lobbyGames, "#" + id + ")"));
         }
 
-        // G17 as player 2: Rival creates a "bid for sides" game inviting Demo and bids 0 for the USA; Demo, who
+        // bid for sides as player 2: Rival creates a "bid for sides" game inviting Demo and bids 0 for the USA; Demo, who
         // accepted, bids 3 for the USSR and wins: the result gives Demo, player 2, the USSR by Demo's own bid
-        // side (slip 3), and Rival no Influence, the sides bid for being different
+        // side, and Rival no Influence, the sides bid for being different
         [Fact]
         public void BidResultForPlayerTwo()
         {
@@ -558,7 +558,7 @@ namespace Tests
             host.Execute("frames 5");
         }
 
-        // O11: in one game, the next game waiting for the local user is opened from the board; when the
+        // in one game, the next game waiting for the local user is opened from the board; when the
         // connection is lost, the game is left for the lobby, which logs in again
         [Fact]
         public void NextWaitingGameAndLostConnection()
@@ -600,7 +600,7 @@ namespace Tests
             Assert.DoesNotContain("player_count_ai=2", log.ToString());
         }
 
-        // O12: a forfeited game, opened from the completed list, ends with the result and both ratings;
+        // a forfeited game, opened from the completed list, ends with the result and both ratings;
         // a rematch creates a new game against the same opponent
         [Fact]
         public void GameOverRatingAndRematch()

@@ -1,4 +1,4 @@
-// G7-G22: the in-game choice and result popups, reached from the user's own play through the host.
+// the in-game choice and result popups, reached from the user's own play through the host.
 // The deal is picked with TestHost.SetDealSeed.
 using System;
 using System.IO;
@@ -85,7 +85,7 @@ namespace Tests
         // Blockade, Asia Scoring, US/Japan; the AI (USSR) headlines its lowest card, Olympic Games
         private const uint k_seed = 4760;
 
-        // Setup, NATO as headline; the AI's Olympic Games asks the user (G13), whose dice show (G15)
+        // Setup, NATO as headline; the AI's Olympic Games asks the user, whose dice show
         private static Host.GameHost ToOlympicGames(StringWriter log)
         {
             Host.GameHost host = StartGame(log, k_seed, null);
@@ -130,14 +130,14 @@ namespace Tests
             return GameObject.Find(path).GetComponent<Text>().text;
         }
 
-        // The game log's entries (G27)
+        // The game log's entries
         private static string LogText(Host.GameHost host)
         {
             return host.Dump("/uGui_HUD/HUD_Lower/LogTray/grid");
         }
 
-        // G13, G15: the decision popup answers with the option's hint; the effect roll shows both dice with
-        // the sponsor's +2 and the winner, whose VP the commit keeps and the log tells (G27)
+        // the decision popup answers with the option's hint; the effect roll shows both dice with
+        // the sponsor's +2 and the winner, whose VP the commit keeps and the log tells
         [Fact]
         public void OlympicGamesDecisionAndEffectRoll()
         {
@@ -163,8 +163,8 @@ namespace Tests
             Assert.Contains("US chooses to participate in the Olympics\n" + winner + " gains 2 VP. Score is " + winner + " 2.", LogText(host));
         }
 
-        // G7: a card on the coup banner, a click on Syria: the preview shows ops, target and DEFCON; the roll
-        // shows the die and its outcome (d6 + 3 Ops - 2 x stability 2), which the log tells once committed (G27)
+        // a card on the coup banner, a click on Syria: the preview shows ops, target and DEFCON; the roll
+        // shows the die and its outcome (d6 + 3 Ops - 2 x stability 2), which the log tells once committed
         [Fact]
         public void CoupPopupPreviewAndRoll()
         {
@@ -203,7 +203,7 @@ namespace Tests
             Assert.Contains("LogItemName \"Turn 1, US AR1\"\n    LogItemDesc \"COMECON*\"", log);
         }
 
-        // G8: a realignment in Syria: both dice and who loses what, as the stand-in rolled them and the log tells (G27)
+        // a realignment in Syria: both dice and who loses what, as the stand-in rolled them and the log tells
         [Fact]
         public void RealignmentPopupShowsBothDice()
         {
@@ -237,7 +237,7 @@ namespace Tests
             Assert.DoesNotContain("dieMessage", next);
         }
 
-        // G21: after a first realignment the bar offers "End Realignments" (no action); pressing it ends the
+        // after a first realignment the bar offers "End Realignments" (no action); pressing it ends the
         // card's Operations, leaving the commit
         [Fact]
         public void NoActionEndsRealignments()
@@ -259,7 +259,7 @@ namespace Tests
             Assert.True(ts.m_ActionConfirmButton_Commit.activeSelf);
         }
 
-        // G14: seed 6 with the optional cards: the user (USA) holds NORAD; its headline puts it in play, and in
+        // seed 6 with the optional cards: the user (USA) holds NORAD; its headline puts it in play, and in
         // the user's action round its glowing icon opens "Use Ability:", whose button adds the Influence
         [Fact]
         public void NoradAbilityFromInPlayIcon()
@@ -301,9 +301,9 @@ namespace Tests
             Assert.Null(GameObject.Find(icon + "/GlowIcon"));
         }
 
-        // G10: the space race banner opens the attempt; seed 5's roll of 1 succeeds from level 0: the popup shows it
+        // the space race banner opens the attempt; seed 5's roll of 1 succeeds from level 0: the popup shows it
         // against the level it was made at, with its 2 VP, and the track moves once it is checked; the log tells the
-        // roll and the advance (G27)
+        // roll and the advance
         [Fact]
         public void SpaceRacePopupRoll()
         {
@@ -330,7 +330,7 @@ namespace Tests
             Assert.Contains("US advances to 1 in the Space Race.", log);
         }
 
-        // G11: a scoring card on the scoring banner shows each side's total in the region; Score commits it
+        // a scoring card on the scoring banner shows each side's total in the region; Score commits it
         [Fact]
         public void ScoringCardPopupScoresRegion()
         {
@@ -350,7 +350,7 @@ namespace Tests
             Assert.Equal(score, TwilightLib.GetGameCurrentScore());
         }
 
-        // G19: Blockade played for its Op: its event makes the user discard a 3-Ops card from the hand
+        // Blockade played for its Op: its event makes the user discard a 3-Ops card from the hand
         [Fact]
         public void BlockadeAsksForDiscard()
         {
@@ -369,8 +369,8 @@ namespace Tests
             Assert.Contains("Card: COMECON*\n", Discarded());
         }
 
-        // G9: Indo-Pakistani War as the user's headline: the user picks India, the war popup shows the roll
-        // target and modifier, the roll its die and outcome (die + modifier >= 4), the log both (G27)
+        // Indo-Pakistani War as the user's headline: the user picks India, the war popup shows the roll
+        // target and modifier, the roll its die and outcome (die + modifier >= 4), the log both
         [Fact]
         public void WarPopupPreviewAndRoll()
         {
@@ -403,7 +403,7 @@ namespace Tests
             return host;
         }
 
-        // G12: How I Learned as headline: the DEFCON popup offers the levels; the chosen one is set and logged (G27)
+        // How I Learned as headline: the DEFCON popup offers the levels; the chosen one is set and logged
         [Fact]
         public void DefconChoicePopupSetsLevel()
         {
@@ -429,7 +429,7 @@ namespace Tests
             Assert.Contains("DEFCON degrades to 3", LogText(host));
         }
 
-        // G13, G27: Chernobyl as the user's headline (Late War, seed 20) asks for a region; the log names the one chosen
+        // Chernobyl as the user's headline (Late War, seed 20) asks for a region; the log names the one chosen
         [Fact]
         public void ChernobylRegionChoiceLogged()
         {
@@ -445,7 +445,7 @@ namespace Tests
             Assert.Contains("US chooses Asia\n", LogText(host));
         }
 
-        // G16: Quagmire played for its Ops traps the user; next round the trap popup asks for a discard and
+        // Quagmire played for its Ops traps the user; next round the trap popup asks for a discard and
         // shows the escape roll (1-4 escapes)
         [Fact]
         public void TrapPopupEscapeRoll()
@@ -480,7 +480,7 @@ namespace Tests
             Assert.Contains("Trap Roll: " + roll + (roll <= 4 ? " <= 4" : " > 4"), LogText(host));
         }
 
-        // G22: choosing DEFCON 1 ends the game; the commit bar shows the opponent's victory before the commit
+        // choosing DEFCON 1 ends the game; the commit bar shows the opponent's victory before the commit
         [Fact]
         public void CommitWarnsOfVictoryAtDefconOne()
         {
@@ -498,7 +498,7 @@ namespace Tests
             Assert.Equal("Commit Your Decision", GameObject.Find("/uGui_HUD/Controls/OptionPromptBar").GetComponent<Text>().text);
         }
 
-        // G20: the user plays the USSR (the left player made the AI); Aldrich Ames as headline reveals the US hand,
+        // the user plays the USSR (the left player made the AI); Aldrich Ames as headline reveals the US hand,
         // and the game waits for the user's Continue before the best card is discarded
         [Fact]
         public void RevealedCardsWaitForContinue()
@@ -531,7 +531,7 @@ namespace Tests
             Assert.True(Discarded().Split('\n').Length > discarded);
         }
 
-        // G17: an online game created with "bid for sides" (the offline screen has no bid method); once the bot
+        // an online game created with "bid for sides" (the offline screen has no bid method); once the bot
         // has joined and the game is launched and entered, the bid popup takes the user's bid of 3 for the USA;
         // the bot bids 0 for the USA, so the result gives the user the USA and the bot the 3 Influence
         [Fact]
@@ -591,7 +591,7 @@ namespace Tests
             Assert.DoesNotContain(Network.GetActiveGameList(), g => g.gameID == id && g.gameState == (int)UIP_GameSlot.ENetworkGameState.E_GAMESTATE_PLAYING);
         }
 
-        // G11: a map score panel opens the region's scoring, with the VP the stand-in computes for the board (each
+        // a map score panel opens the region's scoring, with the VP the stand-in computes for the board (each
         // side's total in the region)
         [Fact]
         public void MapScorePanelShowsRegionScoring()
@@ -626,7 +626,7 @@ namespace Tests
             Assert.DoesNotContain("finalVP_Text_USA", host.Dump(k_popups + "Scoring"));
         }
 
-        // G18: not owned, the Turn Zero toggle stays locked and the game made is the standard one, without crises
+        // not owned, the Turn Zero toggle stays locked and the game made is the standard one, without crises
         [Fact]
         public void TurnZeroStaysLockedUnlessOwned()
         {
@@ -636,7 +636,7 @@ namespace Tests
             Assert.Null(GameObject.Find(k_popups + "TurnZero"));
         }
 
-        // G18: the Turn Zero scenario (owned here) resolves its crises after the setup, each roll in the crisis
+        // the Turn Zero scenario (owned here) resolves its crises after the setup, each roll in the crisis
         // popup until the user checks it; the stand-in's rule: 4-6 the USA wins (2), else the USSR (1)
         [Fact]
         public void TurnZeroCrisisPopupShowsEachRoll()
@@ -654,7 +654,7 @@ namespace Tests
                     // the results panel keeps each crisis' result
                     Assert.Equal(roll >= 4 ? "2" : "1", Text(k_results + crisis + "/ResultValue"));
                     Assert.Equal("0", Text(k_popups + "TurnZero/ModifierDisplayUSSR/ModifierTextUSSR"));
-                    // the Check button shows with the result (slip 6 mended) and lets the next crisis come
+                    // the Check button shows with the result and lets the next crisis come
                     Assert.NotNull(GameObject.Find(k_popups + "TurnZero/ActionButton_Check"));
                     host.Execute("click " + k_popups + "TurnZero/ActionButton_Check");
                     host.Execute("frames 15");

@@ -1,4 +1,4 @@
-// G32 tutorial, G35 forfeit, G38 achievements, G39 music, ambience and card art, through the host's start.
+// The tutorial, the forfeit, achievements, music, ambience and card art, through the host's start.
 // A deal is picked with TestHost.SetDealSeed.
 using System;
 using System.IO;
@@ -71,7 +71,7 @@ namespace Tests
             return GameObject.Find("/Music").GetComponent<MusicHandler_Twilight>();
         }
 
-        // G32: the main menu's tutorial starts a tutorial game as the USA; its first text steps advance on the confirm button
+        // the main menu's tutorial starts a tutorial game as the USA; its first text steps advance on the confirm button
         [Fact]
         public void TutorialStartsAndAdvancesOnConfirm()
         {
@@ -134,7 +134,7 @@ namespace Tests
             }
         }
 
-        // G32: the whole tutorial as a user plays it, to the end of its steps (the turn 2 headline): each text is
+        // the whole tutorial as a user plays it, to the end of its steps (the turn 2 headline): each text is
         // confirmed, each action step done as its text asks, the scripted opponent's moves come between; every step
         // shows its panel and callouts
         [Fact]
@@ -208,7 +208,7 @@ namespace Tests
             Assert.Equal(8, GameOptions.m_OptionCount);
         }
 
-        // G35: an offline forfeit asks first, counts for the player's profile, deletes the saves and returns to the game list
+        // an offline forfeit asks first, counts for the player's profile, deletes the saves and returns to the game list
         [Fact]
         public void ForfeitOfflineGame()
         {
@@ -231,7 +231,7 @@ namespace Tests
             Assert.Equal(1, GameObject.Find("/ScreenManager").GetComponent<ProfileManager>().GetProfile("Player").forfeits_var);
         }
 
-        // G35: online, the forfeit warns of the rating, goes to the server stand-in and back to the lobby
+        // online, the forfeit warns of the rating, goes to the server stand-in and back to the lobby
         [Fact]
         public void ForfeitOnlineGame()
         {
@@ -273,7 +273,7 @@ namespace Tests
             Assert.DoesNotContain(Network.GetActiveGameList(), game => game.gameID == id);
         }
 
-        // G38: the achievement for the first advance in the space race is queued; an undo drops it (the forfeit after
+        // the achievement for the first advance in the space race is queued; an undo drops it (the forfeit after
         // it commits nothing), a commit keeps it, counted once
         [Fact]
         public void SpaceRaceAchievementQueuedUndoneAndCommitted()
@@ -310,7 +310,7 @@ namespace Tests
             return host;
         }
 
-        // G39: the DEFCON music of the chosen theme plays at the chosen volume and follows DEFCON; the ambience
+        // the DEFCON music of the chosen theme plays at the chosen volume and follows DEFCON; the ambience
         // plays at the pause screen's volume
         [Fact]
         public void MusicFollowsDefconAndAudioSettings()
@@ -343,7 +343,7 @@ namespace Tests
             Assert.True(ambience.isPlaying);
         }
 
-        // G39: collector's art stays locked while unpaid; once owned, the settings' choice shows the collector's cards
+        // collector's art stays locked while unpaid; once owned, the settings' choice shows the collector's cards
         [Fact]
         public void CollectorCardArtOnlyWhenOwned()
         {
