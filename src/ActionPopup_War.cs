@@ -369,14 +369,14 @@ public class ActionPopup_War : Popup_Base {
 		}
 		
 		// Set the die modifiers and roll target
-		int dije_modifier = warCountryState.war_die_adjust_opponent_control + warCountryState.war_die_adjust_adjacent_control + warCountryState.war_die_adjust_chinese_civil_war;
-		if (dije_modifier <= 0)
+		int die_modifier = warCountryState.war_die_adjust_opponent_control + warCountryState.war_die_adjust_adjacent_control + warCountryState.war_die_adjust_chinese_civil_war;
+		if (die_modifier <= 0)
 		{
-			m_modifierText.text = dije_modifier.ToString();
+			m_modifierText.text = die_modifier.ToString();
 		}
 		else
 		{
-			m_modifierText.text = "+" + dije_modifier.ToString();
+			m_modifierText.text = "+" + die_modifier.ToString();
 		}
 		m_rollTargetText.text = warCountryState.war_success_roll_target.ToString();
 		
@@ -390,7 +390,7 @@ public class ActionPopup_War : Popup_Base {
 			m_rightSidePreview.SetActive(false);
 			m_rightSideResult.SetActive(true);
 			
-			bool bIsSuccess = (warCountryState.war_die_result + dije_modifier >= warCountryState.war_success_roll_target);
+			bool bIsSuccess = (warCountryState.war_die_result + die_modifier >= warCountryState.war_success_roll_target);
 			string resultMessage = bIsSuccess ? "SUCCESS!" : "FAILURE...";
 			
 			ts.m_musicHandler.PlaySoundEffect(bIsSuccess ? SoundEffects.WarSuccess : SoundEffects.WarFailure);
@@ -504,7 +504,7 @@ public class ActionPopup_War : Popup_Base {
 			m_rightSideResult.SetActive(false);
 			
 			int fail_target_max = warCountryState.war_success_roll_target;
-			fail_target_max -= dije_modifier;
+			fail_target_max -= die_modifier;
 
 			int roll_Index = 1;
 			for (; roll_Index < fail_target_max && roll_Index <= m_FailureDiceLocators.Length; ++roll_Index)
