@@ -307,6 +307,7 @@ namespace Tests
             string endTurn = null;
             int finalVP = 0;
             bool spaced = false;
+            bool undone = false;
             TwilightStruggle ts = GameObject.Find("/TwilightStruggle").GetComponent<TwilightStruggle>();
             int[] scoreStateUSSR = null;
             int[] finalStateUSSR = new int[7];
@@ -354,6 +355,12 @@ namespace Tests
                 {
                     host.Execute("click " + k_popups + popup + "/ActionButton_Roll");
                 }
+                else if (!undone && ts.m_GameWorld.m_Turn == 9 && Active(k_controls + "ActionConfirmButton_Undo"))
+                {
+                    // once, in turn 9, a step is undone: the log is built again
+                    host.Execute("click " + k_controls + "ActionConfirmButton_Undo");
+                    undone = true;
+                }
                 else if (Active(k_controls + "ActionConfirmButton_Commit"))
                 {
                     host.Execute("click " + k_controls + "ActionConfirmButton_Commit");
@@ -374,6 +381,7 @@ namespace Tests
                 host.Execute("frames 5");
             }
 
+            Assert.True(undone);
             Assert.Contains("CardsAddedText \"Final Scoring at End of Turn!\"", lastTurnBanner);
             Assert.Contains("finalScoreUSA", finalScoring);
             // the popup's total, with the China card's VP, is the VP the final scoring gave
