@@ -301,7 +301,10 @@ namespace Tests
             Assert.Equal("Bot", Text("/FrontEnd/FriendsList/Friends/Content/FriendSlot(Clone)/displayNameText"));
 
             host.Execute("click /FrontEnd/FriendsList/Friends/Content/FriendSlot(Clone)");
+            // the friend button waits for this profile's data
+            Assert.Null(GameObject.Find("/FrontEnd/ProfilePopup/FriendButton"));
             host.Execute("frames 2");
+            Assert.NotNull(GameObject.Find("/FrontEnd/ProfilePopup/FriendButton"));
             Assert.Equal("Bot", Text("/FrontEnd/ProfilePopup/displayNameLabel"));
             NetworkPlayerProfileInfo bot;
             Network.GetRemotePlayerProfileInfo(1, out bot);
