@@ -65,7 +65,7 @@ namespace Host
 
         private static GameObject CardPrefab(string name)
         {
-            GameObject card = new GameObject(name, typeof(RectTransform));
+            GameObject card = new GameObject(name, typeof(RectTransform), typeof(LayoutElement));
             foreach (string part in new string[] { "Full", "Half", "Icon" })
             {
                 Scenes.Child(card, part, typeof(Image));
