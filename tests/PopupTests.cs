@@ -282,6 +282,17 @@ namespace Tests
             const string icon = "/uGui_HUD/HUD_Upper/CardsInPlayDisplayUS/[In Play] Card: NORAD*/Card: NORAD*";
             Assert.NotNull(GameObject.Find(icon + "/GlowIcon"));
             Assert.Contains("NORAD* is now in play.", LogText(host));
+            // hovered twice, the icon is magnified and goes back to an icon each time
+            for (int i = 0; i < 2; ++i)
+            {
+                host.Execute("hover " + icon);
+                host.Execute("frames 30");
+                Assert.NotNull(GameObject.Find("/TwilightStruggle/MagnifyCardIconLocatorUSA/Full"));
+                host.Execute("hover /uGui_HUD/HUD_Upper/TurnTrackButton");
+                host.Execute("frames 30");
+                Assert.Null(GameObject.Find("/TwilightStruggle/MagnifyCardIconLocatorUSA/Full"));
+                Assert.NotNull(GameObject.Find(icon + "/Icon"));
+            }
 
             host.Execute("click " + icon);
             host.Execute("frames 10");
