@@ -299,12 +299,18 @@ namespace Tests
             File.Move(catalogue, catalogue + ".away");
             try
             {
-                Host.GameHost host = TestHost.Start(new StringWriter());
+                StringWriter log = new StringWriter();
+                Host.GameHost host = TestHost.Start(log);
                 host.Execute("click /FrontEnd/MainMenu/MoreGames");
                 Assert.Null(GameObject.Find("/FrontEnd/MainMenu/CrossPromo/MoreGamesPopup"));
                 Assert.Contains("Message \"Unable to show more Games", host.Dump("/FrontEnd/MainMenu/CrossPromo/MessagePopup"));
                 host.Execute("click /FrontEnd/MainMenu/CrossPromo/MessagePopup/OkButton");
                 Assert.Null(GameObject.Find("/FrontEnd/MainMenu/CrossPromo/MessagePopup"));
+                // a banner that could not load reports no display time
+                host.Execute("click /FrontEnd/MainMenu/PromoBanner");
+                host.Execute("frames 5");
+                Assert.Contains("ad_type=banner", log.ToString());
+                Assert.Contains(" time_sec=0 ", log.ToString());
             }
             finally
             {
