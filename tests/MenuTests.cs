@@ -324,7 +324,7 @@ namespace Tests
         {
             StringWriter log = new StringWriter();
             Host.GameHost host = TestHost.Start(log);
-            int before = EventCount(AmplitudeWrapper.Instance);
+            int before = EventQueue(AmplitudeWrapper.Instance).Count;
 
             host.Execute("click /FrontEnd/MainMenu/SettingsButton");
             host.Execute("click /FrontEnd/Settings/ShowHelpToggle");
@@ -337,14 +337,18 @@ namespace Tests
             string text = log.ToString();
             Assert.Contains("setting=show_help", text);
             Assert.Contains("metric_name=shop_start", text);
-            Assert.True(EventCount(AmplitudeWrapper.Instance) >= before + 7);
+            Assert.True(EventQueue(AmplitudeWrapper.Instance).Count >= before + 7);
+            // user properties go out escaped for the URL as the events do
+            foreach (string url in EventQueue(AmplitudeWrapper.Instance))
+            {
+                Assert.DoesNotContain("\"", url);
+            }
             Assert.DoesNotContain("Amplitude send OK", text);
         }
 
-        private static int EventCount(AmplitudeWrapper wrapper)
+        private static System.Collections.Generic.Queue<string> EventQueue(AmplitudeWrapper wrapper)
         {
-            object queue = typeof(AmplitudeWrapper).GetField("m_eventQueue", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(wrapper);
-            return (int)queue.GetType().GetProperty("Count").GetValue(queue);
+            return (System.Collections.Generic.Queue<string>)typeof(AmplitudeWrapper).GetField("m_eventQueue", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(wrapper);
         }
     }
 }
