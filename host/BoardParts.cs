@@ -1,4 +1,4 @@
-// The game board's parts that belong to one group of jobs each (popups, tutorial, online),
+// The game board's parts, by group (popups, tutorial, online),
 // each in its own file; GameBoard.Build calls them before the scene is finished.
 using UnityEngine;
 

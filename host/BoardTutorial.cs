@@ -46,7 +46,7 @@ namespace Host
             GameBoard.Set(ts, "m_AnimateInfluenceMarkerPrefab", EngineHost.BuildAsset(() => MapMarkerPrefab("AnimateInfluenceMarker", typeof(GenericInfluence))));
             GameBoard.Set(ts, "m_AnimateTargetCountryPrefab", EngineHost.BuildAsset(() => MapMarkerPrefab("AnimateTargetCountry", typeof(MarkerTargetCountry))));
 
-            // this group's other board part: music and ambience
+            // the board's music and ambience
             BuildAudio(twilightStruggle);
         }
 

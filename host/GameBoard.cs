@@ -1,4 +1,4 @@
-// The game board scene: the roots the game finds by path (reference: host.md 7.5) and the card
+// The game board scene: the roots the game finds by path and the card
 // prefabs that Resources.LoadAll("Cards/...") returns.
 using System;
 using UnityEngine;

@@ -1,5 +1,5 @@
 /* Plain stand-in for the native rules engine TwilightLib: shared types and declarations.
-   Layouts match the C# structs that the scripts marshal (reference/twilightlib.md §7, §8). */
+   Layouts match the C# structs that the scripts marshal. */
 #ifndef TWILIGHTLIB_H
 #define TWILIGHTLIB_H
 
