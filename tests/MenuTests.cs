@@ -51,7 +51,7 @@ namespace Tests
             Assert.Null(GameObject.Find("/FrontEnd/Settings/ResolutionListPopup"));
 
             host.Execute("click /FrontEnd/Settings/BackButton");
-            Assert.Equal(0, PlayerPrefs.GetInt("Option_Announcements", -1));
+            Assert.Equal((int)EAnnouncementType.AUTOMATIC, PlayerPrefs.GetInt("Option_Announcements", -1));
             Assert.Equal(2, PlayerPrefs.GetInt("Option_AnimSpeeds", -1));
             Assert.Equal(0.25f, PlayerPrefs.GetFloat("MusicVolume", -1.0f));
             Assert.Contains("setting=resolution", log.ToString());

@@ -89,9 +89,9 @@ namespace Tests
             host.Execute("click " + k_create + "/CreateButton");
 
             GameParameters game = StartedGame();
-            Assert.Equal(2, game.scenario);
+            Assert.Equal((int)GameEvent.ScenarioType.LateWar, game.scenario);
             Assert.Equal(1u, game.additionalCardFlags);
-            Assert.Equal(2, game.chooseSidesMethod);
+            Assert.Equal((int)EChooseSidesMethod.RANDOM, game.chooseSidesMethod);
             Assert.Equal(-3, game.additionalInfluence);
             Assert.Null(GameObject.Find(k_create));
             Assert.EndsWith("OfflineGame0.full", ScreenTransitions.s_fullFilename);
@@ -111,7 +111,7 @@ namespace Tests
             Host.GameHost host = TestHost.Start(log);
             Run(host, "click /FrontEnd/MainMenu/OfflineCreateGameButton", "click " + k_create + "/CreateButton");
 
-            Assert.Equal(1, StartedGame().chooseSidesMethod);
+            Assert.Equal((int)EChooseSidesMethod.CREATORUS, StartedGame().chooseSidesMethod);
             Assert.Contains("player_faction=USA ", log.ToString());
         }
 
@@ -144,7 +144,7 @@ namespace Tests
                 Assert.Contains("PromoPackTwo [x]\n", host.Dump(k_create));
 
                 host.Execute("click " + k_create + "/CreateButton");
-                Assert.Equal(3, StartedGame().scenario);
+                Assert.Equal((int)GameEvent.ScenarioType.TurnZero, StartedGame().scenario);
                 Assert.Equal(4u, StartedGame().additionalCardFlags);
             }
             finally
@@ -252,7 +252,7 @@ namespace Tests
             Assert.False(File.Exists(UIC_OfflineGameList.GetShortFileName(1)));
 
             Run(host, "click " + k_slots + "[0]", "frames 60");
-            Assert.Equal(1, StartedGame().scenario);
+            Assert.Equal((int)GameEvent.ScenarioType.ChineseCivilWar, StartedGame().scenario);
             Assert.Null(GameObject.Find(k_resume));
             Assert.Contains("Text \"12\"", host.Dump("/MapCanvas/Map/GameMap/CountryWidgets/Europe/UK/InfluenceMarker"));
             Assert.Equal("Select a Headline card", GameObject.Find("/uGui_HUD/Controls/OptionPromptBar").GetComponent<UnityEngine.UI.Text>().text);
@@ -284,7 +284,7 @@ namespace Tests
             Assert.Contains("  avatarUSA_Lock\n  avatarUSSR_Lock\n", slot);
             host.Execute("click " + k_slots + "[0]");
             Assert.NotNull(GameObject.Find(k_resume));
-            Assert.Equal(0, StartedGame().scenario);
+            Assert.Equal((int)GameEvent.ScenarioType.Standard, StartedGame().scenario);
         }
     }
 }

@@ -588,7 +588,7 @@ namespace Tests
             Assert.NotEqual(first, next);
             ShortSaveStruct game = Network.GetActiveGameList().Find(s => s.gameID == next);
             int seat = (game.player1ID == (int)Network.NetworkGetLocalID()) ? 0 : 1;
-            Assert.NotEqual(0, (int)game.decisionPlayerFlags & (1 << seat));
+            Assert.NotEqual(0, game.decisionPlayerFlags & (1 << seat));
 
             // The window is minimised and restored: the connection drops
             host.Execute("minimize");

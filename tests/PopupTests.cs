@@ -642,7 +642,7 @@ namespace Tests
         public void TurnZeroStaysLockedUnlessOwned()
         {
             Host.GameHost host = StartGame(new StringWriter(), k_seed, "TurnZero");
-            Assert.Equal(0, Marshal.PtrToStructure<GameParameters>(TwilightLib.GetGameParameters()).scenario);
+            Assert.Equal((int)GameEvent.ScenarioType.Standard, Marshal.PtrToStructure<GameParameters>(TwilightLib.GetGameParameters()).scenario);
             PlaceSetupAndCommit(host);
             Assert.Null(GameObject.Find(k_popups + "TurnZero"));
         }

@@ -44,7 +44,7 @@ namespace Tests
             GameHost host = new GameHost(log);
             host.Start(data);
             // Announcements off (Settings: None); the announcement tests choose theirs in the settings
-            PlayerPrefs.SetInt("Option_Announcements", 2);
+            PlayerPrefs.SetInt("Option_Announcements", (int)EAnnouncementType.OFF);
             PlayerPrefs.Save();
             host.Frames(k_startFrames);
             return host;
