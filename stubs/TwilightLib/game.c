@@ -672,11 +672,11 @@ void ContinueFlow(void)
         /* 0: USSR places 6 in Eastern Europe, 1: USA places 7 in Western Europe, 2: bonus influence */
         if (g.setupStep == 0)
         {
-            g.placeSide = 0; g.placeLeft = 6; g.placeMask = (1 << REG_EASTERN_EUROPE) | (1 << REG_EUROPE);
+            g.placeSide = 0; g.placeLeft = 6; g.placeMask = EAST_MASK;
         }
         else if (g.setupStep == 1)
         {
-            g.placeSide = 1; g.placeLeft = 7; g.placeMask = (1 << REG_WESTERN_EUROPE) | (1 << REG_EUROPE);
+            g.placeSide = 1; g.placeLeft = 7; g.placeMask = WEST_MASK;
         }
         else if (g.setupStep == 2 && g.bonus != 0)
         {
@@ -982,7 +982,7 @@ static int WarTargets(int c, int* out)
 
 void PlayEvent(int side, int c)
 {
-    int tmp[NUMCOUNTRIES];
+    int targets[NUMCOUNTRIES];
     g.cardAsEvent = 1;
     Log(LOG_BeginCardEvent, SideID(side), CARD_ID_BASE + c, 0);
     if (IsScoring(c))
@@ -995,7 +995,7 @@ void PlayEvent(int side, int c)
     switch (c)
     {
     case 11: case 13: case 24: case 36: case 102:       /* wars */
-        if (WarTargets(c, tmp) > 0)
+        if (WarTargets(c, targets) > 0)
         {
             g.ctx = CTX_WAR;
             g.decider = side;
@@ -1187,7 +1187,7 @@ static int CanEvent(int side, int c)
 
 int BuildOptions(GameOption* o, char* prompt, int promptSize)
 {
-    int n = 0, side = g.decider, c = g.card, tmp[NUMCOUNTRIES];
+    int n = 0, side = g.decider, c = g.card, targets[NUMCOUNTRIES];
     prompt[0] = 0;
     if (!g.active || g.over || side < 0 || g.waitCommit)
         return 0;
@@ -1278,10 +1278,10 @@ int BuildOptions(GameOption* o, char* prompt, int promptSize)
         break;
     case CTX_WAR:
     {
-        int m = WarTargets(c, tmp);
+        int m = WarTargets(c, targets);
         snprintf(prompt, promptSize, "%s: select the country", g_Cards[c].name);
         for (int i = 0; i < m; i++)
-            n = Opt(o, n, H_SELECT_WAR_COUNTRY, tmp[i], 0, "War in %s", g_Countries[tmp[i]].name);
+            n = Opt(o, n, H_SELECT_WAR_COUNTRY, targets[i], 0, "War in %s", g_Countries[targets[i]].name);
         break;
     }
     case CTX_YESNO:

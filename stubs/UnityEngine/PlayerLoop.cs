@@ -132,8 +132,7 @@ namespace UnityEngine
             }
             try
             {
-                object ret = mi.Invoke(b, null);
-                IEnumerator routine = ret as IEnumerator;
+                IEnumerator routine = mi.Invoke(b, null) as IEnumerator;
                 if (routine != null)
                 {
                     mb.StartCoroutine(routine);
