@@ -41,8 +41,8 @@ public class HotseatOverlay : MonoBehaviour
 
 		bool bTargetIsUSA = bIsUSA;
 
-		if(twilightStruggle.m_GameWorld.m_PhasingPlayer == 2)		{ bTargetIsUSA = true; }
-		else if(twilightStruggle.m_GameWorld.m_PhasingPlayer == 1)	{ bTargetIsUSA = false; }
+		if(twilightStruggle.m_GameWorld.m_PhasingPlayer == (int)TSConstants.E_PLAYER.E_PLAYER_US)		{ bTargetIsUSA = true; }
+		else if(twilightStruggle.m_GameWorld.m_PhasingPlayer == (int)TSConstants.E_PLAYER.E_PLAYER_USSR)	{ bTargetIsUSA = false; }
 
 		if(bTargetIsUSA)
 		{
