@@ -59,7 +59,7 @@ public struct GameOptions
 		twilightStruggle.m_OptionPromptBar.GetComponent<UnityEngine.UI.Text>().text = GameOptions.m_OptionPrompt;
 		twilightStruggle.m_GameWorld.UpdateSelectionStatus();
 
-		if (action != 40961) {
+		if (action != SelectionHint.CANCEL) {
 			twilightStruggle.AdvanceTutorial();
 		}
 	}
@@ -73,7 +73,7 @@ public struct GameOptions
 		twilightStruggle.m_OptionPromptBar.GetComponent<UnityEngine.UI.Text>().text = GameOptions.m_OptionPrompt;
 		twilightStruggle.m_GameWorld.UpdateSelectionStatus();
 
-		if (action != 40961) {
+		if (action != SelectionHint.CANCEL) {
 			twilightStruggle.AdvanceTutorial();
 		}
 	}
