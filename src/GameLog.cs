@@ -175,7 +175,7 @@ public class GameLog : MonoBehaviour
                 {
                     playerID = (turnWorld.m_GameWorld.GetSuperpowerFromPlayerID (source) == 0) ? -1 :  1;
                     name = "Turn " + turnNumber + ", " + ((playerID == -1) ? "USSR " : "US ") + "AR" + AR_num;
-                    int cardNum = target - 100;
+                    int cardNum = target - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE;
                     desc = TwilightCardDefinitions.GetCardName(cardNum);
                 }
                 break;
@@ -183,7 +183,7 @@ public class GameLog : MonoBehaviour
                 break;
             case GameEvent.EventType.LogBeginCardEvent:
                 int ev_cardNum = turnLogEntry.entries[log_entry].logTargetInstanceID;
-                int ev_cardIndex = ev_cardNum - 100;
+                int ev_cardIndex = ev_cardNum - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE;
 
                 detail += "Event: " + TwilightCardDefinitions.GetCardName(ev_cardIndex) + "\n";
                 break;
@@ -216,7 +216,7 @@ public class GameLog : MonoBehaviour
                 int headlineSource = turnLogEntry.entries[log_entry].logSourceInstanceID;
                 int headlineTarget = turnLogEntry.entries[log_entry].logTargetInstanceID;
                 int headlineSide = (int)turnWorld.m_GameWorld.GetSuperpowerFromPlayerID (headlineSource);
-                int headCardNum = headlineTarget - 100;
+                int headCardNum = headlineTarget - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE;
                 string headName = TwilightCardDefinitions.GetCardName(headCardNum);
                 desc += ((desc == string.Empty) ? string.Empty : " & ") + headName;
 
@@ -354,7 +354,7 @@ public class GameLog : MonoBehaviour
                 }
                 else
                 {
-                    int discardCardIndex = discardTargetCardNum - 100;
+                    int discardCardIndex = discardTargetCardNum - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE;
                     string discardName = TwilightCardDefinitions.GetCardName(discardCardIndex);
                     detail += string.Empty + ((discardSide == 0) ? "USSR" : "US") + " discards " + discardName + "\n";
                 }
@@ -362,7 +362,7 @@ public class GameLog : MonoBehaviour
             case GameEvent.EventType.LogCardInPlayStatus:
                 int scoringSource = turnLogEntry.entries[log_entry].logSourceInstanceID;
                 int scoringStatus = turnLogEntry.entries[log_entry].logData;
-                int scoringCardIndex = scoringSource - 100;
+                int scoringCardIndex = scoringSource - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE;
                 string scoringName = TwilightCardDefinitions.GetCardName(scoringCardIndex);
                 detail += string.Empty + scoringName + ((scoringStatus != 0) ? " is now in play.\n" : " is no longer in play.\n");
                 break;
@@ -457,7 +457,7 @@ public class GameLog : MonoBehaviour
                 }
                 else
                 {
-                    int revealCardIndex = revealTarget - 100;
+                    int revealCardIndex = revealTarget - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE;
                     string revealName = TwilightCardDefinitions.GetCardName(revealCardIndex);
                     detail += string.Empty + ((revealSide == 0) ? "USSR " : "US ") + "reveals " + revealName + "\n";
                 }
@@ -466,7 +466,7 @@ public class GameLog : MonoBehaviour
                 int playCardSource = turnLogEntry.entries[log_entry].logSourceInstanceID;
                 int playCardTarget = turnLogEntry.entries[log_entry].logTargetInstanceID;
                 int playCardSide = (int)turnWorld.m_GameWorld.GetSuperpowerFromPlayerID (playCardSource);
-                int playCardCardIndex = playCardTarget - 100;
+                int playCardCardIndex = playCardTarget - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE;
                 string playCardName = TwilightCardDefinitions.GetCardName(playCardCardIndex);
                 detail += string.Empty + ((playCardSide == 0) ? "USSR" : "US") + " plays " + playCardName + "\n";
                 break;
@@ -476,7 +476,7 @@ public class GameLog : MonoBehaviour
                 int trapRoll = turnLogEntry.entries[log_entry].logData;
 
                 int trapSide = (int)turnWorld.m_GameWorld.GetSuperpowerFromPlayerID (trapSource);
-                int trapCardIndex = trapTargetCard - 100;
+                int trapCardIndex = trapTargetCard - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE;
                 string trapCardName = TwilightCardDefinitions.GetCardName(trapCardIndex);
                 detail += string.Empty + ((trapSide == 0) ? "USSR " : "US ") + "discards " + trapCardName + "\n";
                 detail += "Trap Roll: " + trapRoll + ((trapRoll > 4) ? " > 4 -- Trap Remains in Effect\n" : " <= 4 -- Trap Escaped\n");
@@ -524,7 +524,7 @@ public class GameLog : MonoBehaviour
                 }
                 else
                 {
-                    int grainCardIndex = grainCardInHand - 100;
+                    int grainCardIndex = grainCardInHand - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE;
                     string grainName = TwilightCardDefinitions.GetCardName(grainCardIndex);
                     detail += string.Empty + ((grainSide == 0) ? "US" : "USSR") + " reveals " + grainName + " from hand\n";
                     if (grainPlays != 0) {
