@@ -82,11 +82,11 @@ public class GameWorld
     m_SpaceRaceTrack = new int[2];
     m_CardsSpaced = new int[2];
     m_CountryObject = new GameObject[BaseLib.LC.NUMCOUNTRIES];
-    m_CardObject = new GameObject[147]; // card instance ID 100 - 246 (test_card IDs)
+    m_CardObject = new GameObject[(int)ECard.NUMCARDS]; // card instance ID 100 - 246 (test_card IDs)
     m_PlayerID = new int[2];
     for(int n = 0; n < 2; ++n) { m_PlayerID[n] = -1;}
-    m_CardLocation = new ECardLocation[147];  // card instance ID 100 - 246 (test_card IDs)
-    for(int n = 0; n < 147; ++n) { m_CardLocation[n] = ECardLocation.NONE; }
+    m_CardLocation = new ECardLocation[(int)ECard.NUMCARDS];  // card instance ID 100 - 246 (test_card IDs)
+    for(int n = 0; n < (int)ECard.NUMCARDS; ++n) { m_CardLocation[n] = ECardLocation.NONE; }
 
     Country.CreateDefinitions();
 
@@ -121,7 +121,7 @@ public class GameWorld
     }
 
     TwilightCardManager cardManager = m_TS.GetComponent<TwilightCardManager>();
-    for(int n = 1; n < 147; ++n)
+    for(int n = 1; n < (int)ECard.NUMCARDS; ++n)
     {
       m_CardObject[n] = cardManager.GetCardFromInstanceID(100 + n);
     }
