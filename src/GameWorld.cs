@@ -123,7 +123,7 @@ public class GameWorld
     TwilightCardManager cardManager = m_TS.GetComponent<TwilightCardManager>();
     for(int n = 1; n < (int)ECard.NUMCARDS; ++n)
     {
-      m_CardObject[n] = cardManager.GetCardFromInstanceID(100 + n);
+      m_CardObject[n] = cardManager.GetCardFromInstanceID(BaseLib.LC.GAMEID_BASE_CARDINDECK + n);
     }
   }
 
