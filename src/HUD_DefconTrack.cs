@@ -72,7 +72,7 @@ public class HUD_DefconTrack : MonoBehaviour
 			
 			int defconLevel = gameWorld.m_DefconLevel;
 			int milOpsUSSR = gameWorld.m_MilitaryOps[(int)EPlayer.FIRST];
-			int milOpsUS = gameWorld.m_MilitaryOps[1];
+			int milOpsUS = gameWorld.m_MilitaryOps[(int)EPlayer.US];
 
 			SetDefconLevel(defconLevel);
 			SetMilOpsUSSR(milOpsUSSR, GameWorld.m_LocalPlayerSuperpower == EPlayer.FIRST);
