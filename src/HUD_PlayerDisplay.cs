@@ -207,20 +207,20 @@ public class HUD_PlayerDisplay : MonoBehaviour
     {
         int onlineStatus = TwilightLib.NetworkGetUserOnlineStatus((UInt32)this.m_playerId);
 
-        if(onlineStatus == 0) { this.m_OnlineIndicator.color = m_UnknownStatusColor; }
-        else if(onlineStatus == 1) { this.m_OnlineIndicator.color = m_OfflineStatusColor; }
-        else if(onlineStatus == 2) { this.m_OnlineIndicator.color = m_AwayStatusColor; }
-        else if(onlineStatus == 3) { this.m_OnlineIndicator.color = m_OnlineStatusColor; }
+        if(onlineStatus == (int)PlayerOnlineStatus.STATUS_UNKNOWN) { this.m_OnlineIndicator.color = m_UnknownStatusColor; }
+        else if(onlineStatus == (int)PlayerOnlineStatus.STATUS_OFFLINE) { this.m_OnlineIndicator.color = m_OfflineStatusColor; }
+        else if(onlineStatus == (int)PlayerOnlineStatus.STATUS_AWAY) { this.m_OnlineIndicator.color = m_AwayStatusColor; }
+        else if(onlineStatus == (int)PlayerOnlineStatus.STATUS_ONLINE) { this.m_OnlineIndicator.color = m_OnlineStatusColor; }
     }
 	
     public void UpdatePlayerOnlineStatusOverride()
     {
         int onlineStatus = TwilightLib.NetworkGetUserOnlineStatus((UInt32)this.m_playerIDOverride);
 
-        if(onlineStatus == 0) { this.m_OnlineIndicator.color = m_UnknownStatusColor; }
-        else if(onlineStatus == 1) { this.m_OnlineIndicator.color = m_OfflineStatusColor; }
-        else if(onlineStatus == 2) { this.m_OnlineIndicator.color = m_AwayStatusColor; }
-        else if(onlineStatus == 3) { this.m_OnlineIndicator.color = m_OnlineStatusColor; }
+        if(onlineStatus == (int)PlayerOnlineStatus.STATUS_UNKNOWN) { this.m_OnlineIndicator.color = m_UnknownStatusColor; }
+        else if(onlineStatus == (int)PlayerOnlineStatus.STATUS_OFFLINE) { this.m_OnlineIndicator.color = m_OfflineStatusColor; }
+        else if(onlineStatus == (int)PlayerOnlineStatus.STATUS_AWAY) { this.m_OnlineIndicator.color = m_AwayStatusColor; }
+        else if(onlineStatus == (int)PlayerOnlineStatus.STATUS_ONLINE) { this.m_OnlineIndicator.color = m_OnlineStatusColor; }
     }
 	
     private void UpdateHandDisplay()
