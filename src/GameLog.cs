@@ -420,7 +420,7 @@ public class GameLog : MonoBehaviour
                     detail += "Scenario: Turn Zero\n";
                 }
 
-                if((gp.additionalCardFlags & 8u) != 0)
+                if((gp.additionalCardFlags & (uint)TSConstants.E_ADDITIONAL_CARD_FLAG.E_FLAG_SPACE_RACE_WILD_CARD) != 0)
                 {
                     detail += "Alternative Space Race Track\n";
                 }
