@@ -48,7 +48,7 @@ public class InGameNetworkListener : MonoBehaviour {
     }
 
     private void HandleLeaveGameAnalytics(string reason) {
-        AnalyticsManager analyticsManager = AnalyticsManager.instance as AnalyticsManager;
+        AnalyticsManager analyticsManager = AnalyticsManager.instance;
         ShortSaveStruct latestData = TwilightStruggle.GetLastSavedState();
         string side = String.Empty;
         // The local player counts as player 1 when the ids match and as player 2 otherwise. If
