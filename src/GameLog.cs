@@ -663,8 +663,7 @@ public class GameLog : MonoBehaviour
     {
         foreach (GameLogItem logItem in m_logItemList)
         {
-            GameObject gItem = logItem.gameObject;
-            Destroy(gItem);
+            Destroy(logItem.gameObject);
         }
         
         m_logItemList.Clear();

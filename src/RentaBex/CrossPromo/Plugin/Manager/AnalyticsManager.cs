@@ -212,8 +212,7 @@ namespace RentaBex.CrossPromo.Plugin.Manager
             amplitute.setUserProperty( "push_user_id", "null" );
             amplitute.setUserProperty( "user_id_first_party", "null" );
             System.TimeZone tz = System.TimeZone.CurrentTimeZone;
-            DateTime dateTime = DateTime.Now;
-            var tzOffset = tz.GetUtcOffset(dateTime);
+            var tzOffset = tz.GetUtcOffset(DateTime.Now);
             amplitute.setUserProperty( "timezone_client", (int)tzOffset.TotalMinutes );
             this._headersDic[GetHeaderName(Headers.unity_sdk_version)] = "3.0.0";
         }
