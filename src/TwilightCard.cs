@@ -215,22 +215,22 @@ public class TwilightCard : CardObject, IPointerClickHandler, IPointerEnterHandl
                 {
                     switch (hint)
                     {
-                        case 40994:
+                        case SelectionHint.SELECT_RESOLVE_OPPONENT_EVENT:
                             abm.DisplayActionBannerOpponentEvent();
                             break;
-                        case 40993:
+                        case SelectionHint.SELECT_PLAY_EVENT:
                             abm.DisplayActionBannerPlayEvent();
                             break;
-                        case 41008:
+                        case SelectionHint.SELECT_OPERATIONS_INFLUENCE:
                             abm.DisplayActionBannerOpsInfluence();
                             break;
-                        case 41024:
+                        case SelectionHint.SELECT_OPERATIONS_REALIGNMENT:
                             abm.DisplayActionBannerOpsRealignment();
                             break;
-                        case 41040:
+                        case SelectionHint.SELECT_OPERATIONS_COUP:
                             abm.DisplayActionBannerOpsCoup();
                             break;
-                        case 41056:
+                        case SelectionHint.SELECT_SPACE_RACE:
                             abm.DisplayActionBannerSpaceRace();
                             break;
                         default:
@@ -479,17 +479,17 @@ public class TwilightCard : CardObject, IPointerClickHandler, IPointerEnterHandl
 						|| selectionHints.Contains(41114)
 						|| selectionHints.Contains(41115)) {
 					// The popup will show a close-up of the card for these situations.
-			} else if (selectionHints.Contains(40977)) {
+			} else if (selectionHints.Contains(SelectionHint.PLAY_SCORING_CARD)) {
 				ActionBannerManager abm = m_TS.gameObject.GetComponent<ActionBannerManager>();
 				if (abm != null)
 					abm.DisplayActionBannerScoring();
-			} else if (selectionHints.Contains(40992)) {
+			} else if (selectionHints.Contains(SelectionHint.SELECT_HEADLINE_EVENT)) {
 				ActionBannerManager abm = m_TS.gameObject.GetComponent<ActionBannerManager>();
 				if (abm != null)
 					abm.DisplayActionBannerHeadline();
-			} else if (selectionHints.Contains(41105)
-						|| selectionHints.Contains(41106)
-						|| selectionHints.Contains(41107)) {
+			} else if (selectionHints.Contains(SelectionHint.DISCARD_CARD_FROM_HAND)
+						|| selectionHints.Contains(SelectionHint.DISCARD_CARD_FROM_OPP_HAND)
+						|| selectionHints.Contains(SelectionHint.DISCARD_CARD_FROM_DRAW_PILE)) {
 				ActionBannerManager abm = m_TS.gameObject.GetComponent<ActionBannerManager>();
 				if (abm != null)
 					abm.DisplayActionBannerDiscard();
@@ -498,10 +498,10 @@ public class TwilightCard : CardObject, IPointerClickHandler, IPointerEnterHandl
 				{
 					m_TS.DisplayHandTray();
 				}					
-				else if (!selectionHints.Contains(41008)
-						&& !selectionHints.Contains(41024)
-						&& !selectionHints.Contains(41040)
-						&& !selectionHints.Contains(41056)
+				else if (!selectionHints.Contains(SelectionHint.SELECT_OPERATIONS_INFLUENCE)
+						&& !selectionHints.Contains(SelectionHint.SELECT_OPERATIONS_REALIGNMENT)
+						&& !selectionHints.Contains(SelectionHint.SELECT_OPERATIONS_COUP)
+						&& !selectionHints.Contains(SelectionHint.SELECT_SPACE_RACE)
 						&& !selectionHints.Contains(41120)
 						&& !selectionHints.Contains(41108)
 						&& !selectionHints.Contains(41114)
@@ -534,7 +534,7 @@ public class TwilightCard : CardObject, IPointerClickHandler, IPointerEnterHandl
 
             if (zoneId != 0 && zoneHint != 0)
             {
-                if (zoneHint == 41056) // Space Race
+                if (zoneHint == SelectionHint.SELECT_SPACE_RACE) // Space Race
                 {
 					soundeffect = SoundEffects.TakeAction;
                     dragObject.ClearReturnToParent();
@@ -555,7 +555,7 @@ public class TwilightCard : CardObject, IPointerClickHandler, IPointerEnterHandl
                         m_TS.m_GameWorld.PushResolveCard((ECard)m_DefinitionIndex, true);
                     }
                 }
-                else if (zoneHint == 40977 || zoneHint == 41115) // Scoring Card
+                else if (zoneHint == SelectionHint.PLAY_SCORING_CARD || zoneHint == 41115) // Scoring Card
                 {
                     if (GameOptions.IsSelectableInstanceIDWithHint(zoneId, zoneHint, false))
                     {
@@ -627,12 +627,12 @@ public class TwilightCard : CardObject, IPointerClickHandler, IPointerEnterHandl
                     }
                 }
             }
-            else if (GameOptions.SelectOptionByHint(40961))
+            else if (GameOptions.SelectOptionByHint(SelectionHint.CANCEL))
             {
                 m_TS.BackupTutorial();
             }
         }
-        else if (GameOptions.SelectOptionByHint(40961))
+        else if (GameOptions.SelectOptionByHint(SelectionHint.CANCEL))
         {
            m_TS.BackupTutorial();
         }
