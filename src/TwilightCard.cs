@@ -619,7 +619,7 @@ public class TwilightCard : CardObject, IPointerClickHandler, IPointerEnterHandl
                             AnimationManager animationMgr = animateObject.GetAnimationManager();
                             if (animationMgr != null)
                             {
-                                animationMgr.StartAnimation(animateObject, 6, 0, 6, 0, 0);
+                                animationMgr.StartAnimation(animateObject, (int)EAnimateLocator.LOCATOR_RESOLVING_CARDS, 0, (int)EAnimateLocator.LOCATOR_RESOLVING_CARDS, 0, 0);
 							}
                         }
 						m_TS.m_musicHandler.PlaySoundEffect(soundeffect);
