@@ -310,7 +310,7 @@ public class TwilightCard : CardObject, IPointerClickHandler, IPointerEnterHandl
 
     public void SelectCard()
     {
-        ushort selectableId = (ushort)(m_DefinitionIndex + 100);
+        ushort selectableId = (ushort)(m_DefinitionIndex + TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE);
         if (GameOptions.IsSelectableInstanceID(selectableId))
             GameOptions.SelectOptionByInstanceID(selectableId);
     }

@@ -135,7 +135,7 @@ public class TwilightCardManager : CardManager
 
     public override GameObject CreateCard(int cardInstanceID, string cardName)
     {
-        GameObject newCardObj = CreateCardFromDefinitionIndex(cardInstanceID - 100);
+        GameObject newCardObj = CreateCardFromDefinitionIndex(cardInstanceID - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE);
         if (newCardObj != null)
         {
             FinishCreateCard(newCardObj, cardInstanceID);
