@@ -3064,7 +3064,7 @@ public class TwilightStruggle : MonoBehaviour {
             GameEvent.LoadProgress loadProgress = (GameEvent.LoadProgress)Marshal.PtrToStructure(runningBufferCrawler, typeof(GameEvent.LoadProgress));
             if (loadProgress.progress == (float)TwilightLib.EInitLoadSteps.TOTAL_CHECKS) // set the scene if the save was good
             {
-                LoadLevelSplashScreen.instance.MarkLoadComplete(2);
+                LoadLevelSplashScreen.instance.MarkLoadComplete(LoadLevelSplashScreen.k_finalLoadStage);
                 m_GameWorld.Rebuild(m_LocalPlayerIndex);
                 m_musicHandler.SetNewDefconMusic(m_GameWorld.m_DefconLevel);
                 m_GameLog.ScrollLogToRight();
