@@ -885,7 +885,7 @@ public class TwilightStruggle : MonoBehaviour {
             }
             else
             {
-                side = (player_side == 1 ? "USSR" : "USA");
+                side = (player_side == ShortSaveStruct.PLAYER_SIDE_USSR ? "USSR" : "USA");
             }
         }
         else if (!TwilightLib.GetIsHotseatGame())
@@ -2672,7 +2672,7 @@ public class TwilightStruggle : MonoBehaviour {
             // the phasing superpower is 1 for USSR and 2 for USA
             if (action_round.isSimulating == 0 && action_round.action_round > 0 && action_round.phasing_player_superpower != 0 && m_announcementType != (int)EAnnouncementType.OFF)
             {
-                if(action_round.phasing_player_superpower == 1)
+                if(action_round.phasing_player_superpower == (int)TSConstants.E_PLAYER.E_PLAYER_USSR)
                 {
                     AnnouncePopup_Round announceRoundPopup = (AnnouncePopup_Round)m_PopupManager.GetPopup(EPopups.ANNOUNCE_ROUND_USSR);
                     if (announceRoundPopup != null)
@@ -2684,7 +2684,7 @@ public class TwilightStruggle : MonoBehaviour {
                         m_PopupManager.SetPopup(EPopups.ANNOUNCE_ROUND_USSR);
                     }
                 }
-                else if (action_round.phasing_player_superpower == 2)
+                else if (action_round.phasing_player_superpower == (int)TSConstants.E_PLAYER.E_PLAYER_US)
                 {
                     AnnouncePopup_Round announceRoundPopup = (AnnouncePopup_Round)m_PopupManager.GetPopup(EPopups.ANNOUNCE_ROUND_USA);
                     if (announceRoundPopup != null)
