@@ -2304,7 +2304,7 @@ public class TwilightStruggle : MonoBehaviour {
                 byte[] data = new byte[k_maxDataSize];
                 GCHandle hGameScoreState = GCHandle.Alloc(data, GCHandleType.Pinned);
                 IntPtr pGameScoreState = hGameScoreState.AddrOfPinnedObject();
-                TwilightLib.GetGameRegionScoreState(7, scoring_card_played.card_id, pGameScoreState, k_maxDataSize);
+                TwilightLib.GetGameRegionScoreState((int)ECountryRegion.SOUTHEAST_ASIA, scoring_card_played.card_id, pGameScoreState, k_maxDataSize);
                 
                 GameData.GameRegionScoreState game_score_state = (GameData.GameRegionScoreState)Marshal.PtrToStructure(pGameScoreState, typeof(GameData.GameRegionScoreState));
 
