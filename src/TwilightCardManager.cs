@@ -165,7 +165,7 @@ public class TwilightCardManager : CardManager
     public TwilightCardInPlay CreateCardInPlay(int cardinplay_instance_id, int sourcecard_instance_id)
     {
         if (m_Prefab_CardInPlay == null) { return null; }
-        GameObject cardInPlayObj = (GameObject)Instantiate(m_Prefab_CardInPlay);
+        GameObject cardInPlayObj = Instantiate(m_Prefab_CardInPlay);
         if (cardInPlayObj == null) { return null; }
         TwilightCardInPlay cardInPlay = cardInPlayObj.GetComponent<TwilightCardInPlay>();
         if (cardInPlay == null) { return null; }

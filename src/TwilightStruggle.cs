@@ -2575,7 +2575,7 @@ public class TwilightStruggle : MonoBehaviour {
 
             // play the sound effect when a card arrives in the local player's hand
             ECardLocation newCardLocation = (ECardLocation)card_location.location;
-            if(((int)GameWorld.m_LocalPlayerSuperpower == (int)EPlayer.FIRST && newCardLocation == ECardLocation.USSRHAND) ||
+            if((GameWorld.m_LocalPlayerSuperpower == EPlayer.FIRST && newCardLocation == ECardLocation.USSRHAND) ||
                 (GameWorld.m_LocalPlayerSuperpower == EPlayer.US && newCardLocation == ECardLocation.USHAND))
             {
                 m_musicHandler.PlaySoundEffect(SoundEffects.CardDrawn);
@@ -2959,7 +2959,7 @@ public class TwilightStruggle : MonoBehaviour {
 
                     GamePlayerInfo new_game_player_info = (GamePlayerInfo)Marshal.PtrToStructure(pGamePlayerInfo, typeof(GamePlayerInfo));
 
-                    EPlayer superpowerFirst = (EPlayer)m_GameWorld.GetSuperpowerFromPlayerID(player_index);
+                    EPlayer superpowerFirst = m_GameWorld.GetSuperpowerFromPlayerID(player_index);
 
                     m_bWaitingAfterTurn = true;
                     m_HotseatScreen.SetIsVisible(true);
@@ -3087,7 +3087,7 @@ public class TwilightStruggle : MonoBehaviour {
 
                     GamePlayerInfo new_game_player_info = (GamePlayerInfo)Marshal.PtrToStructure(pGamePlayerInfo, typeof(GamePlayerInfo));
 
-                    EPlayer new_superpower = (EPlayer)m_GameWorld.GetSuperpowerFromPlayerID(new_player_index);
+                    EPlayer new_superpower = m_GameWorld.GetSuperpowerFromPlayerID(new_player_index);
 
                     if (new_superpower == EPlayer.NONE)
                     {
@@ -3533,7 +3533,7 @@ public class TwilightStruggle : MonoBehaviour {
             Camera camera = cameraObject.GetComponent<Camera>();
             Vector3 targetpos = camera.WorldToViewportPoint(targetChildMarkerTransform.position);
             GameObject animationCanvas = GameObject.Find("/uGui_HUD");
-            RectTransform canvasTransform = (RectTransform)(animationCanvas.transform as RectTransform);
+            RectTransform canvasTransform = animationCanvas.transform as RectTransform;
             float cw = canvasTransform.sizeDelta.x;
             float ch = canvasTransform.sizeDelta.y;
             targetpos.x *= cw;
@@ -3663,7 +3663,7 @@ public class TwilightStruggle : MonoBehaviour {
             Camera camera = cameraObject.GetComponent<Camera>();
             Vector3 targetpos = camera.WorldToViewportPoint(targetChildMarkerTransform.position);
             GameObject animationCanvas = GameObject.Find("/uGui_HUD");
-            RectTransform canvasTransform = (RectTransform)(animationCanvas.transform as RectTransform);
+            RectTransform canvasTransform = animationCanvas.transform as RectTransform;
             float cw = canvasTransform.sizeDelta.x;
             float ch = canvasTransform.sizeDelta.y;
             targetpos.x *= cw;
@@ -3788,7 +3788,7 @@ public class TwilightStruggle : MonoBehaviour {
             Camera camera = cameraObject.GetComponent<Camera>();
             Vector3 targetpos = camera.WorldToViewportPoint(targetChildMarkerTransform.position);
             GameObject animationCanvas = GameObject.Find("/uGui_HUD");
-            RectTransform canvasTransform = (RectTransform)(animationCanvas.transform as RectTransform);
+            RectTransform canvasTransform = animationCanvas.transform as RectTransform;
             float cw = canvasTransform.sizeDelta.x;
             float ch = canvasTransform.sizeDelta.y;
             targetpos.x *= cw;
@@ -4047,7 +4047,7 @@ public class TwilightStruggle : MonoBehaviour {
             Camera camera = cameraObject.GetComponent<Camera>();
 
             GameObject animationCanvas = GameObject.Find("/uGui_HUD");
-            RectTransform canvasTransform = (RectTransform)(animationCanvas.transform as RectTransform);
+            RectTransform canvasTransform = animationCanvas.transform as RectTransform;
             float cw = canvasTransform.sizeDelta.x;
             float ch = canvasTransform.sizeDelta.y;
 
@@ -4160,7 +4160,7 @@ public class TwilightStruggle : MonoBehaviour {
                     defconPopup.SetDefconButtonHint(3, GameOptions.IsSelectableHint((ushort)GameOptions.OptionHint.BUTTON_DEFCON_4) ? (ushort)GameOptions.OptionHint.BUTTON_DEFCON_4 : (ushort)0);
                     defconPopup.SetDefconButtonHint(4, GameOptions.IsSelectableHint((ushort)GameOptions.OptionHint.BUTTON_DEFCON_5) ? (ushort)GameOptions.OptionHint.BUTTON_DEFCON_5 : (ushort)0);
 
-                    defconPopup.UpdateDisplay(card_id - (int)TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE, -1, this);
+                    defconPopup.UpdateDisplay(card_id - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE, -1, this);
 
                     m_PopupManager.SetPopup(EPopups.DEFCON);
                 }
@@ -4254,7 +4254,7 @@ public class TwilightStruggle : MonoBehaviour {
                 c.Colorize(true);
             }
         }
-        else if ((int)GameWorld.m_LocalPlayerSuperpower == (int)EPlayer.FIRST && m_colorizers != null)
+        else if (GameWorld.m_LocalPlayerSuperpower == EPlayer.FIRST && m_colorizers != null)
         {
             foreach (ColorBySuperPower c in m_colorizers)
             {
@@ -4355,7 +4355,7 @@ public class TwilightStruggle : MonoBehaviour {
                 }
             }
 
-            if ((int)GameWorld.m_LocalPlayerSuperpower == (int)EPlayer.FIRST)
+            if (GameWorld.m_LocalPlayerSuperpower == EPlayer.FIRST)
             {
                 if (m_HeadlineLocatorUSSR != null)
                 {
