@@ -973,8 +973,7 @@ public class TwilightCard : CardObject, IPointerClickHandler, IPointerEnterHandl
     public void FinishUnmagnify()
     {
         m_bMagnifying = false;
-        GameObject card = m_FullCard;
-        card.transform.parent = transform;
+        m_FullCard.transform.parent = transform;
     }
 
     public void Unmagnify(bool bTutorialUnmagnify, bool bAllowCancelOption = true)

@@ -145,8 +145,7 @@ public class TwilightCardManager : CardManager
 
     public GameObject CreateTemporaryCard(int cardInstanceID)
     {
-        GameObject newCardObj = CreateCard(cardInstanceID, "Card: " + cardInstanceID);
-        return newCardObj;
+        return CreateCard(cardInstanceID, "Card: " + cardInstanceID);
     }
 
     public override GameObject CreateCardFromInstanceID(int instanceID)
