@@ -4582,19 +4582,19 @@ public class TwilightStruggle : MonoBehaviour {
         }
 
         // sort the cards by type, then faction, then operations points, then name
-        TwilightCardDefinition defintionA = TwilightCardDefinitions.GetCardDefinition(a_card.DefinitionIndex);
+        TwilightCardDefinition definitionA = TwilightCardDefinitions.GetCardDefinition(a_card.DefinitionIndex);
         TwilightCardDefinition definitionB = TwilightCardDefinitions.GetCardDefinition(b_card.DefinitionIndex);
 
-        if ((int)defintionA.CardType < (int)definitionB.CardType)
+        if ((int)definitionA.CardType < (int)definitionB.CardType)
         {
             return -1;
         }
-        else if ((int)defintionA.CardType > (int)definitionB.CardType)
+        else if ((int)definitionA.CardType > (int)definitionB.CardType)
         {
             return 1;
         }
 
-        TwilightCardDefinition.ECardFaction a_faction = defintionA.Faction;
+        TwilightCardDefinition.ECardFaction a_faction = definitionA.Faction;
         TwilightCardDefinition.ECardFaction b_faction = definitionB.Faction;
         if (GameWorld.m_LocalPlayerSuperpower == EPlayer.US)
         {
@@ -4625,15 +4625,15 @@ public class TwilightStruggle : MonoBehaviour {
             return 1;
         }
 
-        if (defintionA.OperationsPoints < definitionB.OperationsPoints)
+        if (definitionA.OperationsPoints < definitionB.OperationsPoints)
         {
             return -1;
         }
-        else if (defintionA.OperationsPoints > definitionB.OperationsPoints)
+        else if (definitionA.OperationsPoints > definitionB.OperationsPoints)
         {
             return 1;
         }
 
-        return String.Compare(defintionA.Name, definitionB.Name);
+        return String.Compare(definitionA.Name, definitionB.Name);
     }
 }
