@@ -135,7 +135,7 @@ public class TwilightCardManager : CardManager
 
     public override GameObject CreateCard(int cardInstanceID, string cardName)
     {
-        GameObject newCardObj = CreateCardFromDefinitionIndex(cardInstanceID - 100);
+        GameObject newCardObj = CreateCardFromDefinitionIndex(cardInstanceID - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE);
         if (newCardObj != null)
         {
             FinishCreateCard(newCardObj, cardInstanceID);
@@ -145,8 +145,7 @@ public class TwilightCardManager : CardManager
 
     public GameObject CreateTemporaryCard(int cardInstanceID)
     {
-        GameObject newCardObj = CreateCard(cardInstanceID, "Card: " + cardInstanceID);
-        return newCardObj;
+        return CreateCard(cardInstanceID, "Card: " + cardInstanceID);
     }
 
     public override GameObject CreateCardFromInstanceID(int instanceID)
@@ -165,7 +164,7 @@ public class TwilightCardManager : CardManager
     public TwilightCardInPlay CreateCardInPlay(int cardinplay_instance_id, int sourcecard_instance_id)
     {
         if (m_Prefab_CardInPlay == null) { return null; }
-        GameObject cardInPlayObj = (GameObject)Instantiate(m_Prefab_CardInPlay);
+        GameObject cardInPlayObj = Instantiate(m_Prefab_CardInPlay);
         if (cardInPlayObj == null) { return null; }
         TwilightCardInPlay cardInPlay = cardInPlayObj.GetComponent<TwilightCardInPlay>();
         if (cardInPlay == null) { return null; }

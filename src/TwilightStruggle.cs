@@ -885,7 +885,7 @@ public class TwilightStruggle : MonoBehaviour {
             }
             else
             {
-                side = (player_side == 1 ? "USSR" : "USA");
+                side = (player_side == ShortSaveStruct.PLAYER_SIDE_USSR ? "USSR" : "USA");
             }
         }
         else if (!TwilightLib.GetIsHotseatGame())
@@ -2304,7 +2304,7 @@ public class TwilightStruggle : MonoBehaviour {
                 byte[] data = new byte[k_maxDataSize];
                 GCHandle hGameScoreState = GCHandle.Alloc(data, GCHandleType.Pinned);
                 IntPtr pGameScoreState = hGameScoreState.AddrOfPinnedObject();
-                TwilightLib.GetGameRegionScoreState(7, scoring_card_played.card_id, pGameScoreState, k_maxDataSize);
+                TwilightLib.GetGameRegionScoreState((int)ECountryRegion.SOUTHEAST_ASIA, scoring_card_played.card_id, pGameScoreState, k_maxDataSize);
                 
                 GameData.GameRegionScoreState game_score_state = (GameData.GameRegionScoreState)Marshal.PtrToStructure(pGameScoreState, typeof(GameData.GameRegionScoreState));
 
@@ -2575,7 +2575,7 @@ public class TwilightStruggle : MonoBehaviour {
 
             // play the sound effect when a card arrives in the local player's hand
             ECardLocation newCardLocation = (ECardLocation)card_location.location;
-            if(((int)GameWorld.m_LocalPlayerSuperpower == (int)EPlayer.FIRST && newCardLocation == ECardLocation.USSRHAND) ||
+            if((GameWorld.m_LocalPlayerSuperpower == EPlayer.FIRST && newCardLocation == ECardLocation.USSRHAND) ||
                 (GameWorld.m_LocalPlayerSuperpower == EPlayer.US && newCardLocation == ECardLocation.USHAND))
             {
                 m_musicHandler.PlaySoundEffect(SoundEffects.CardDrawn);
@@ -2672,7 +2672,7 @@ public class TwilightStruggle : MonoBehaviour {
             // the phasing superpower is 1 for USSR and 2 for USA
             if (action_round.isSimulating == 0 && action_round.action_round > 0 && action_round.phasing_player_superpower != 0 && m_announcementType != (int)EAnnouncementType.OFF)
             {
-                if(action_round.phasing_player_superpower == 1)
+                if(action_round.phasing_player_superpower == (int)TSConstants.E_PLAYER.E_PLAYER_USSR)
                 {
                     AnnouncePopup_Round announceRoundPopup = (AnnouncePopup_Round)m_PopupManager.GetPopup(EPopups.ANNOUNCE_ROUND_USSR);
                     if (announceRoundPopup != null)
@@ -2684,7 +2684,7 @@ public class TwilightStruggle : MonoBehaviour {
                         m_PopupManager.SetPopup(EPopups.ANNOUNCE_ROUND_USSR);
                     }
                 }
-                else if (action_round.phasing_player_superpower == 2)
+                else if (action_round.phasing_player_superpower == (int)TSConstants.E_PLAYER.E_PLAYER_US)
                 {
                     AnnouncePopup_Round announceRoundPopup = (AnnouncePopup_Round)m_PopupManager.GetPopup(EPopups.ANNOUNCE_ROUND_USA);
                     if (announceRoundPopup != null)
@@ -2959,7 +2959,7 @@ public class TwilightStruggle : MonoBehaviour {
 
                     GamePlayerInfo new_game_player_info = (GamePlayerInfo)Marshal.PtrToStructure(pGamePlayerInfo, typeof(GamePlayerInfo));
 
-                    EPlayer superpowerFirst = (EPlayer)m_GameWorld.GetSuperpowerFromPlayerID(player_index);
+                    EPlayer superpowerFirst = m_GameWorld.GetSuperpowerFromPlayerID(player_index);
 
                     m_bWaitingAfterTurn = true;
                     m_HotseatScreen.SetIsVisible(true);
@@ -3064,7 +3064,7 @@ public class TwilightStruggle : MonoBehaviour {
             GameEvent.LoadProgress loadProgress = (GameEvent.LoadProgress)Marshal.PtrToStructure(runningBufferCrawler, typeof(GameEvent.LoadProgress));
             if (loadProgress.progress == (float)TwilightLib.EInitLoadSteps.TOTAL_CHECKS) // set the scene if the save was good
             {
-                LoadLevelSplashScreen.instance.MarkLoadComplete(2);
+                LoadLevelSplashScreen.instance.MarkLoadComplete(LoadLevelSplashScreen.k_finalLoadStage);
                 m_GameWorld.Rebuild(m_LocalPlayerIndex);
                 m_musicHandler.SetNewDefconMusic(m_GameWorld.m_DefconLevel);
                 m_GameLog.ScrollLogToRight();
@@ -3087,7 +3087,7 @@ public class TwilightStruggle : MonoBehaviour {
 
                     GamePlayerInfo new_game_player_info = (GamePlayerInfo)Marshal.PtrToStructure(pGamePlayerInfo, typeof(GamePlayerInfo));
 
-                    EPlayer new_superpower = (EPlayer)m_GameWorld.GetSuperpowerFromPlayerID(new_player_index);
+                    EPlayer new_superpower = m_GameWorld.GetSuperpowerFromPlayerID(new_player_index);
 
                     if (new_superpower == EPlayer.NONE)
                     {
@@ -3533,7 +3533,7 @@ public class TwilightStruggle : MonoBehaviour {
             Camera camera = cameraObject.GetComponent<Camera>();
             Vector3 targetpos = camera.WorldToViewportPoint(targetChildMarkerTransform.position);
             GameObject animationCanvas = GameObject.Find("/uGui_HUD");
-            RectTransform canvasTransform = (RectTransform)(animationCanvas.transform as RectTransform);
+            RectTransform canvasTransform = animationCanvas.transform as RectTransform;
             float cw = canvasTransform.sizeDelta.x;
             float ch = canvasTransform.sizeDelta.y;
             targetpos.x *= cw;
@@ -3663,7 +3663,7 @@ public class TwilightStruggle : MonoBehaviour {
             Camera camera = cameraObject.GetComponent<Camera>();
             Vector3 targetpos = camera.WorldToViewportPoint(targetChildMarkerTransform.position);
             GameObject animationCanvas = GameObject.Find("/uGui_HUD");
-            RectTransform canvasTransform = (RectTransform)(animationCanvas.transform as RectTransform);
+            RectTransform canvasTransform = animationCanvas.transform as RectTransform;
             float cw = canvasTransform.sizeDelta.x;
             float ch = canvasTransform.sizeDelta.y;
             targetpos.x *= cw;
@@ -3788,7 +3788,7 @@ public class TwilightStruggle : MonoBehaviour {
             Camera camera = cameraObject.GetComponent<Camera>();
             Vector3 targetpos = camera.WorldToViewportPoint(targetChildMarkerTransform.position);
             GameObject animationCanvas = GameObject.Find("/uGui_HUD");
-            RectTransform canvasTransform = (RectTransform)(animationCanvas.transform as RectTransform);
+            RectTransform canvasTransform = animationCanvas.transform as RectTransform;
             float cw = canvasTransform.sizeDelta.x;
             float ch = canvasTransform.sizeDelta.y;
             targetpos.x *= cw;
@@ -4047,7 +4047,7 @@ public class TwilightStruggle : MonoBehaviour {
             Camera camera = cameraObject.GetComponent<Camera>();
 
             GameObject animationCanvas = GameObject.Find("/uGui_HUD");
-            RectTransform canvasTransform = (RectTransform)(animationCanvas.transform as RectTransform);
+            RectTransform canvasTransform = animationCanvas.transform as RectTransform;
             float cw = canvasTransform.sizeDelta.x;
             float ch = canvasTransform.sizeDelta.y;
 
@@ -4160,7 +4160,7 @@ public class TwilightStruggle : MonoBehaviour {
                     defconPopup.SetDefconButtonHint(3, GameOptions.IsSelectableHint((ushort)GameOptions.OptionHint.BUTTON_DEFCON_4) ? (ushort)GameOptions.OptionHint.BUTTON_DEFCON_4 : (ushort)0);
                     defconPopup.SetDefconButtonHint(4, GameOptions.IsSelectableHint((ushort)GameOptions.OptionHint.BUTTON_DEFCON_5) ? (ushort)GameOptions.OptionHint.BUTTON_DEFCON_5 : (ushort)0);
 
-                    defconPopup.UpdateDisplay(card_id - (int)TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE, -1, this);
+                    defconPopup.UpdateDisplay(card_id - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE, -1, this);
 
                     m_PopupManager.SetPopup(EPopups.DEFCON);
                 }
@@ -4254,7 +4254,7 @@ public class TwilightStruggle : MonoBehaviour {
                 c.Colorize(true);
             }
         }
-        else if ((int)GameWorld.m_LocalPlayerSuperpower == (int)EPlayer.FIRST && m_colorizers != null)
+        else if (GameWorld.m_LocalPlayerSuperpower == EPlayer.FIRST && m_colorizers != null)
         {
             foreach (ColorBySuperPower c in m_colorizers)
             {
@@ -4355,7 +4355,7 @@ public class TwilightStruggle : MonoBehaviour {
                 }
             }
 
-            if ((int)GameWorld.m_LocalPlayerSuperpower == (int)EPlayer.FIRST)
+            if (GameWorld.m_LocalPlayerSuperpower == EPlayer.FIRST)
             {
                 if (m_HeadlineLocatorUSSR != null)
                 {
@@ -4582,19 +4582,19 @@ public class TwilightStruggle : MonoBehaviour {
         }
 
         // sort the cards by type, then faction, then operations points, then name
-        TwilightCardDefinition defintionA = TwilightCardDefinitions.GetCardDefinition(a_card.DefinitionIndex);
+        TwilightCardDefinition definitionA = TwilightCardDefinitions.GetCardDefinition(a_card.DefinitionIndex);
         TwilightCardDefinition definitionB = TwilightCardDefinitions.GetCardDefinition(b_card.DefinitionIndex);
 
-        if ((int)defintionA.CardType < (int)definitionB.CardType)
+        if ((int)definitionA.CardType < (int)definitionB.CardType)
         {
             return -1;
         }
-        else if ((int)defintionA.CardType > (int)definitionB.CardType)
+        else if ((int)definitionA.CardType > (int)definitionB.CardType)
         {
             return 1;
         }
 
-        TwilightCardDefinition.ECardFaction a_faction = defintionA.Faction;
+        TwilightCardDefinition.ECardFaction a_faction = definitionA.Faction;
         TwilightCardDefinition.ECardFaction b_faction = definitionB.Faction;
         if (GameWorld.m_LocalPlayerSuperpower == EPlayer.US)
         {
@@ -4625,15 +4625,15 @@ public class TwilightStruggle : MonoBehaviour {
             return 1;
         }
 
-        if (defintionA.OperationsPoints < definitionB.OperationsPoints)
+        if (definitionA.OperationsPoints < definitionB.OperationsPoints)
         {
             return -1;
         }
-        else if (defintionA.OperationsPoints > definitionB.OperationsPoints)
+        else if (definitionA.OperationsPoints > definitionB.OperationsPoints)
         {
             return 1;
         }
 
-        return String.Compare(defintionA.Name, definitionB.Name);
+        return String.Compare(definitionA.Name, definitionB.Name);
     }
 }
