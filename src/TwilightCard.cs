@@ -237,7 +237,7 @@ public class TwilightCard : CardObject, IPointerClickHandler, IPointerEnterHandl
                             break;
                     }
                 }
-                if (GameOptions.IsSelectableInstanceIDWithHint(cardInstanceID, 40994, true))
+                if (GameOptions.IsSelectableInstanceIDWithHint(cardInstanceID, SelectionHint.SELECT_RESOLVE_OPPONENT_EVENT, true))
                     abm.SetActionBannersForOpponentEvent();
             }
 
