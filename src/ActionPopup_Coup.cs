@@ -684,7 +684,7 @@ public class ActionPopup_Coup : Popup_Base
 
 
 
-					if( cardDefIndex >= 100 ) {	// Make sure this card is a real card and not a bitflag
+					if( cardDefIndex >= TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE ) {	// Make sure this card is a real card and not a bitflag
 
 
 

@@ -200,7 +200,7 @@ public class ActionPopup_Defcon : Popup_Base
     }
 
     TwilightCardManager cardMan = ts.gameObject.GetComponent<TwilightCardManager>();
-    m_playedCard = cardMan.CreateTemporaryCard(100 + playedCardID);
+    m_playedCard = cardMan.CreateTemporaryCard(TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE + playedCardID);
     TwilightCard tCard = m_playedCard.GetComponent< TwilightCard >();
     tCard.MakeFacedown(false);
     if (m_cardLocator != null)

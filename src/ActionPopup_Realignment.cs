@@ -401,7 +401,7 @@ public class ActionPopup_Realignment : Popup_Base
             {
                 int iCardID  = (state.realign_die_roll_adjust_id[iCardEvent] & 0x0000FFFF);
                 int iPlayer  = (state.realign_die_roll_adjust_id[iCardEvent] >> 16) & 0x0000FFFF;
-                if (iCardID >= 100)
+                if (iCardID >= TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE)
                 {
                     if (m_affectingCards[iCardEvent] != null)
                     {

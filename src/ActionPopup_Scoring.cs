@@ -205,7 +205,7 @@ public class ActionPopup_Scoring : Popup_Base
 
     public void UpdateDisplay(int currentPlayerID, int sourceCardNumber, TwilightCard animateCard, TwilightStruggle ts, bool bIsResult)
     {
-        m_SelectedScoringCardID = (ushort)(bIsResult ? 0 : (sourceCardNumber + 100));
+        m_SelectedScoringCardID = (ushort)(bIsResult ? 0 : (sourceCardNumber + TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE));
         m_ts = ts;
         int winner_index = 0;
         bool bUSA = (m_ts.m_GameWorld.GetSuperpowerFromPlayerID(m_ts.GetLocalPlayerIndex()) == EPlayer.US);
@@ -242,7 +242,7 @@ public class ActionPopup_Scoring : Popup_Base
             {
                 TwilightCardManager cardManager = m_ts.gameObject.GetComponent<TwilightCardManager>();
 
-                GameObject tempCard = cardManager.CreateTemporaryCard(100 + m_ScoringCardNumber);
+                GameObject tempCard = cardManager.CreateTemporaryCard(TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE + m_ScoringCardNumber);
                 m_ownedCard = ((GameObject)tempCard).GetComponent<TwilightCard>();
                 if (m_ownedCard != null)
                     m_ownedCard.MakeFacedown(false);
@@ -274,7 +274,7 @@ public class ActionPopup_Scoring : Popup_Base
         m_ResultVictoryPoints = 0;
         TwilightCardManager cardManager = m_ts.gameObject.GetComponent<TwilightCardManager>();
 
-        GameObject tempCard = cardManager.CreateTemporaryCard(100 + m_ScoringCardNumber);
+        GameObject tempCard = cardManager.CreateTemporaryCard(TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE + m_ScoringCardNumber);
         m_ownedCard = ((GameObject)tempCard).GetComponent<TwilightCard>();
         if (m_ownedCard != null)
             m_ownedCard.MakeFacedown(false);

@@ -456,7 +456,7 @@ public class ActionPopup_SpaceRace : Popup_Base
 		else
 		{
 			TwilightCardManager _cardManager = _twilightScript.gameObject.GetComponent<TwilightCardManager>();
-			GameObject _tempCard = _cardManager.CreateTemporaryCard(100 + playedCardNumber);
+			GameObject _tempCard = _cardManager.CreateTemporaryCard(TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE + playedCardNumber);
 			m_ownedCard = _tempCard.GetComponent<TwilightCard>();
 			if (m_ownedCard != null)
 			{

@@ -253,7 +253,7 @@ public class ActionPopup_Trap : Popup_Base {
 			}
 			
 			// Set the title
-			int cardID = result.trap_source_id - 100;
+			int cardID = result.trap_source_id - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE;
 			string titleStr = TwilightCardDefinitions.GetCardName(cardID).ToUpper();
 
 			// Parse name add the extra color stuff string

@@ -386,7 +386,7 @@ public class ActionPopup_YesNo : Popup_Base
   
   public void UpdateDisplayUseAbility(TwilightCardInPlay cardInPlay)
   {
-    int cardID = cardInPlay.GetSourceCard().GetCardInstanceID() - 100;
+    int cardID = cardInPlay.GetSourceCard().GetCardInstanceID() - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE;
 
     // disable check/cancel buttons
     m_rollButton.SetActive(false);
@@ -453,7 +453,7 @@ public class ActionPopup_YesNo : Popup_Base
     
     //create the card
     TwilightCardManager cardManager = gameMain.gameObject.GetComponent<TwilightCardManager>();
-    m_playedCard = cardManager.CreateTemporaryCard(100 + cardID);
+    m_playedCard = cardManager.CreateTemporaryCard(TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE + cardID);
     
     TwilightCard card = m_playedCard.GetComponent<TwilightCard>();
     card.MakeFacedown(false);

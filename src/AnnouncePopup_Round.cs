@@ -262,8 +262,8 @@ public class AnnouncePopup_Round : Popup_Base
         for (int i = 0; i < inPlayCount; i++)
         {
             var card = (GameEvent.CardInPlayStatus)Marshal.PtrToStructure(defaultValuesPtr, typeof(GameEvent.CardInPlayStatus));
-            // Instance ids are compared against ECards values after taking 100 off.
-            int cardID = card.sourcecard_instance_id - 100;
+            // Instance ids are compared against ECards values after taking DOCUMENT_CARD_ID_RANGE off.
+            int cardID = card.sourcecard_instance_id - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE;
             switch (cardID)
             {
                 // The special Trap and special Scare Purge cards share one flag, which is set only

@@ -143,7 +143,7 @@ public class CrisisCardResultPanel : MonoBehaviour {
             return;
         }
 
-        GameObject goCard = tcManager.GetCardFromInstanceID(ccrDisplay.m_CrisisCardNumber + 100, false);
+        GameObject goCard = tcManager.GetCardFromInstanceID(ccrDisplay.m_CrisisCardNumber + TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE, false);
         if(goCard == null || goCard.activeInHierarchy) {
             return;
         }
