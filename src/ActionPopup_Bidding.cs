@@ -74,7 +74,7 @@ public class ActionPopup_Bidding : Popup_Base
                 value = value * -1;
             }
 
-            GameOptions.SelectOptionByHintWithData(41136, (uint)value);
+            GameOptions.SelectOptionByHintWithData(SelectionHint.SELECT_BIDFORSIDES, (uint)value);
             TwilightLib.CommitTemporaryMoveBuffer();
         }
 

@@ -143,11 +143,11 @@ public class ActionPopup_Scoring : Popup_Base
     public override void OnActionButtonCancel()
     {
         ReturnAnimateCard();
-        if( GameOptions.IsSelectableHint(40961) )
+        if( GameOptions.IsSelectableHint(SelectionHint.CANCEL) )
         {
-            GameOptions.SelectOptionByHint(40961);
+            GameOptions.SelectOptionByHint(SelectionHint.CANCEL);
         }
-        if( GameOptions.IsSelectableHint(41119) )
+        if( GameOptions.IsSelectableHint(SelectionHint.TRAP_INTERFACE) )
         {
             m_PopupManager.SetPopup(EPopups.TRAP);
         }

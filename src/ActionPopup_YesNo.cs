@@ -314,7 +314,7 @@ public class ActionPopup_YesNo : Popup_Base
       //< OLYMPIC GAMES
     case ECard.OLYMPICGAMES:
     {
-      SetTwoButtonInterface(41200, "Participate", 41201, "Boycott");
+      SetTwoButtonInterface(SelectionHint.YES, "Participate", SelectionHint.NO, "Boycott");
       m_descText.text = "Participate in Olympic Games?";
     }
       break;
@@ -322,7 +322,7 @@ public class ActionPopup_YesNo : Popup_Base
       //< WARGAMES
     case ECard.WARGAMES:
     {
-      SetTwoButtonInterface(41200, "End the Game", 41201, "Keep Playing");
+      SetTwoButtonInterface(SelectionHint.YES, "End the Game", SelectionHint.NO, "Keep Playing");
       
       m_descText.text = "Give your opponent 6 VP & end the game?";
     }
@@ -344,22 +344,22 @@ public class ActionPopup_YesNo : Popup_Base
       m_diceRollGroup.SetActive(false);
       
       m_buttons[0].m_text.text = "Africa";
-      m_buttons[0].m_hint = 41092;
+      m_buttons[0].m_hint = SelectionHint.SELECT_REGION_AFRICA;
       
       m_buttons[1].m_text.text = "Asia";
-      m_buttons[1].m_hint = 41090;
+      m_buttons[1].m_hint = SelectionHint.SELECT_REGION_ASIA;
       
       m_buttons[2].m_text.text = "Central America";
-      m_buttons[2].m_hint = 41093;
+      m_buttons[2].m_hint = SelectionHint.SELECT_REGION_CENTRAL_AMERICA;
       
       m_buttons[3].m_text.text = "Europe";
-      m_buttons[3].m_hint = 41089;
+      m_buttons[3].m_hint = SelectionHint.SELECT_REGION_EUROPE;
       
       m_buttons[4].m_text.text = "Middle East";
-      m_buttons[4].m_hint = 41091;
+      m_buttons[4].m_hint = SelectionHint.SELECT_REGION_MIDDLE_EAST;
       
       m_buttons[5].m_text.text = "South America";
-      m_buttons[5].m_hint = 41094;
+      m_buttons[5].m_hint = SelectionHint.SELECT_REGION_SOUTH_AMERICA;
       
       m_descText.text = "Select a Region";
       m_scrollbar.SetActive(true);
@@ -486,7 +486,7 @@ public class ActionPopup_YesNo : Popup_Base
     for (int i=0; i<GameOptions.m_OptionCount && j<m_buttonsLarge.Length; i++)
     {
       ushort hint = GameOptions.m_GameOption[i].selectionHint;
-      if (hint != 41120) 
+      if (hint != SelectionHint.CHOOSE_EFFECT) 
         continue;
       
       string message = GameOptions.m_GameOption[i].optionText;
@@ -547,7 +547,7 @@ public class ActionPopup_YesNo : Popup_Base
     {
       ushort selection = GameOptions.m_GameOption[i].selectionID;
       ushort hint = GameOptions.m_GameOption[i].selectionHint;
-      if( hint != 41130)
+      if( hint != SelectionHint.USE_ABILITY)
         continue;
       
       if(!cardInPlay.IsAbilityInstance(selection))
