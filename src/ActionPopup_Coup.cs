@@ -169,7 +169,7 @@ public class ActionPopup_Coup : Popup_Base
 
 
 		// cancel did not fall through to op selection
-		if ((tutorialFlags & 16u) != 0u) {
+		if ((tutorialFlags & (uint)eHintsPanelFlags.HintsFlag_NoButtons) != 0u) {
 			if (m_ActionButton_Cancel != null)
 			{
 				m_ActionButton_Cancel.SetActive(false);
@@ -177,7 +177,7 @@ public class ActionPopup_Coup : Popup_Base
 		}
 
 		// die has already been rolled
-		if ((tutorialFlags & 128u) != 0u)
+		if ((tutorialFlags & (uint)eHintsPanelFlags.HintsFlag_NoRoll) != 0u)
 		{
 			if (m_ActionButton_Roll != null) {
 				m_ActionButton_Roll.SetActive(false);
@@ -188,7 +188,7 @@ public class ActionPopup_Coup : Popup_Base
 		}
 
 		// no pending hints
-		if ((tutorialFlags & 32u) != 0u)
+		if ((tutorialFlags & (uint)eHintsPanelFlags.HintsFlag_NoContinue) != 0u)
 		{
 			if (m_ActionButton_Check != null)
 			{
@@ -197,7 +197,7 @@ public class ActionPopup_Coup : Popup_Base
 		}
 
 		// select country
-		if ((tutorialFlags & 2048u) != 0u)
+		if ((tutorialFlags & (uint)eHintsPanelFlags.HintsFlag_ForceContinue) != 0u)
 		{
 			if (m_ActionButton_Roll != null)
 			{
@@ -210,7 +210,7 @@ public class ActionPopup_Coup : Popup_Base
 		}
 
 		// idle
-		if ((tutorialFlags & 512u) != 0u)
+		if ((tutorialFlags & (uint)eHintsPanelFlags.HintsFlag_ForceOK) != 0u)
 		{
 			if (m_ActionButton_Check != null)
 			{

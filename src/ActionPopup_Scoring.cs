@@ -24,7 +24,7 @@ public class ActionPopup_Scoring : Popup_Base
 
     public override void HandleTutorialFlags(uint tutorialFlags)
     {
-        if ((tutorialFlags & 16u) != 0)
+        if ((tutorialFlags & (uint)eHintsPanelFlags.HintsFlag_NoButtons) != 0)
         {
             if (m_ActionButton_Cancel != null)
                 m_ActionButton_Cancel.SetActive(false);
@@ -45,7 +45,7 @@ public class ActionPopup_Scoring : Popup_Base
                 m_ActionButton_VictoryUSA.SetActive(false);
         }
 
-        if ((tutorialFlags & 32u) != 0)
+        if ((tutorialFlags & (uint)eHintsPanelFlags.HintsFlag_NoContinue) != 0)
         {
             if (m_ActionButton_Check != null)
                 m_ActionButton_Check.SetActive(false);
@@ -66,7 +66,7 @@ public class ActionPopup_Scoring : Popup_Base
                 m_ActionButton_VictoryUSA.SetActive(false);
         }
 
-        if ((tutorialFlags & 512u) != 0)
+        if ((tutorialFlags & (uint)eHintsPanelFlags.HintsFlag_ForceOK) != 0)
         {
             if (m_ActionButton_Check != null)
                 m_ActionButton_Check.SetActive(true);
