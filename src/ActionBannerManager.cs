@@ -57,7 +57,7 @@ public class ActionBannerManager : MonoBehaviour {
 
     public void SetLocalSuperpower(EPlayer superpower)
     {
-        if (superpower == 0)
+        if (superpower == EPlayer.USSR)
         {
             m_ActiveBanner_Generic = m_BannerGenericUSSR;
             m_ActiveBanner_OpponentEvent = m_BannerOpponentEventUSSR;

@@ -31,10 +31,10 @@ public class Country_SuperpowerHighlight : MonoBehaviour {
             return;
         }
 
-        if(m_bIsUSA && world.m_PhasingPlayer == 2) {
+        if(m_bIsUSA && world.m_PhasingPlayer == (int)TSConstants.E_PLAYER.E_PLAYER_US) {
             SetIsActivePlayer(true);
         }
-        else if(!m_bIsUSA && world.m_PhasingPlayer == 1) {
+        else if(!m_bIsUSA && world.m_PhasingPlayer == (int)TSConstants.E_PLAYER.E_PLAYER_USSR) {
             SetIsActivePlayer(true);
         }
         else {
