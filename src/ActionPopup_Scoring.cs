@@ -243,13 +243,13 @@ public class ActionPopup_Scoring : Popup_Base
                 TwilightCardManager cardManager = m_ts.gameObject.GetComponent<TwilightCardManager>();
 
                 GameObject tempCard = cardManager.CreateTemporaryCard(TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE + m_ScoringCardNumber);
-                m_ownedCard = ((GameObject)tempCard).GetComponent<TwilightCard>();
+                m_ownedCard = tempCard.GetComponent<TwilightCard>();
                 if (m_ownedCard != null)
                     m_ownedCard.MakeFacedown(false);
 
                 if (m_cardLocator != null)
-                    m_cardLocator.PlaceAnimateObject(((GameObject)tempCard).GetComponent<AnimateObject>(), true, false, false);
-                ((GameObject)tempCard).SetActive(true);
+                    m_cardLocator.PlaceAnimateObject(tempCard.GetComponent<AnimateObject>(), true, false, false);
+                tempCard.SetActive(true);
             }
         }
 
@@ -275,13 +275,13 @@ public class ActionPopup_Scoring : Popup_Base
         TwilightCardManager cardManager = m_ts.gameObject.GetComponent<TwilightCardManager>();
 
         GameObject tempCard = cardManager.CreateTemporaryCard(TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE + m_ScoringCardNumber);
-        m_ownedCard = ((GameObject)tempCard).GetComponent<TwilightCard>();
+        m_ownedCard = tempCard.GetComponent<TwilightCard>();
         if (m_ownedCard != null)
             m_ownedCard.MakeFacedown(false);
 
         if (m_cardLocator != null)
-            m_cardLocator.PlaceAnimateObject(((GameObject)tempCard).GetComponent<AnimateObject>(), true, false, false);
-        ((GameObject)tempCard).SetActive(true);
+            m_cardLocator.PlaceAnimateObject(tempCard.GetComponent<AnimateObject>(), true, false, false);
+        tempCard.SetActive(true);
      }
 
     

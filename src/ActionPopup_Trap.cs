@@ -267,7 +267,7 @@ public class ActionPopup_Trap : Popup_Base {
 			m_titleText.text = titleStr;
 
 			// Spawn Event Card
-			TwilightCardManager cardManager = ((Component)ts).gameObject.GetComponent<TwilightCardManager>();
+			TwilightCardManager cardManager = ts.gameObject.GetComponent<TwilightCardManager>();
 			m_playedCard = cardManager.CreateTemporaryCard(result.trap_source_id);
 			TwilightCard playedCard = m_playedCard.GetComponent<TwilightCard>();
 			playedCard.MakeFacedown(false);

@@ -285,7 +285,7 @@ public class ActionPopup_War : Popup_Base {
 		m_titleText.text = "W A R   I N   " + nameStr;
 		
 		// Spawn the temporary card
-		TwilightCardManager cardManager = ((Component)ts).gameObject.GetComponent<TwilightCardManager>();
+		TwilightCardManager cardManager = ts.gameObject.GetComponent<TwilightCardManager>();
 		m_playedCard = cardManager.CreateTemporaryCard(warCountryState.war_source_card_id);
 		TwilightCard playedCard = m_playedCard.GetComponent<TwilightCard>();
 		playedCard.MakeFacedown(false);
@@ -359,7 +359,7 @@ public class ActionPopup_War : Popup_Base {
 			{
 				m_AdjacentCountryLocators[locatorIndex].flagImage.gameObject.SetActive(true);
 
-				countryName = Country.GetCountryDisplayName((int)warCountryState.war_adjacent_control[controlIndex]);
+				countryName = Country.GetCountryDisplayName(warCountryState.war_adjacent_control[controlIndex]);
 				m_AdjacentCountryLocators[locatorIndex].flagImage.sprite = tempCountryManager.GetFlag(countryName);
 				m_AdjacentCountryLocators[locatorIndex].tooltip.m_tooltipText = countryName;
 			}

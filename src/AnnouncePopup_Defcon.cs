@@ -110,7 +110,7 @@ public class AnnouncePopup_Defcon : Popup_Base
   {
     for (int i=0; i<5; i++)
     {
-      m_defconActiveObjects[i].SetActive(((int)(i+1) == newDefcon));
+      m_defconActiveObjects[i].SetActive((i+1 == newDefcon));
     }
   }
 }

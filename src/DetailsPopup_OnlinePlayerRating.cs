@@ -105,7 +105,7 @@ public class DetailsPopup_OnlinePlayerRating : Popup_Base {
         // Get the pinned array address
         System.IntPtr ptrPlayerInfoCalling = gch.AddrOfPinnedObject();
 
-        int userID = (int)ts.m_GameWorld.m_PlayerID[(int)EPlayer.RU];
+        int userID = ts.m_GameWorld.m_PlayerID[(int)EPlayer.RU];
         TwilightLib.GetGamePlayerInfo(userID, ptrPlayerInfoCalling, k_maxDataSize);
 
         // Call our function with that address and cast the result back to a struct
@@ -116,7 +116,7 @@ public class DetailsPopup_OnlinePlayerRating : Popup_Base {
             m_PlayerNameUSSR.text = playerInfo.displayName;
         }
 
-        int userIDEnemy = (int)ts.m_GameWorld.m_PlayerID[(int)EPlayer.US];
+        int userIDEnemy = ts.m_GameWorld.m_PlayerID[(int)EPlayer.US];
         TwilightLib.GetGamePlayerInfo(userIDEnemy, ptrPlayerInfoCalling, k_maxDataSize);
 
         // Call our function with that address and cast the result back to a struct
@@ -207,8 +207,8 @@ public class DetailsPopup_OnlinePlayerRating : Popup_Base {
 
             for (int i = 0; i < 2; ++i)
             {
-                int iOldRating = (int)sResultData.result_player_data[i].initialRating;
-                int iNewRating = (int)sResultData.result_player_data[i].updatedRating;
+                int iOldRating = sResultData.result_player_data[i].initialRating;
+                int iNewRating = sResultData.result_player_data[i].updatedRating;
                 int difference = iNewRating - iOldRating;
 
                 if (ts.m_GameWorld.m_PlayerID[(int)EPlayer.RU] == sResultData.result_player_data[i].userID)
