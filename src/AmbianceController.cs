@@ -36,8 +36,7 @@ public class AmbianceController : MonoBehaviour
         }
         m_arraySize = m_sounds.GetLength(0);
         m_audioSource.ignoreListenerVolume = true;
-        float timeSpaceMultiplier = PlayerPrefs.GetFloat("Settings_AmbianceVolume", 0.5f);
-        m_audioSource.volume = timeSpaceMultiplier;
+        m_audioSource.volume = PlayerPrefs.GetFloat("Settings_AmbianceVolume", 0.5f);
         routine = Ambiance();
         StartCoroutine(routine);
     }

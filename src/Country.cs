@@ -188,8 +188,7 @@ public class Country : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler,
 		}
 		
 		string CountryName = m_Definitions[country_index].CountryName;
-		string ReturnStr = CountryName.Replace('_', '/');
-		return ReturnStr;
+		return CountryName.Replace('_', '/');
 	}
 	
 	public static string GetPathName(int definitionIndex, bool usePrefabName)
@@ -245,9 +244,7 @@ public class Country : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler,
 			break;
 		}
 		
-		string widgetPathName = "/MapCanvas/Map/GameMap/CountryWidgets/" + pathName + (usePrefabName ? definition.PrefabName :  definition.CountryName);
-		
-		return widgetPathName;
+		return "/MapCanvas/Map/GameMap/CountryWidgets/" + pathName + (usePrefabName ? definition.PrefabName :  definition.CountryName);
 	}
 	
 	public static GameObject Create(int definitionIndex)

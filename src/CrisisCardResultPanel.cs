@@ -154,8 +154,7 @@ public class CrisisCardResultPanel : MonoBehaviour {
 
         TwilightCard tCard = goCard.GetComponent<TwilightCard>();
         if(tCard != null) {
-            int resultValue = m_CrisisCardResultDisplays[resultIndex - 1].m_CrisisCardResult;
-            tCard.SetActiveCrisisCardResult(resultValue);
+            tCard.SetActiveCrisisCardResult(m_CrisisCardResultDisplays[resultIndex - 1].m_CrisisCardResult);
 
             tCard.Magnify(false);
         }
