@@ -678,13 +678,13 @@ public class ActionPopup_Coup : Popup_Base
 
 
 
-					int cardDefIndex = ((rawCardValue >> 0)  & 0xffff);
+					int cardInstanceID = ((rawCardValue >> 0)  & 0xffff);
 
 					int cardPlayer   = ((rawCardValue >> 16) & 0xffff);
 
 
 
-					if( cardDefIndex >= TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE ) {	// Make sure this card is a real card and not a bitflag
+					if( cardInstanceID >= TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE ) {	// Make sure this card is a real card and not a bitflag
 
 
 
@@ -696,7 +696,7 @@ public class ActionPopup_Coup : Popup_Base
 
 
 
-						GameObject affectingCard									= cardManager.CreateTemporaryCard(cardDefIndex);
+						GameObject affectingCard									= cardManager.CreateTemporaryCard(cardInstanceID);
 
 
 
@@ -1114,9 +1114,9 @@ public class ActionPopup_Coup : Popup_Base
 
 							int influenceUSSR=(poiCoup.coup_country_before_influence_ussr-influenceChange);
 
-							int influenceUSA= (influenceUSSR - poiCoup.coup_country_before_influence_usa);
+							int ussrLead= (influenceUSSR - poiCoup.coup_country_before_influence_usa);
 
-							m_rolls[i].SetInfluenceUSSR(influenceUSSR,(influenceUSA >= stability));
+							m_rolls[i].SetInfluenceUSSR(influenceUSSR,(ussrLead >= stability));
 
 						}
 
@@ -1155,9 +1155,9 @@ public class ActionPopup_Coup : Popup_Base
 
 							int influenceUSA=(poiCoup.coup_country_before_influence_usa-influenceChange);
 
-							int influenceUSSR= (influenceUSA - poiCoup.coup_country_before_influence_ussr);
+							int usaLead= (influenceUSA - poiCoup.coup_country_before_influence_ussr);
 
-							m_rolls[i].SetInfluenceUSA(influenceUSA,(influenceUSSR >= stability));
+							m_rolls[i].SetInfluenceUSA(influenceUSA,(usaLead >= stability));
 
 						}
 

@@ -446,7 +446,7 @@ public class ActionPopup_Realignment : Popup_Base
             m_rightSideResult.SetActive(true);
 
             int infLoss = fUSA + state.realign_die_result_usa - (fUSSR + state.realign_die_result_ussr);
-            bool USLoss = infLoss > 0;
+            bool bUSSRLoses = infLoss > 0;
 
             // Display country
             if (m_countryAfter != null)
@@ -461,7 +461,7 @@ public class ActionPopup_Realignment : Popup_Base
                 Country country = m_countryAfter.GetComponent<Country>();
 
                 int infDiff = Mathf.Abs(infLoss);
-                if (USLoss)
+                if (bUSSRLoses)
                 {
                     if (country != null)
                     {
@@ -495,10 +495,10 @@ public class ActionPopup_Realignment : Popup_Base
             {
                 if (infLoss != 0)
                 {
-                    ts.m_musicHandler.PlaySoundEffect(((bDisplayUSA == USLoss)
+                    ts.m_musicHandler.PlaySoundEffect(((bDisplayUSA == bUSSRLoses)
                         ? SoundEffects.DieRollFavorableResult
                         : SoundEffects.DieRollUnfavorableResult));
-                    m_dieMessage.text = (USLoss ? "USSR LOSES " : "USA LOSES ") + infLoss;
+                    m_dieMessage.text = (bUSSRLoses ? "USSR LOSES " : "USA LOSES ") + infLoss;
                 }
                 else
                 {

@@ -257,12 +257,12 @@ public class ActionPopup_Trap : Popup_Base {
 			string titleStr = TwilightCardDefinitions.GetCardName(cardID).ToUpper();
 
 			// Parse name add the extra color stuff string
-			string color = " ";
+			string spacer = " ";
 			titleStr = titleStr.Replace("*", string.Empty);
 			int len = titleStr.Length;
 			for (int char_Index = 0; char_Index < len; ++char_Index)
 			{
-				titleStr = titleStr.Insert((2 * char_Index) + 1, color);
+				titleStr = titleStr.Insert((2 * char_Index) + 1, spacer);
 			}
 			m_titleText.text = titleStr;
 

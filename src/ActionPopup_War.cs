@@ -276,11 +276,11 @@ public class ActionPopup_War : Popup_Base {
 
 		// Set the country
 		string nameStr = Country.GetCountryDisplayName(countryDefIndex).ToUpper();
-		string color = " ";
+		string spacer = " ";
 		int len = nameStr.Length;
 		for (int char_Index = 0; char_Index < len; ++char_Index)
 		{
-			nameStr = nameStr.Insert((2 * char_Index) + 1, color);
+			nameStr = nameStr.Insert((2 * char_Index) + 1, spacer);
 		}
 		m_titleText.text = "W A R   I N   " + nameStr;
 		

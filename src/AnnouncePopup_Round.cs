@@ -241,7 +241,7 @@ public class AnnouncePopup_Round : Popup_Base
         bool bScarePurgeBad = false;
         bool bContainment = false;
         bool bBrezhnev = false;
-        bool bVietnaViets = false;
+        bool bVietnamRevolts = false;
         bool bWWBury = false;
         bool bNuclearSubs = false;
         bool bFlowerPower = false;
@@ -251,17 +251,17 @@ public class AnnouncePopup_Round : Popup_Base
         // The buffer is pinned so the garbage collector cannot move it while native code writes
         // into it; the handle is freed once the scan ends.
         byte[] destination = new byte[k_maxDataSize];
-        GCHandle defaultValuesHandle = GCHandle.Alloc(destination, GCHandleType.Pinned);
-        IntPtr defaultValuesPtr = defaultValuesHandle.AddrOfPinnedObject();
+        GCHandle cardsInPlayHandle = GCHandle.Alloc(destination, GCHandleType.Pinned);
+        IntPtr cardsInPlayPtr = cardsInPlayHandle.AddrOfPinnedObject();
         // The returned count is the number of fixed-size records written into the buffer, and the
         // loop reads exactly that many.
-        int inPlayCount = TwilightLib.GetCardsInPlay(defaultValuesPtr, k_maxDataSize);
+        int inPlayCount = TwilightLib.GetCardsInPlay(cardsInPlayPtr, k_maxDataSize);
         // The marshalled size of one record is the step used to move the pointer from record to
         // record.
         int dataSize = Marshal.SizeOf(typeof(GameEvent.CardInPlayStatus));
         for (int i = 0; i < inPlayCount; i++)
         {
-            var card = (GameEvent.CardInPlayStatus)Marshal.PtrToStructure(defaultValuesPtr, typeof(GameEvent.CardInPlayStatus));
+            var card = (GameEvent.CardInPlayStatus)Marshal.PtrToStructure(cardsInPlayPtr, typeof(GameEvent.CardInPlayStatus));
             // Instance ids are compared against ECards values after taking DOCUMENT_CARD_ID_RANGE off.
             int cardID = card.sourcecard_instance_id - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE;
             switch (cardID)
@@ -293,7 +293,7 @@ public class AnnouncePopup_Round : Popup_Base
                     break;
                 case (int)ECards.eRedCard_VietnamRevolts:
                     if (card.owner_index == playerID)
-                        bVietnaViets = true;
+                        bVietnamRevolts = true;
                     break;
                 case (int)ECards.eRedCard_WeWillBuryYou:
                     if (card.owner_index != playerID)
@@ -317,11 +317,11 @@ public class AnnouncePopup_Round : Popup_Base
                     break;
             }
             //Next card data
-            defaultValuesPtr = new IntPtr(defaultValuesPtr.ToInt64() + dataSize);
+            cardsInPlayPtr = new IntPtr(cardsInPlayPtr.ToInt64() + dataSize);
         }
         // The pointer is not used after this point, so the pin can be released before the icons
         // are updated.
-        defaultValuesHandle.Free();
+        cardsInPlayHandle.Free();
         // Only these four icons are checked for null, so a panel may leave them unassigned; the
         // icons that follow must all be assigned.
         if(m_CardIcon_MissileEnvy != null)
@@ -335,7 +335,7 @@ public class AnnouncePopup_Round : Popup_Base
         m_CardIcon_ScarePurge.SetActive(bScarePurge);
         m_CardIcon_Containment.SetActive(bContainment);
         m_CardIcon_Brezhnev.SetActive(bBrezhnev);
-        m_CardIcon_VietnamRevolts.SetActive(bVietnaViets);
+        m_CardIcon_VietnamRevolts.SetActive(bVietnamRevolts);
         m_CardIcon_WeWillBuryYou.SetActive(bWWBury);
         m_CardIcon_NuclearSubs.SetActive(bNuclearSubs);
         m_CardIcon_FlowerPower.SetActive(bFlowerPower);

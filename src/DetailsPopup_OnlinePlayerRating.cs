@@ -116,15 +116,15 @@ public class DetailsPopup_OnlinePlayerRating : Popup_Base {
             m_PlayerNameUSSR.text = playerInfo.displayName;
         }
 
-        int userIDEnemy = ts.m_GameWorld.m_PlayerID[(int)EPlayer.US];
-        TwilightLib.GetGamePlayerInfo(userIDEnemy, ptrPlayerInfoCalling, k_maxDataSize);
+        int userIDUSA = ts.m_GameWorld.m_PlayerID[(int)EPlayer.US];
+        TwilightLib.GetGamePlayerInfo(userIDUSA, ptrPlayerInfoCalling, k_maxDataSize);
 
         // Call our function with that address and cast the result back to a struct
-        GamePlayerInfo playerInfoEnemy = (GamePlayerInfo)System.Runtime.InteropServices.Marshal.PtrToStructure(ptrPlayerInfoCalling, typeof(GamePlayerInfo));
+        GamePlayerInfo playerInfoUSA = (GamePlayerInfo)System.Runtime.InteropServices.Marshal.PtrToStructure(ptrPlayerInfoCalling, typeof(GamePlayerInfo));
 
         if (m_PlayerNameUS != null)
         {
-            m_PlayerNameUS.text = playerInfoEnemy.displayName;
+            m_PlayerNameUS.text = playerInfoUSA.displayName;
         }
 
         gch.Free();
