@@ -169,7 +169,7 @@ public class ActionPopup_Coup : Popup_Base
 
 
 		// cancel did not fall through to op selection
-		if ((tutorialFlags & 16u) != 0u) {
+		if ((tutorialFlags & (uint)eHintsPanelFlags.HintsFlag_NoButtons) != 0u) {
 			if (m_ActionButton_Cancel != null)
 			{
 				m_ActionButton_Cancel.SetActive(false);
@@ -177,7 +177,7 @@ public class ActionPopup_Coup : Popup_Base
 		}
 
 		// die has already been rolled
-		if ((tutorialFlags & 128u) != 0u)
+		if ((tutorialFlags & (uint)eHintsPanelFlags.HintsFlag_NoRoll) != 0u)
 		{
 			if (m_ActionButton_Roll != null) {
 				m_ActionButton_Roll.SetActive(false);
@@ -188,7 +188,7 @@ public class ActionPopup_Coup : Popup_Base
 		}
 
 		// no pending hints
-		if ((tutorialFlags & 32u) != 0u)
+		if ((tutorialFlags & (uint)eHintsPanelFlags.HintsFlag_NoContinue) != 0u)
 		{
 			if (m_ActionButton_Check != null)
 			{
@@ -197,7 +197,7 @@ public class ActionPopup_Coup : Popup_Base
 		}
 
 		// select country
-		if ((tutorialFlags & 2048u) != 0u)
+		if ((tutorialFlags & (uint)eHintsPanelFlags.HintsFlag_ForceContinue) != 0u)
 		{
 			if (m_ActionButton_Roll != null)
 			{
@@ -210,7 +210,7 @@ public class ActionPopup_Coup : Popup_Base
 		}
 
 		// idle
-		if ((tutorialFlags & 512u) != 0u)
+		if ((tutorialFlags & (uint)eHintsPanelFlags.HintsFlag_ForceOK) != 0u)
 		{
 			if (m_ActionButton_Check != null)
 			{
@@ -678,13 +678,13 @@ public class ActionPopup_Coup : Popup_Base
 
 
 
-					int cardDefIndex = ((rawCardValue >> 0)  & 0xffff);
+					int cardInstanceID = ((rawCardValue >> 0)  & 0xffff);
 
 					int cardPlayer   = ((rawCardValue >> 16) & 0xffff);
 
 
 
-					if( cardDefIndex >= 100 ) {	// Make sure this card is a real card and not a bitflag
+					if( cardInstanceID >= TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE ) {	// Make sure this card is a real card and not a bitflag
 
 
 
@@ -696,7 +696,7 @@ public class ActionPopup_Coup : Popup_Base
 
 
 
-						GameObject affectingCard									= cardManager.CreateTemporaryCard(cardDefIndex);
+						GameObject affectingCard									= cardManager.CreateTemporaryCard(cardInstanceID);
 
 
 
@@ -1114,9 +1114,9 @@ public class ActionPopup_Coup : Popup_Base
 
 							int influenceUSSR=(poiCoup.coup_country_before_influence_ussr-influenceChange);
 
-							int influenceUSA= (influenceUSSR - poiCoup.coup_country_before_influence_usa);
+							int ussrLead= (influenceUSSR - poiCoup.coup_country_before_influence_usa);
 
-							m_rolls[i].SetInfluenceUSSR(influenceUSSR,(influenceUSA >= stability));
+							m_rolls[i].SetInfluenceUSSR(influenceUSSR,(ussrLead >= stability));
 
 						}
 
@@ -1155,9 +1155,9 @@ public class ActionPopup_Coup : Popup_Base
 
 							int influenceUSA=(poiCoup.coup_country_before_influence_usa-influenceChange);
 
-							int influenceUSSR= (influenceUSA - poiCoup.coup_country_before_influence_ussr);
+							int usaLead= (influenceUSA - poiCoup.coup_country_before_influence_ussr);
 
-							m_rolls[i].SetInfluenceUSA(influenceUSA,(influenceUSSR >= stability));
+							m_rolls[i].SetInfluenceUSA(influenceUSA,(usaLead >= stability));
 
 						}
 

@@ -24,7 +24,7 @@ public class ActionPopup_Scoring : Popup_Base
 
     public override void HandleTutorialFlags(uint tutorialFlags)
     {
-        if ((tutorialFlags & 16u) != 0)
+        if ((tutorialFlags & (uint)eHintsPanelFlags.HintsFlag_NoButtons) != 0)
         {
             if (m_ActionButton_Cancel != null)
                 m_ActionButton_Cancel.SetActive(false);
@@ -45,7 +45,7 @@ public class ActionPopup_Scoring : Popup_Base
                 m_ActionButton_VictoryUSA.SetActive(false);
         }
 
-        if ((tutorialFlags & 32u) != 0)
+        if ((tutorialFlags & (uint)eHintsPanelFlags.HintsFlag_NoContinue) != 0)
         {
             if (m_ActionButton_Check != null)
                 m_ActionButton_Check.SetActive(false);
@@ -66,7 +66,7 @@ public class ActionPopup_Scoring : Popup_Base
                 m_ActionButton_VictoryUSA.SetActive(false);
         }
 
-        if ((tutorialFlags & 512u) != 0)
+        if ((tutorialFlags & (uint)eHintsPanelFlags.HintsFlag_ForceOK) != 0)
         {
             if (m_ActionButton_Check != null)
                 m_ActionButton_Check.SetActive(true);
@@ -143,11 +143,11 @@ public class ActionPopup_Scoring : Popup_Base
     public override void OnActionButtonCancel()
     {
         ReturnAnimateCard();
-        if( GameOptions.IsSelectableHint(40961) )
+        if( GameOptions.IsSelectableHint(SelectionHint.CANCEL) )
         {
-            GameOptions.SelectOptionByHint(40961);
+            GameOptions.SelectOptionByHint(SelectionHint.CANCEL);
         }
-        if( GameOptions.IsSelectableHint(41119) )
+        if( GameOptions.IsSelectableHint(SelectionHint.TRAP_INTERFACE) )
         {
             m_PopupManager.SetPopup(EPopups.TRAP);
         }
@@ -205,7 +205,7 @@ public class ActionPopup_Scoring : Popup_Base
 
     public void UpdateDisplay(int currentPlayerID, int sourceCardNumber, TwilightCard animateCard, TwilightStruggle ts, bool bIsResult)
     {
-        m_SelectedScoringCardID = (ushort)(bIsResult ? 0 : (sourceCardNumber + 100));
+        m_SelectedScoringCardID = (ushort)(bIsResult ? 0 : (sourceCardNumber + TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE));
         m_ts = ts;
         int winner_index = 0;
         bool bUSA = (m_ts.m_GameWorld.GetSuperpowerFromPlayerID(m_ts.GetLocalPlayerIndex()) == EPlayer.US);
@@ -242,14 +242,14 @@ public class ActionPopup_Scoring : Popup_Base
             {
                 TwilightCardManager cardManager = m_ts.gameObject.GetComponent<TwilightCardManager>();
 
-                GameObject tempCard = cardManager.CreateTemporaryCard(100 + m_ScoringCardNumber);
-                m_ownedCard = ((GameObject)tempCard).GetComponent<TwilightCard>();
+                GameObject tempCard = cardManager.CreateTemporaryCard(TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE + m_ScoringCardNumber);
+                m_ownedCard = tempCard.GetComponent<TwilightCard>();
                 if (m_ownedCard != null)
                     m_ownedCard.MakeFacedown(false);
 
                 if (m_cardLocator != null)
-                    m_cardLocator.PlaceAnimateObject(((GameObject)tempCard).GetComponent<AnimateObject>(), true, false, false);
-                ((GameObject)tempCard).SetActive(true);
+                    m_cardLocator.PlaceAnimateObject(tempCard.GetComponent<AnimateObject>(), true, false, false);
+                tempCard.SetActive(true);
             }
         }
 
@@ -274,14 +274,14 @@ public class ActionPopup_Scoring : Popup_Base
         m_ResultVictoryPoints = 0;
         TwilightCardManager cardManager = m_ts.gameObject.GetComponent<TwilightCardManager>();
 
-        GameObject tempCard = cardManager.CreateTemporaryCard(100 + m_ScoringCardNumber);
-        m_ownedCard = ((GameObject)tempCard).GetComponent<TwilightCard>();
+        GameObject tempCard = cardManager.CreateTemporaryCard(TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE + m_ScoringCardNumber);
+        m_ownedCard = tempCard.GetComponent<TwilightCard>();
         if (m_ownedCard != null)
             m_ownedCard.MakeFacedown(false);
 
         if (m_cardLocator != null)
-            m_cardLocator.PlaceAnimateObject(((GameObject)tempCard).GetComponent<AnimateObject>(), true, false, false);
-        ((GameObject)tempCard).SetActive(true);
+            m_cardLocator.PlaceAnimateObject(tempCard.GetComponent<AnimateObject>(), true, false, false);
+        tempCard.SetActive(true);
      }
 
     

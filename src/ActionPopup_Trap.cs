@@ -253,21 +253,21 @@ public class ActionPopup_Trap : Popup_Base {
 			}
 			
 			// Set the title
-			int cardID = result.trap_source_id - 100;
+			int cardID = result.trap_source_id - TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE;
 			string titleStr = TwilightCardDefinitions.GetCardName(cardID).ToUpper();
 
 			// Parse name add the extra color stuff string
-			string color = " ";
+			string spacer = " ";
 			titleStr = titleStr.Replace("*", string.Empty);
 			int len = titleStr.Length;
 			for (int char_Index = 0; char_Index < len; ++char_Index)
 			{
-				titleStr = titleStr.Insert((2 * char_Index) + 1, color);
+				titleStr = titleStr.Insert((2 * char_Index) + 1, spacer);
 			}
 			m_titleText.text = titleStr;
 
 			// Spawn Event Card
-			TwilightCardManager cardManager = ((Component)ts).gameObject.GetComponent<TwilightCardManager>();
+			TwilightCardManager cardManager = ts.gameObject.GetComponent<TwilightCardManager>();
 			m_playedCard = cardManager.CreateTemporaryCard(result.trap_source_id);
 			TwilightCard playedCard = m_playedCard.GetComponent<TwilightCard>();
 			playedCard.MakeFacedown(false);

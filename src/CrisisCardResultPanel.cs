@@ -143,7 +143,7 @@ public class CrisisCardResultPanel : MonoBehaviour {
             return;
         }
 
-        GameObject goCard = tcManager.GetCardFromInstanceID(ccrDisplay.m_CrisisCardNumber + 100, false);
+        GameObject goCard = tcManager.GetCardFromInstanceID(ccrDisplay.m_CrisisCardNumber + TwilightCardDefinitions.DOCUMENT_CARD_ID_RANGE, false);
         if(goCard == null || goCard.activeInHierarchy) {
             return;
         }
@@ -154,8 +154,7 @@ public class CrisisCardResultPanel : MonoBehaviour {
 
         TwilightCard tCard = goCard.GetComponent<TwilightCard>();
         if(tCard != null) {
-            int resultValue = m_CrisisCardResultDisplays[resultIndex - 1].m_CrisisCardResult;
-            tCard.SetActiveCrisisCardResult(resultValue);
+            tCard.SetActiveCrisisCardResult(m_CrisisCardResultDisplays[resultIndex - 1].m_CrisisCardResult);
 
             tCard.Magnify(false);
         }
