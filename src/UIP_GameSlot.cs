@@ -1056,18 +1056,18 @@ public class UIP_GameSlot : MonoBehaviour
 		string timeString;
 		uint seconds = timeInSeconds % 60;
 		uint totalMinutes = timeInSeconds / 60;
-		uint minutes = totalMinutes / 60;
+		uint totalHours = totalMinutes / 60;
 		totalMinutes = totalMinutes % 60;
 
-		if(minutes >= 24)
+		if(totalHours >= 24)
 		{
-			uint days = minutes / 24;
-			uint hours = minutes - days * 24;
+			uint days = totalHours / 24;
+			uint hours = totalHours - days * 24;
 			timeString = days + "d " + hours + "h";
 		}
 		else
 		{
-			timeString = minutes.ToString().PadLeft(2,'0') + ":" + 
+			timeString = totalHours.ToString().PadLeft(2,'0') + ":" + 
 						 totalMinutes.ToString().PadLeft(2,'0') + ":" + 
 						 seconds.ToString().PadLeft(2,'0');
 		}
