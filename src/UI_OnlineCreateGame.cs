@@ -280,53 +280,53 @@ public class UI_OnlineCreateGame : UI_NetworkBase, INotifyParentMenu
     /// </summary>
     public void OnGameTypeChanged()
     {
-        int num = 0;
+        int enabledCount = 0;
         if(this.m_StandardGame != null && this.m_StandardGame.isOn)
         {
             this.m_GameTypeText.text = "Standard Game";
-            num++;
+            enabledCount++;
         }
         if(this.m_chineseCivilWar != null && this.m_chineseCivilWar.isOn)
         {
             this.m_GameTypeText.text = "Chinese Civil War";
-            num++;
+            enabledCount++;
         }
         if(this.m_debugLateWar != null && this.m_debugLateWar.isOn)
         {
             this.m_GameTypeText.text = "Late War";
-            num++;
+            enabledCount++;
         }
         if(this.m_turnZero != null && this.m_turnZero.isOn)
         {
             this.m_GameTypeText.text = "Turn Zero";
-            num++;
+            enabledCount++;
         }
         this.m_GameTypePopupText.text = this.m_GameTypeText.text;
-        if(num == 1)
+        if(enabledCount == 1)
         {
             this.m_gameTypePopup.SetActive(false);
         }
     }
 
     /// <summary>
-    /// Splits the signed slider into two non-negative bonuses; for example, a value of -2 gives num
-    /// = -2 and num2 = 2, so the labels read USA "+0" and USSR "+2" and only the USSR base is
-    /// shown.
+    /// Splits the signed slider into two non-negative bonuses; for example, a value of -2 gives
+    /// additionalInfluenceUSA = -2 and additionalInfluenceUSSR = 2, so the labels read USA "+0"
+    /// and USSR "+2" and only the USSR base is shown.
     /// </summary>
     public void OnAdditionalInfluenceChanged()
     {
-        int num = (int)this.m_AdditionalInfluence.value;
-        int num2 = num * -1;
+        int additionalInfluenceUSA = (int)this.m_AdditionalInfluence.value;
+        int additionalInfluenceUSSR = additionalInfluenceUSA * -1;
         // Bid mode forces both bonuses to zero for display, matching CreateGame, which sends 0
         // influence for bid.
         if(m_ChooseSidesMethod == 2)
         {
-            num = (num2 = 0);
+            additionalInfluenceUSA = (additionalInfluenceUSSR = 0);
         }
-        this.m_AdditionalInfluenceLabelUSA.text = "+" + Math.Max(num, 0).ToString();
-        this.m_AdditionalInfluenceLabelUSSR.text = "+" + Math.Max(num2, 0).ToString();
-        this.m_additionalInfluenceBaseUSA.SetActive(num > 0);
-        this.m_additionalInfluenceBaseUSSR.SetActive(num2 > 0);
+        this.m_AdditionalInfluenceLabelUSA.text = "+" + Math.Max(additionalInfluenceUSA, 0).ToString();
+        this.m_AdditionalInfluenceLabelUSSR.text = "+" + Math.Max(additionalInfluenceUSSR, 0).ToString();
+        this.m_additionalInfluenceBaseUSA.SetActive(additionalInfluenceUSA > 0);
+        this.m_additionalInfluenceBaseUSSR.SetActive(additionalInfluenceUSSR > 0);
     }
 
     /// <summary>
@@ -337,15 +337,15 @@ public class UI_OnlineCreateGame : UI_NetworkBase, INotifyParentMenu
     {
         if(src != null)
         {
-            UIP_FriendSlot component = src.gameObject.GetComponent<UIP_FriendSlot>();
-            if(component != null)
+            UIP_FriendSlot friendSlot = src.gameObject.GetComponent<UIP_FriendSlot>();
+            if(friendSlot != null)
             {
                 // The name goes into whichever slot the local player does not hold, and only that
                 // slot's avatar is refreshed.
-                m_inviteID = component.GetUserID();
-                (!m_bPlayerSlotsSwapped ? m_player2Name : m_player1Name).text = component.GetDisplayName();
-                m_inviteAvatarIndex0 = component.GetFriendInfo().userAvatar0;
-                m_inviteAvatarIndex1 = component.GetFriendInfo().userAvatar1;
+                m_inviteID = friendSlot.GetUserID();
+                (!m_bPlayerSlotsSwapped ? m_player2Name : m_player1Name).text = friendSlot.GetDisplayName();
+                m_inviteAvatarIndex0 = friendSlot.GetFriendInfo().userAvatar0;
+                m_inviteAvatarIndex1 = friendSlot.GetFriendInfo().userAvatar1;
                 if(m_bPlayerSlotsSwapped)
                 {
                     m_player1Avatar.SetAvatar(m_inviteAvatarIndex1);
@@ -420,27 +420,27 @@ public class UI_OnlineCreateGame : UI_NetworkBase, INotifyParentMenu
     /// </summary>
     public void OnChooseSideButtonPressed()
     {
-        int num = 0;
+        int enabledCount = 0;
         if(this.m_sidesStandard.isOn)
         {
             this.m_SidesLabel.text = "Choose Sides";
             this.m_ChooseSidesMethod = 0;
-            num++;
+            enabledCount++;
         }
         if(this.m_sidesRandom.isOn)
         {
             this.m_SidesLabel.text = "Random Sides";
             this.m_ChooseSidesMethod = 1;
-            num++;
+            enabledCount++;
         }
         if(this.m_sidesBid.isOn)
         {
             this.m_SidesLabel.text = "Bid for Sides";
             this.m_ChooseSidesMethod = 2;
-            num++;
+            enabledCount++;
         }
         this.m_SidesLabelPopup.text = this.m_SidesLabel.text;
-        if(num == 1)
+        if(enabledCount == 1)
         {
             this.m_sidesPopup.SetActive(false);
         }
@@ -690,11 +690,11 @@ public class UI_OnlineCreateGame : UI_NetworkBase, INotifyParentMenu
 
         // Two player slots: the invitee's ID, or 0 when the slot is open, then a second entry that
         // is always 0.
-        uint[] array = new uint[2];
-        array[0] = m_inviteID;
-        array[1] = 0U;
+        uint[] invitationIds = new uint[2];
+        invitationIds[0] = m_inviteID;
+        invitationIds[1] = 0U;
         // The timer is sent as the option value itself, not as its index.
-        Network.CreateGame(2U, array, (uint)(PlayerTimers.s_playerTimerOptions[m_gameTimeIndex]), gameParameters);
+        Network.CreateGame(2U, invitationIds, (uint)(PlayerTimers.s_playerTimerOptions[m_gameTimeIndex]), gameParameters);
     }
 
     /// <summary>
@@ -726,52 +726,52 @@ public class UI_OnlineCreateGame : UI_NetworkBase, INotifyParentMenu
     /// </summary>
     private void RetreiveSettings()
     {
-        int num = PlayerPrefs.GetInt("OnlineCreateGame_OptCards", 0);
-        bool isOn = num != 0;
+        int prefValue = PlayerPrefs.GetInt("OnlineCreateGame_OptCards", 0);
+        bool isOn = prefValue != 0;
         if(this.m_optionalCards != null)
         {
             this.m_optionalCards.isOn = isOn;
         }
-        num = PlayerPrefs.GetInt("OnlineCreateGame_PromoPackOne", 0);
-        isOn = (num != 0);
+        prefValue = PlayerPrefs.GetInt("OnlineCreateGame_PromoPackOne", 0);
+        isOn = (prefValue != 0);
         if(this.m_promoPackOne != null)
         {
             this.m_promoPackOne.isOn = isOn;
         }
-        num = PlayerPrefs.GetInt("OnlineCreateGame_PromoPackTwo", 0);
-        isOn = (num != 0);
+        prefValue = PlayerPrefs.GetInt("OnlineCreateGame_PromoPackTwo", 0);
+        isOn = (prefValue != 0);
         if(this.m_promoPackTwo != null)
         {
             this.m_promoPackTwo.isOn = isOn;
         }
-        num = PlayerPrefs.GetInt("OnlineCreateGame_AlternateSpaceRace", 0);
-        isOn = (num != 0);
+        prefValue = PlayerPrefs.GetInt("OnlineCreateGame_AlternateSpaceRace", 0);
+        isOn = (prefValue != 0);
         if(this.m_alternateSpaceRace != null)
         {
             this.m_alternateSpaceRace.isOn = isOn;
         }
         if(this.m_StandardGame != null)
         {
-            num = PlayerPrefs.GetInt("OnlineCreateGame_Standard", 1);
-            isOn = (num != 0);
+            prefValue = PlayerPrefs.GetInt("OnlineCreateGame_Standard", 1);
+            isOn = (prefValue != 0);
             this.m_StandardGame.isOn = isOn;
         }
         if(this.m_chineseCivilWar != null)
         {
-            num = PlayerPrefs.GetInt("OnlineCreateGame_ChineseCivilWar", 0);
-            isOn = (num != 0);
+            prefValue = PlayerPrefs.GetInt("OnlineCreateGame_ChineseCivilWar", 0);
+            isOn = (prefValue != 0);
             this.m_chineseCivilWar.isOn = isOn;
         }
         if(this.m_debugLateWar != null)
         {
-            num = PlayerPrefs.GetInt("OnlineCreateGame_DebugLateWar", 0);
-            isOn = (num != 0);
+            prefValue = PlayerPrefs.GetInt("OnlineCreateGame_DebugLateWar", 0);
+            isOn = (prefValue != 0);
             this.m_debugLateWar.isOn = isOn;
         }
         if(this.m_turnZero != null)
         {
-            num = PlayerPrefs.GetInt("OnlineCreateGame_TurnZero", 0);
-            isOn = (num != 0);
+            prefValue = PlayerPrefs.GetInt("OnlineCreateGame_TurnZero", 0);
+            isOn = (prefValue != 0);
             this.m_turnZero.isOn = isOn;
         }
 
@@ -801,30 +801,30 @@ public class UI_OnlineCreateGame : UI_NetworkBase, INotifyParentMenu
         // The saved value is a timer option value, not an index, so it is mapped back to an index
         // through GetClosestValue; an out-of-range result falls back to index 2, the same option
         // that is used as the default value.
-        num = PlayerPrefs.GetInt("OnlineCreateGame_Timer", PlayerTimers.s_playerTimerOptions[2]);
-        this.m_gameTimeIndex = PlayerTimers.GetClosestValue(num, PlayerTimers.s_playerTimerOptions);
+        prefValue = PlayerPrefs.GetInt("OnlineCreateGame_Timer", PlayerTimers.s_playerTimerOptions[2]);
+        this.m_gameTimeIndex = PlayerTimers.GetClosestValue(prefValue, PlayerTimers.s_playerTimerOptions);
         if(this.m_gameTimeIndex < 0 || this.m_gameTimeIndex >= PlayerTimers.s_playerTimerOptions.Length)
         {
             this.m_gameTimeIndex = 2;
         }
-        num = PlayerPrefs.GetInt("OnlineCreateGame_SidesStandard", 1);
-        isOn = (num != 0);
-        Debug.Log("Value from OnlineCreateGame_SidesStandard = " + num);
+        prefValue = PlayerPrefs.GetInt("OnlineCreateGame_SidesStandard", 1);
+        isOn = (prefValue != 0);
+        Debug.Log("Value from OnlineCreateGame_SidesStandard = " + prefValue);
         this.m_sidesStandard.isOn = isOn;
-        num = PlayerPrefs.GetInt("OnlineCreateGame_SidesRandom", 0);
-        isOn = (num != 0);
-        Debug.Log("Value from OnlineCreateGame_SidesRandom = " + num);
+        prefValue = PlayerPrefs.GetInt("OnlineCreateGame_SidesRandom", 0);
+        isOn = (prefValue != 0);
+        Debug.Log("Value from OnlineCreateGame_SidesRandom = " + prefValue);
         this.m_sidesRandom.isOn = isOn;
-        num = PlayerPrefs.GetInt("OnlineCreateGame_SidesBid", 0);
-        isOn = (num != 0);
-        Debug.Log("Value from OnlineCreateGame_SidesBid = " + num);
+        prefValue = PlayerPrefs.GetInt("OnlineCreateGame_SidesBid", 0);
+        isOn = (prefValue != 0);
+        Debug.Log("Value from OnlineCreateGame_SidesBid = " + prefValue);
         this.m_sidesBid.isOn = isOn;
         // Sets m_ChooseSidesMethod and icon visibility from the restored side toggles before
         // influence is restored, so bid mode zeroes the labels.
         this.OnChooseSideButtonPressed();
-        num = PlayerPrefs.GetInt("OnlineCreateGame_AdditionalInfluence", 0);
-        Debug.Log("Value from OnlineCreateGame_AdditionalInfluence = " + num);
-        this.m_AdditionalInfluence.value = (float)num;
+        prefValue = PlayerPrefs.GetInt("OnlineCreateGame_AdditionalInfluence", 0);
+        Debug.Log("Value from OnlineCreateGame_AdditionalInfluence = " + prefValue);
+        this.m_AdditionalInfluence.value = (float)prefValue;
         this.OnAdditionalInfluenceChanged();
     }
 
