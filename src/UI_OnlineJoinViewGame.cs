@@ -70,10 +70,10 @@ public class UI_OnlineJoinViewGame : UI_NetworkBase, INotifyParentMenu
 	// Game Options
 	private int m_ChooseSidesMethod;
 
-    private int m_createGameReplyData;
+    private int m_joinGameReplyData;
 
     private bool m_bMinDialogDisplayTimeReached;
-    private bool m_bProcessCreateGameReply;
+    private bool m_bProcessJoinGameReply;
 
     private ShortSaveStruct m_gameData;
     private bool m_bIsPlayerOwner;
@@ -149,7 +149,7 @@ public class UI_OnlineJoinViewGame : UI_NetworkBase, INotifyParentMenu
 
         m_delayCoroutine = null;
         m_bMinDialogDisplayTimeReached = false;
-        m_bProcessCreateGameReply = false;
+        m_bProcessJoinGameReply = false;
 
         m_userNameLabel.text = m_localPlayerProfile.displayName;
         m_userRatingLabel.text = m_localPlayerProfile.userGameTypeStats_std.userRating.ToString();
@@ -416,7 +416,7 @@ public class UI_OnlineJoinViewGame : UI_NetworkBase, INotifyParentMenu
             m_delayCoroutine = null;
         }
         m_bMinDialogDisplayTimeReached = false;
-        m_bProcessCreateGameReply = false;
+        m_bProcessJoinGameReply = false;
     }
 
     protected override void NetworkStart()
@@ -439,8 +439,8 @@ public class UI_OnlineJoinViewGame : UI_NetworkBase, INotifyParentMenu
             }
             else
             {
-                m_createGameReplyData = eventData;
-                m_bProcessCreateGameReply = true;
+                m_joinGameReplyData = eventData;
+                m_bProcessJoinGameReply = true;
             }
         }
     }
@@ -500,11 +500,11 @@ public class UI_OnlineJoinViewGame : UI_NetworkBase, INotifyParentMenu
 
     private void ProcessJoinGameReply(int eventData)
     {
-        m_bProcessCreateGameReply = false;
+        m_bProcessJoinGameReply = false;
         switch ((EJoinGameError)eventData)
         {
             case EJoinGameError.NETMSG_JOIN_GAME_PENDING:
-                m_bProcessCreateGameReply = true;
+                m_bProcessJoinGameReply = true;
                 m_messagePopupCancelButton.SetActive(true);
                 break;
 
@@ -549,9 +549,9 @@ public class UI_OnlineJoinViewGame : UI_NetworkBase, INotifyParentMenu
         }
         
         m_bMinDialogDisplayTimeReached = true;
-        if (m_bProcessCreateGameReply)
+        if (m_bProcessJoinGameReply)
         {
-            ProcessJoinGameReply(m_createGameReplyData);
+            ProcessJoinGameReply(m_joinGameReplyData);
         }
     }
 }
