@@ -192,15 +192,15 @@ public class UI_OnlineLobby : UI_NetworkBase
                     playerSide = curGameData.player2Side == 1 ? "USSR" : "USA";
                 else
                     playerSide = curGameData.chooseSidesMethod == 2 ? "Random" : "Bid";
-                var scenarioIndex = "Standard Game";
+                var gameType = "Standard Game";
                 if (curGameData.scenario == 1)
-                    scenarioIndex = "Chinese Civil War";
+                    gameType = "Chinese Civil War";
                 else if (curGameData.scenario == 2)
-                    scenarioIndex = "Late War";
+                    gameType = "Late War";
                 else if (curGameData.scenario == 3)
-                    scenarioIndex = "Turn Zero";
+                    gameType = "Turn Zero";
                 analytics.StartGameEvent(gameID, 2,
-                    "online_resume_game", true, "online", scenarioIndex, playerSide, curGameData.additionalInfluence);
+                    "online_resume_game", true, "online", gameType, playerSide, curGameData.additionalInfluence);
 				TwilightLib.NetworkResumeGame( (int)m_lastGameSlotSelected.GetNetworkGameID() );
                 RentaBex.CrossPromo.Plugin.Manager.AnalyticsManager.instance.SetCurrentScreen("InGame", "OnlineLobby_ResumeGame", null);
                 ScreenManager.instance.LoadIntoGameScreen();
@@ -504,15 +504,15 @@ public class UI_OnlineLobby : UI_NetworkBase
                     playerSide = curGameData.player2Side == 1 ? "USSR" : "USA";
                 else
                     playerSide = curGameData.chooseSidesMethod == 2 ? "Random" : "Bid";
-                var scenarioIndex = "Standard Game";
+                var gameType = "Standard Game";
                 if (curGameData.scenario == 1)
-                    scenarioIndex = "Chinese Civil War";
+                    gameType = "Chinese Civil War";
                 else if (curGameData.scenario == 2)
-                    scenarioIndex = "Late War";
+                    gameType = "Late War";
                 else if (curGameData.scenario == 3)
-                    scenarioIndex = "Turn Zero";
+                    gameType = "Turn Zero";
                 analytics.StartGameEvent(gameID, 2,
-                    "online_resume_game", true, "online", scenarioIndex, playerSide, curGameData.additionalInfluence);
+                    "online_resume_game", true, "online", gameType, playerSide, curGameData.additionalInfluence);
 				TwilightLib.NetworkResumeGame( (int)slot.GetNetworkGameID() );
                 RentaBex.CrossPromo.Plugin.Manager.AnalyticsManager.instance.SetCurrentScreen("InGame", "OnlineLobby_ResumeGame", null);
                 ScreenManager.instance.LoadIntoGameScreen();
