@@ -125,7 +125,7 @@ public class UIC_FriendsList : MonoBehaviour
 
 	private UIP_FriendSlot CreateSlot()
 	{
-		GameObject slotObject = Instantiate(m_friendSlotPrefab) as GameObject;
+		GameObject slotObject = Instantiate(m_friendSlotPrefab);
 		slotObject.transform.SetParent(m_contentContainer);
 		slotObject.transform.localScale = Vector3.one;
 		slotObject.transform.localPosition = new Vector3(slotObject.transform.localPosition.x, slotObject.transform.localPosition.y, 0);

@@ -88,7 +88,7 @@ public class UIC_OfflineGameList : MonoBehaviour
 				continue;
 			}
 
-			GameObject gameSlotObject = Instantiate(m_gameSlotPrefab) as GameObject;
+			GameObject gameSlotObject = Instantiate(m_gameSlotPrefab);
 
 			UIP_GameSlot gameSlot = gameSlotObject.GetComponent<UIP_GameSlot>();
 			gameSlot.SetSlotIndex(slot);

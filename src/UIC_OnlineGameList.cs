@@ -117,7 +117,7 @@ public class UIC_OnlineGameList : MonoBehaviour
 	{
 		for (int i = 0; i < games.Count; ++i)
 		{
-			GameObject gameSlotObject = Instantiate(m_gameSlotPrefab) as GameObject;
+			GameObject gameSlotObject = Instantiate(m_gameSlotPrefab);
 
 			UIP_GameSlot gameSlot = gameSlotObject.GetComponent<UIP_GameSlot>();
 			gameSlot.InitializeNetwork(m_network);

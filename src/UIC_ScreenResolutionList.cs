@@ -42,7 +42,7 @@ public class UIC_ScreenResolutionList : MonoBehaviour
 			}
 
 			Resolution resolution = resolutions[i];
-			GameObject buttonObject = Instantiate(m_resolutionButtonPrefab) as GameObject;
+			GameObject buttonObject = Instantiate(m_resolutionButtonPrefab);
 			buttonObject.transform.SetParent(m_contentContainer);
 			buttonObject.transform.localScale = Vector3.one;
 			buttonObject.name = resolution.width + "x" + resolution.height;

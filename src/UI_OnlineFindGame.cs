@@ -254,7 +254,7 @@ public class UI_OnlineFindGame : UI_NetworkBase
                 continue;
             }
 
-            GameObject gameSlotObject = Instantiate(m_gameSlotPrefab) as GameObject;
+            GameObject gameSlotObject = Instantiate(m_gameSlotPrefab);
 
             UIP_GameSlot newGameSlot = gameSlotObject.GetComponent<UIP_GameSlot>();
             newGameSlot.InitializeNetwork(Network.m_Network);
