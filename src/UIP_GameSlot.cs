@@ -737,7 +737,7 @@ public class UIP_GameSlot : MonoBehaviour
 		{
 			m_deleteButton.interactable = false;
 			m_timer.enabled = true;
-			m_timer.text = PlayerTimers.GetTimeStringFromSeconds((int)save_struct.updateTime);
+			m_timer.text = PlayerTimers.GetTimeStringFromSeconds(save_struct.updateTime);
 
 			PlayerOnlineStatus playerStatus = (save_struct.player1Timer == 0) ? PlayerOnlineStatus.STATUS_ONLINE : PlayerOnlineStatus.STATUS_UNKNOWN;
 			OnlineStatusIndicatorsSetActive(m_player1GameObjectsIndex, true);
@@ -746,7 +746,7 @@ public class UIP_GameSlot : MonoBehaviour
 		else if(slotType == ESlotType.Matchmaking)
 		{
 			m_timer.enabled = true;
-			m_timer.text = PlayerTimers.GetTimeStringFromSeconds((int)save_struct.updateTime);
+			m_timer.text = PlayerTimers.GetTimeStringFromSeconds(save_struct.updateTime);
 		}
 		else if(slotType == ESlotType.Active_Online)
 		{
@@ -754,7 +754,7 @@ public class UIP_GameSlot : MonoBehaviour
 
 			if(m_state == ENetworkGameState.E_GAMESTATE_STAGING)
 			{
-				int numReady = (int)(save_struct.packedPlayerCount & 0x0000ffff);
+				int numReady = save_struct.packedPlayerCount & 0x0000ffff;
 				int numRequired = (int)((save_struct.packedPlayerCount & 0xffff0000) >> 16);
 				m_bReadyToStart = numReady >= numRequired;
 				m_bOwner = save_struct.player1ID == m_localPlayerID;
@@ -781,7 +781,7 @@ public class UIP_GameSlot : MonoBehaviour
 				}
 
 				m_timer.enabled = true;
-				m_timer.text = PlayerTimers.GetTimeStringFromSeconds((int)save_struct.updateTime);
+				m_timer.text = PlayerTimers.GetTimeStringFromSeconds(save_struct.updateTime);
 			}
 			else if(m_state == ENetworkGameState.E_GAMESTATE_PLAYING)
 			{
@@ -793,12 +793,12 @@ public class UIP_GameSlot : MonoBehaviour
 		{
 			if(m_state == ENetworkGameState.E_GAMESTATE_PLAYING)
 			{
-				int turnNumber = (int)(save_struct.roundNumber >> 4) & 0xF;
+				int turnNumber = (save_struct.roundNumber >> 4) & 0xF;
 				UpdateTurnText(turnNumber);
 			}
 			else if(m_type == ESlotType.Active_Offline)
 			{
-				int turnNumber = (int)(save_struct.roundNumber);
+				int turnNumber = save_struct.roundNumber;
 				UpdateTurnText(turnNumber);
 			}
 		}

@@ -495,7 +495,7 @@ public class UI_OnlineJoinViewGame : UI_NetworkBase, INotifyParentMenu
 
     private void UpdateTimerLabel()
     {
-        m_timerValueText.text = PlayerTimers.GetTimeStringFromSeconds( (int)m_gameData.updateTime );
+        m_timerValueText.text = PlayerTimers.GetTimeStringFromSeconds( m_gameData.updateTime );
     }
 
     private void ProcessJoinGameReply(int eventData)
