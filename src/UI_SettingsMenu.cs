@@ -106,8 +106,7 @@ public class UI_SettingsMenu : MonoBehaviour, INotifyParentMenu
         // get audio slider values
         m_audioSettingsHandler.RetrieveAudioSliderSettings(m_musicVolumeSlider, m_effectsVolumeSlider);
 
-        float ambianceVol = PlayerPrefs.GetFloat("Settings_AmbianceVolume", 0.5f);
-        m_ambianceVolumeSlider.value = ambianceVol;
+        m_ambianceVolumeSlider.value = PlayerPrefs.GetFloat("Settings_AmbianceVolume", 0.5f);
 
         int optionAnnouncements = PlayerPrefs.GetInt("Option_Announcements", 1); // default pause (1)
 
