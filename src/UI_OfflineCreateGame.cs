@@ -430,7 +430,7 @@ public class UI_OfflineCreateGame : MonoBehaviour
 		}
 		
 		game.chooseSidesMethod = 1 + m_ChooseSidesMethod; //0 is chosen sides, 1 is random, 2 is bid.
-		game.additionalInfluence = ((game.chooseSidesMethod == 3) ? 0 : (int)m_AdditionalInfluence.value);
+		game.additionalInfluence = ((game.chooseSidesMethod == (int)EChooseSidesMethod.BID) ? 0 : (int)m_AdditionalInfluence.value);
 		
 		Debug.Log("Additional Influence set to " + game.additionalInfluence);
 

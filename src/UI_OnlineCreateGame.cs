@@ -686,7 +686,7 @@ public class UI_OnlineCreateGame : UI_NetworkBase, INotifyParentMenu
         gameParameters.chooseSidesMethod = choosSides;
         // Bid (3) always sends 0 influence; otherwise the signed slider value is sent, truncated
         // to int.
-        gameParameters.additionalInfluence = ( gameParameters.chooseSidesMethod == 3 ) ? 0 : ( int ) m_AdditionalInfluence.value;
+        gameParameters.additionalInfluence = ( gameParameters.chooseSidesMethod == (int)EChooseSidesMethod.BID ) ? 0 : ( int ) m_AdditionalInfluence.value;
 
         // Two player slots: the invitee's ID, or 0 when the slot is open, then a second entry that
         // is always 0.
