@@ -223,15 +223,15 @@ public class UI_OnlineJoinViewGame : UI_NetworkBase, INotifyParentMenu
             Debug.Log("View Game Data, alternateSpaceRace = " + m_alternateSpaceRace.isOn);
         }
 
-        if (m_gameData.scenario == 1)
+        if (m_gameData.scenario == (int)EScenarioType.CHINESECIVILWAR)
         {
             m_GameTypeText.text = "Chinese Civil War";
         }
-        else if (m_gameData.scenario == 2)
+        else if (m_gameData.scenario == (int)EScenarioType.LATEWAR)
         {
             m_GameTypeText.text = "Late War";
         }
-        else if (m_gameData.scenario == 3)
+        else if (m_gameData.scenario == (int)EScenarioType.TURNZERO)
         {
             m_GameTypeText.text = "Turn Zero";
         }

@@ -193,11 +193,11 @@ public class UI_OnlineLobby : UI_NetworkBase
                 else
                     playerSide = curGameData.chooseSidesMethod == 2 ? "Random" : "Bid";
                 var gameType = "Standard Game";
-                if (curGameData.scenario == 1)
+                if (curGameData.scenario == (int)EScenarioType.CHINESECIVILWAR)
                     gameType = "Chinese Civil War";
-                else if (curGameData.scenario == 2)
+                else if (curGameData.scenario == (int)EScenarioType.LATEWAR)
                     gameType = "Late War";
-                else if (curGameData.scenario == 3)
+                else if (curGameData.scenario == (int)EScenarioType.TURNZERO)
                     gameType = "Turn Zero";
                 analytics.StartGameEvent(gameID, 2,
                     "online_resume_game", true, "online", gameType, playerSide, curGameData.additionalInfluence);
@@ -505,11 +505,11 @@ public class UI_OnlineLobby : UI_NetworkBase
                 else
                     playerSide = curGameData.chooseSidesMethod == 2 ? "Random" : "Bid";
                 var gameType = "Standard Game";
-                if (curGameData.scenario == 1)
+                if (curGameData.scenario == (int)EScenarioType.CHINESECIVILWAR)
                     gameType = "Chinese Civil War";
-                else if (curGameData.scenario == 2)
+                else if (curGameData.scenario == (int)EScenarioType.LATEWAR)
                     gameType = "Late War";
-                else if (curGameData.scenario == 3)
+                else if (curGameData.scenario == (int)EScenarioType.TURNZERO)
                     gameType = "Turn Zero";
                 analytics.StartGameEvent(gameID, 2,
                     "online_resume_game", true, "online", gameType, playerSide, curGameData.additionalInfluence);
