@@ -187,11 +187,11 @@ public class UI_OnlineLobby : UI_NetworkBase
                 string gameID = "TS_" + m_lastGameSlotSelected.GetNetworkGameID().ToString();
                 string playerSide = string.Empty;
                 if (curGameData.player1ID == (long)UI_NetworkBase.m_localUserID && curGameData.player1Side != 0)
-                    playerSide = curGameData.player1Side == 1 ? "USSR" : "USA";
+                    playerSide = curGameData.player1Side == ShortSaveStruct.PLAYER_SIDE_USSR ? "USSR" : "USA";
                 else if (curGameData.player2ID == (long)UI_NetworkBase.m_localUserID && curGameData.player2Side != 0)
-                    playerSide = curGameData.player2Side == 1 ? "USSR" : "USA";
+                    playerSide = curGameData.player2Side == ShortSaveStruct.PLAYER_SIDE_USSR ? "USSR" : "USA";
                 else
-                    playerSide = curGameData.chooseSidesMethod == 2 ? "Random" : "Bid";
+                    playerSide = curGameData.chooseSidesMethod == (int)EChooseSidesMethod.RANDOM ? "Random" : "Bid";
                 var gameType = "Standard Game";
                 if (curGameData.scenario == (int)EScenarioType.CHINESECIVILWAR)
                     gameType = "Chinese Civil War";
@@ -499,11 +499,11 @@ public class UI_OnlineLobby : UI_NetworkBase
                 string gameID = "TS_" + slot.GetNetworkGameID().ToString();
                 string playerSide = string.Empty;
                 if (curGameData.player1ID == (long)UI_NetworkBase.m_localUserID && curGameData.player1Side != 0)
-                    playerSide = curGameData.player1Side == 1 ? "USSR" : "USA";
+                    playerSide = curGameData.player1Side == ShortSaveStruct.PLAYER_SIDE_USSR ? "USSR" : "USA";
                 else if (curGameData.player2ID == (long)UI_NetworkBase.m_localUserID && curGameData.player2Side != 0)
-                    playerSide = curGameData.player2Side == 1 ? "USSR" : "USA";
+                    playerSide = curGameData.player2Side == ShortSaveStruct.PLAYER_SIDE_USSR ? "USSR" : "USA";
                 else
-                    playerSide = curGameData.chooseSidesMethod == 2 ? "Random" : "Bid";
+                    playerSide = curGameData.chooseSidesMethod == (int)EChooseSidesMethod.RANDOM ? "Random" : "Bid";
                 var gameType = "Standard Game";
                 if (curGameData.scenario == (int)EScenarioType.CHINESECIVILWAR)
                     gameType = "Chinese Civil War";
