@@ -187,20 +187,20 @@ public class UI_OnlineLobby : UI_NetworkBase
                 string gameID = "TS_" + m_lastGameSlotSelected.GetNetworkGameID().ToString();
                 string playerSide = string.Empty;
                 if (curGameData.player1ID == (long)UI_NetworkBase.m_localUserID && curGameData.player1Side != 0)
-                    playerSide = curGameData.player1Side == 1 ? "USSR" : "USA";
+                    playerSide = curGameData.player1Side == ShortSaveStruct.PLAYER_SIDE_USSR ? "USSR" : "USA";
                 else if (curGameData.player2ID == (long)UI_NetworkBase.m_localUserID && curGameData.player2Side != 0)
-                    playerSide = curGameData.player2Side == 1 ? "USSR" : "USA";
+                    playerSide = curGameData.player2Side == ShortSaveStruct.PLAYER_SIDE_USSR ? "USSR" : "USA";
                 else
-                    playerSide = curGameData.chooseSidesMethod == 2 ? "Random" : "Bid";
-                var scenarioIndex = "Standard Game";
-                if (curGameData.scenario == 1)
-                    scenarioIndex = "Chinese Civil War";
-                else if (curGameData.scenario == 2)
-                    scenarioIndex = "Late War";
-                else if (curGameData.scenario == 3)
-                    scenarioIndex = "Turn Zero";
+                    playerSide = curGameData.chooseSidesMethod == (int)EChooseSidesMethod.RANDOM ? "Random" : "Bid";
+                var gameType = "Standard Game";
+                if (curGameData.scenario == (int)EScenarioType.CHINESECIVILWAR)
+                    gameType = "Chinese Civil War";
+                else if (curGameData.scenario == (int)EScenarioType.LATEWAR)
+                    gameType = "Late War";
+                else if (curGameData.scenario == (int)EScenarioType.TURNZERO)
+                    gameType = "Turn Zero";
                 analytics.StartGameEvent(gameID, 2,
-                    "online_resume_game", true, "online", scenarioIndex, playerSide, curGameData.additionalInfluence);
+                    "online_resume_game", true, "online", gameType, playerSide, curGameData.additionalInfluence);
 				TwilightLib.NetworkResumeGame( (int)m_lastGameSlotSelected.GetNetworkGameID() );
                 RentaBex.CrossPromo.Plugin.Manager.AnalyticsManager.instance.SetCurrentScreen("InGame", "OnlineLobby_ResumeGame", null);
                 ScreenManager.instance.LoadIntoGameScreen();
@@ -499,20 +499,20 @@ public class UI_OnlineLobby : UI_NetworkBase
                 string gameID = "TS_" + slot.GetNetworkGameID().ToString();
                 string playerSide = string.Empty;
                 if (curGameData.player1ID == (long)UI_NetworkBase.m_localUserID && curGameData.player1Side != 0)
-                    playerSide = curGameData.player1Side == 1 ? "USSR" : "USA";
+                    playerSide = curGameData.player1Side == ShortSaveStruct.PLAYER_SIDE_USSR ? "USSR" : "USA";
                 else if (curGameData.player2ID == (long)UI_NetworkBase.m_localUserID && curGameData.player2Side != 0)
-                    playerSide = curGameData.player2Side == 1 ? "USSR" : "USA";
+                    playerSide = curGameData.player2Side == ShortSaveStruct.PLAYER_SIDE_USSR ? "USSR" : "USA";
                 else
-                    playerSide = curGameData.chooseSidesMethod == 2 ? "Random" : "Bid";
-                var scenarioIndex = "Standard Game";
-                if (curGameData.scenario == 1)
-                    scenarioIndex = "Chinese Civil War";
-                else if (curGameData.scenario == 2)
-                    scenarioIndex = "Late War";
-                else if (curGameData.scenario == 3)
-                    scenarioIndex = "Turn Zero";
+                    playerSide = curGameData.chooseSidesMethod == (int)EChooseSidesMethod.RANDOM ? "Random" : "Bid";
+                var gameType = "Standard Game";
+                if (curGameData.scenario == (int)EScenarioType.CHINESECIVILWAR)
+                    gameType = "Chinese Civil War";
+                else if (curGameData.scenario == (int)EScenarioType.LATEWAR)
+                    gameType = "Late War";
+                else if (curGameData.scenario == (int)EScenarioType.TURNZERO)
+                    gameType = "Turn Zero";
                 analytics.StartGameEvent(gameID, 2,
-                    "online_resume_game", true, "online", scenarioIndex, playerSide, curGameData.additionalInfluence);
+                    "online_resume_game", true, "online", gameType, playerSide, curGameData.additionalInfluence);
 				TwilightLib.NetworkResumeGame( (int)slot.GetNetworkGameID() );
                 RentaBex.CrossPromo.Plugin.Manager.AnalyticsManager.instance.SetCurrentScreen("InGame", "OnlineLobby_ResumeGame", null);
                 ScreenManager.instance.LoadIntoGameScreen();
