@@ -179,18 +179,7 @@ public class UI_QuickMatch : UI_NetworkBase
             m_useAlternateSpaceRace = m_alternateSpaceRace.isOn ? 1 : 0;
         }
 
-        if (m_Side_USA.isOn)
-        {
-            m_sideChooseMethod = (int)EChooseSidesMethod.UsaVsUssr;
-        }
-        else if (m_Side_USSR.isOn)
-        {
-            m_sideChooseMethod = (int)EChooseSidesMethod.UssrVsUsa;
-        }
-        else if (m_Side_Random.isOn)
-        {
-            m_sideChooseMethod = (int)EChooseSidesMethod.Random;
-        }
+        ReadSideChooseMethod();
 
         StoreSettings();
 
@@ -386,7 +375,8 @@ public class UI_QuickMatch : UI_NetworkBase
         }
     }
 
-    private void CreateQuickMatchGame()
+    // The side toggles' choice, kept for the settings and the game parameters
+    private void ReadSideChooseMethod()
     {
         if (m_Side_USA.isOn)
         {
@@ -400,6 +390,11 @@ public class UI_QuickMatch : UI_NetworkBase
         {
             m_sideChooseMethod = (int)EChooseSidesMethod.Random;
         }
+    }
+
+    private void CreateQuickMatchGame()
+    {
+        ReadSideChooseMethod();
         
 
         GameParameters data = new GameParameters();
