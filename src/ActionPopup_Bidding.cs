@@ -222,12 +222,12 @@ public class ActionPopup_Bidding : Popup_Base
         if (gamePlayerInfo.displayName == player1Name)
         {
             if (player1Bid > player2Bid)          isLocalPlayerUSSR = player1BidSide == 1;
-            else                                  isLocalPlayerUSSR = player1BidSide == 2;
+            else                                  isLocalPlayerUSSR = player2BidSide == 2;
         }
         else if (gamePlayerInfo.displayName == player2Name)
         {
             if (player2Bid > player1Bid)          isLocalPlayerUSSR = player2BidSide == 1;
-            else                                  isLocalPlayerUSSR = player2BidSide == 2;
+            else                                  isLocalPlayerUSSR = player1BidSide == 2;
         }
         else
         {

@@ -508,57 +508,61 @@ namespace Tests
         }
 
         // bid for sides as player 2: Rival creates a "bid for sides" game inviting Demo and bids 0 for the USA; Demo, who
-        // accepted, bids 3 for the USSR and wins: the result gives Demo, player 2, the USSR by Demo's own bid
-        // side, and Rival no Influence, the sides bid for being different
+        // accepted, bids for the USSR: with 3 Demo wins, with 0 Demo loses the tie; either way the result gives Demo,
+        // player 2, the USSR, the side the winner did not bid for, and Rival no Influence, the sides being different
         [Fact]
         public void BidResultForPlayerTwo()
         {
             const string popups = "/TwilightStruggle/Popups/Bidding/";
             GameHost host = TestHost.Start(new StringWriter());
-            int id = RivalInvitesDemo(host, true);
-
-            LogInAs(host, "demo@example.com", "demo");
-            host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")"));
-            host.Execute("frames 20");
-            host.Execute("click /FrontEnd/ViewAndJoinGame/RightButton");
-            host.Execute("frames 2");
-            host.Execute("click /FrontEnd/OnlineLobby/BackButton");
-
-            // Rival launches the game, enters it and bids
-            LogInAs(host, "rival@example.com", "rival");
-            for (int i = 0; i < 2; ++i)
+            foreach (int demoBid in new[] { 3, 0 })
             {
+                int id = RivalInvitesDemo(host, true);
+
+                LogInAs(host, "demo@example.com", "demo");
                 host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")"));
-                host.Execute("frames 3");
-            }
-            host.Execute("frames 300");
-            host.Execute("click " + popups + "Action/BidForUSA");
-            host.Execute("click " + popups + "ActionButton_Check");
-            host.Execute("frames 60");
-            host.Execute("click /uGui_HUD/Controls/PauseButton");
-            host.Execute("click /uGui_HUD/Controls/PauseScreen/MainMenuButton");
-            host.Execute("frames 10");
+                host.Execute("frames 20");
+                host.Execute("click /FrontEnd/ViewAndJoinGame/RightButton");
+                host.Execute("frames 2");
+                host.Execute("click /FrontEnd/OnlineLobby/BackButton");
 
-            LogInAs(host, "demo@example.com", "demo");
-            host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")"));
-            host.Execute("frames 300");
-            for (int i = 0; i < 3; ++i)
-            {
-                host.Execute("click " + popups + "Action/Up");
-            }
-            host.Execute("click " + popups + "ActionButton_Check");
-            host.Execute("frames 60");
-            Assert.Equal("Demo", Text(popups + "Results/player2Name"));
-            Assert.Equal("Demo", Text(popups + "Results/winnerName"));
-            Assert.Equal("USSR", Text(popups + "Results/localPlayerSideText"));
-            Assert.Equal("0", Text(popups + "Results/loserInfluence"));
-            host.Execute("click " + popups + "ActionButton_Check");
+                // Rival launches the game, enters it and bids
+                LogInAs(host, "rival@example.com", "rival");
+                for (int i = 0; i < 2; ++i)
+                {
+                    host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")"));
+                    host.Execute("frames 3");
+                }
+                host.Execute("frames 300");
+                host.Execute("click " + popups + "Action/BidForUSA");
+                host.Execute("click " + popups + "ActionButton_Check");
+                host.Execute("frames 60");
+                host.Execute("click /uGui_HUD/Controls/PauseButton");
+                host.Execute("click /uGui_HUD/Controls/PauseScreen/MainMenuButton");
+                host.Execute("frames 10");
 
-            // forfeited, so that no game of this process waits for Demo any more
-            host.Execute("click /uGui_HUD/Controls/PauseButton");
-            host.Execute("click /uGui_HUD/Controls/PauseScreen/ForfeitButton");
-            host.Execute("click /uGui_HUD/Controls/PauseScreen/ForfeitConfirm/YesButton");
-            host.Execute("frames 5");
+                LogInAs(host, "demo@example.com", "demo");
+                host.Execute("click " + Slot(k_lobbyGames, "#" + id + ")"));
+                host.Execute("frames 300");
+                for (int i = 0; i < demoBid; ++i)
+                {
+                    host.Execute("click " + popups + "Action/Up");
+                }
+                host.Execute("click " + popups + "ActionButton_Check");
+                host.Execute("frames 60");
+                Assert.Equal("Demo", Text(popups + "Results/player2Name"));
+                Assert.Equal(demoBid > 0 ? "Demo" : "Rival", Text(popups + "Results/winnerName"));
+                Assert.Equal("USSR", Text(popups + "Results/localPlayerSideText"));
+                Assert.Equal("0", Text(popups + "Results/loserInfluence"));
+                host.Execute("click " + popups + "ActionButton_Check");
+
+                // forfeited, so that no game of this process waits for Demo any more
+                host.Execute("click /uGui_HUD/Controls/PauseButton");
+                host.Execute("click /uGui_HUD/Controls/PauseScreen/ForfeitButton");
+                host.Execute("click /uGui_HUD/Controls/PauseScreen/ForfeitConfirm/YesButton");
+                host.Execute("frames 10");
+                host.Execute("click /FrontEnd/OnlineLobby/BackButton");
+            }
         }
 
         // in one game, the next game waiting for the local user is opened from the board; when the
