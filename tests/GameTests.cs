@@ -531,7 +531,8 @@ namespace Tests
             string first = hand.GetChild(0).name;
             string second = hand.GetChild(1).name;
 
-            host.Execute("click " + k_hand + "/" + first);
+            // a "/" in a card's name is written "\/" in a host path
+            host.Execute("click " + k_hand + "/" + first.Replace("/", "\\/"));
             host.Execute("frames 30");
             string panel = host.Dump("/uGui_HUD/MagnifyCardPanel");
             Assert.DoesNotContain("LeftButton", panel);
@@ -547,7 +548,10 @@ namespace Tests
             host.Execute("click /uGui_HUD/MagnifyCardPanel/ActionButtonPanel/ActionButton0/Button");
             host.Execute("frames 30");
             Assert.Null(GameObject.Find("/uGui_HUD/MagnifyCardPanel"));
-            Assert.Null(GameObject.Find(k_hand + "/" + second));
+            foreach (Transform card in hand)
+            {
+                Assert.NotEqual(second, card.name);
+            }
             Assert.DoesNotContain("ReturnPlaceholder", host.Dump(k_hand));
             Assert.Equal("Commit Your Decision", Prompt());
         }
